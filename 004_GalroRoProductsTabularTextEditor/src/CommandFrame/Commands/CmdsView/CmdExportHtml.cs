@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Diagnostics;
+using System.Windows.Forms;
+using GalroRo.Interior.Forms.Reporting;
+using GalroRo.Interior.Forms.QuickFind;
+using GalroRo.Interior.Forms.CommandStructure;
+using GalroRo.Interior.Forms.CommandStructure.Interfaces;
+using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
+using GalroRo.Products.TabularTextEditor.Reporting.Structures;
+using GalroRo.Products.TabularTextEditor.GUI.QuickFind;
+using GalroRo.Products.TabularTextEditor.GUI.FilterGui;
+using GalroRo.Products.TabularTextEditor.GUI.ReportOutput;
+using GalroRo.Products.TabularTextEditor.GUI;
+
+namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
+{
+	/// <summary>
+	/// Command class to export to HTML.
+	/// </summary>
+	public class CmdExportHTML : ICommand
+	{
+		/// <summary>
+		/// Private constructor to inhibit instances.
+		/// </summary>
+		private CmdExportHTML()
+		{
+		}
+
+		#region Interface ICommand Members
+			/// <summary>
+			/// Runs the export on the view that issued the command; the target control must be a
+			/// Control_View hosted on a Form_Main, or the casts throw.
+			/// </summary>
+			public bool Execute(Target target, object[] aobjParams)
+			{
+				Form_Main Form_Main = (Form_Main)target.Control.FindForm();
+				Control_View Control_View = (Control_View)target.Control;
+
+				StreamWriter Writer = null;
+
+				String FilePath;
+
+				using (SaveFileDialog SaveFileDialog_File = new SaveFileDialog())
+				{
+					SaveFileDialog_File.Filter = "HTML Files (*.htm)|*.htm;*.html|All Files|*.*";
+					SaveFileDialog_File.Title = "Export to HTML";
+
+					if (SaveFileDialog_File.ShowDialog(Form_Main) == DialogResult.OK)
+					{
+						FilePath = SaveFileDialog_File.FileName;
+
+						try
+						{
+							// Passing false overwrites any existing file rather than appending to
+							// it.
+							Writer = new StreamWriter(FilePath, false);
+							HTMLTable HTMLTable = new HTMLTable(Control_View.CurrentSource, Writer, true);
+							HTMLTable.HeaderFontName = Control_View.HeaderFont.Name;
+							HTMLTable.BodyFontName = Control_View.ReportFont.Name;
+							HTMLTable.DisplayDataFormat = false;
+
+							// The writer must stay open until this task returns, because the
+							// finally block closes it straight after.
+							Form_Main.ExecuteBackgroundTask("Exporting to HTML", HTMLTable);
+
+							// Opens the containing folder, not the file; this is skipped if the
+							// export throws, but the writer is still closed.
+							Process.Start(System.IO.Path.GetDirectoryName(FilePath));
+						}
+						finally
+						{
+							// The null check covers a StreamWriter constructor that throws before
+							// assignment, such as for a path that cannot be opened.
+							if (Writer != null)
+							{
+								Writer.Close();
+								Writer = null;
+							}
+						}
+					}
+				}
+				// Brings the main form back to the front after the dialog, and after Explorer if
+				// it was opened; cancelling the dialog also lands here.
+				Form_Main.Activate();
+				return true;
+			}
+		#endregion Interface ICommand Members
+	}
+}

@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+using GalroRo.Products.TabularTextEditor.GUIControls;
+using GalroRo.Products.TabularTextEditor.GUIControls.Editors;
+using GalroRo.Interior.Forms;
+using GalroRo.Interior.Forms.Controls;
+
+namespace GalroRo.Products.TabularTextEditor.Events
+{
+    /// <summary>
+    /// The signature that handlers must match to be told that an editable row should be shown.
+    /// </summary>
+    public delegate void ShowEditableRowEventHandler(object sender, ShowEditableRowEventArgs e);
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Windows.Forms;
+
+namespace GalroRo.Products.TabularTextEditor.GUI.Editors
+{
+  public class EditorTime : EditorDateTime
+  {
+    #region Constructor
+
+    public EditorTime()
+    {
+      Format = DateTimePickerFormat.Time;
+      ShowUpDown = true;
+    }
+
+    #endregion
+    #region Properties
+
+	public override object CellValue
+	{
+		get
+		{
+			if(Checked)
+			{
+				// Only the time of day is kept; the date part is always DateTime.MinValue, so
+				// 14:30 comes back as 0001-01-01 14:30:00.
+				DateTime time = DateTime.MinValue;
+				return time.Add(Value.TimeOfDay);
+			}
+			else
+				return null;
+		}
+		set
+		{
+			if(value is DateTime?)
+			{
+				DateTime? tmVal = (DateTime?)value;
+				// A fixed date is used for the picker value because only its time of day is shown
+				// and read back.
+				DateTime time = new DateTime(2000,1,1);
+				Value = time.Add(tmVal.Value.TimeOfDay);
+				Checked = true;
+			}
+			else
+			{
+				Checked = false;
+			}
+		}
+	}
+
+	public override string CellValueFormated
+	{
+		get
+		{
+			if (Checked)
+			{
+				DateTime time = DateTime.MinValue;
+				time = time.Add(Value.TimeOfDay);
+				return time.ToString("yyyy-MM-dd HH:mm:ss");
+			}
+			else
+				return string.Empty;
+		}
+		set
+		{
+			DateTime dtVal;
+			// An unparsable string unchecks the picker; a parsable one sets the time but leaves
+			// Checked as it was.
+			if (DateTime.TryParse(value, out dtVal))
+			{
+				Value = new DateTime(2000, 1, 1).Add(dtVal.TimeOfDay);
+			}
+			else
+			{
+				Checked = false;
+			}
+		}
+	}
+    #endregion
+  }
+}
