@@ -1,0 +1,1 @@
+namespace GalroRo { internal static class BuildPlaceholder { } }
