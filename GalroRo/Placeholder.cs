@@ -1,1 +1,0 @@
-namespace GalroRo { internal static class BuildPlaceholder { } }
