@@ -8,5 +8,5 @@ args=(); for f in "$@"; do args+=("$(realpath -m -- "$f")"); done
 dotnet build TabularTextEditor/TabularTextEditor.csproj -nologo -v q -clp:ErrorsOnly >&2 || exit 1
 bash scripts/printer.sh >/dev/null 2>&1
 export PATH="$root/stubs/bin:$PATH" MONO_IOMAP=all
-run=(mono "$root/out/TabularTextEditor/TabularTextEditor.exe" "${args[@]}")
+run=(mono "$root/out/bin/TabularTextEditor.exe" "${args[@]}")
 if [ -n "${DISPLAY:-}" ]; then exec "${run[@]}"; else exec xvfb-run -a -s "-screen 0 1280x1024x24" "${run[@]}"; fi

@@ -142,12 +142,20 @@ namespace GalroRo.Interior.Settings
             return sbText.ToString();
         }
 
+        /// <summary>
+        /// Writes the children that hold a value somewhere below them. Nodes that a read through
+        /// AddPath merely created are left out, so reading does not count as a change.
+        /// </summary>
         private static void Node_Write(XmlWriter xwText, Setting setSource)
         {
             foreach (Setting setChild in setSource.Children.Values)
             {
                 string strValue = ValueToText(setChild.Value);
 
+                if (!Node_HasValue(setChild))
+                {
+                    continue;
+                }
                 xwText.WriteStartElement("Setting");
                 xwText.WriteAttributeString("Name", setChild.Name);
                 if (strValue != null)
@@ -157,6 +165,22 @@ namespace GalroRo.Interior.Settings
                 Node_Write(xwText, setChild);
                 xwText.WriteEndElement();
             }
+        }
+
+        private static bool Node_HasValue(Setting setNode)
+        {
+            if (setNode.Value != null)
+            {
+                return true;
+            }
+            foreach (Setting setChild in setNode.Children.Values)
+            {
+                if (Node_HasValue(setChild))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         #endregion

@@ -1,0 +1,9 @@
+namespace GalroRo.ApplicationCore.Common.ApplicationPromptOptions
+{
+    /// <summary>
+    /// Callers import this namespace but use no type from it; this keeps the namespace declared.
+    /// </summary>
+    internal static class NamespacePlaceholder
+    {
+    }
+}
