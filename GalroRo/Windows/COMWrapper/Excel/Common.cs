@@ -1,0 +1,9 @@
+namespace GalroRo.Windows.COMWrapper.Excel
+{
+    /// <summary>
+    /// Base of every Excel wrapper interface.
+    /// </summary>
+    public interface Common
+    {
+    }
+}

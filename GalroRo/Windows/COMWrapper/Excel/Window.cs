@@ -1,0 +1,9 @@
+using System;
+
+namespace GalroRo.Windows.COMWrapper.Excel
+{
+    public interface Window : Common, IDisposable
+    {
+        bool FreezePanes { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace GalroRo.Windows.COMWrapper.Excel
+{
+    public interface Workbook : Common, IDisposable
+    {
+        Worksheets Worksheets { get; }
+    }
+}

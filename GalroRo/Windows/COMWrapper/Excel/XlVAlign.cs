@@ -1,0 +1,10 @@
+namespace GalroRo.Windows.COMWrapper.Excel
+{
+    /// <summary>
+    /// Excel's constants (the values its type library gives).
+    /// </summary>
+    public enum XlVAlign
+    {
+        xlTop = -4160
+    }
+}
