@@ -60,7 +60,7 @@ namespace GalroRo.Products.TabularTextEditorExtensions
 
         private void lbExtensions_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!_bUpdateingExts)
+            if (!_bUpdateingExts && lbExtensions.SelectedItem != null)
             {
                 // The outgoing extension's tokens are saved before the new one loads; without
                 // this, edits are lost on switching.
@@ -134,7 +134,8 @@ namespace GalroRo.Products.TabularTextEditorExtensions
             string sExtension = CleanExtension(strExtension);
             if (sExtension.Length > 0)
             {
-                if (!lbExtensions.Items.Contains(sExtension))
+                tbExtension.Text = sExtension;
+                if (lbExtensions.FindStringExact(sExtension) < 0)
                 {
                     lbExtensions.Items.Add(sExtension);
                 }
@@ -205,7 +206,7 @@ namespace GalroRo.Products.TabularTextEditorExtensions
                     {
                         string sExt = CleanExtension(sExtension);
 
-                        if (!lbExtensions.Items.Contains(sExt))
+                        if (lbExtensions.FindStringExact(sExt) < 0)
                         {
                             lbExtensions.Items.Add(sExt);
                         }
@@ -323,6 +324,7 @@ namespace GalroRo.Products.TabularTextEditorExtensions
                 stgAssociations["FieldSeparate"] = textDelimeterControl.FieldSeparate;
                 stgAssociations["HasHeader"] = textDelimeterControl.HasHeader;
                 
+                _ssTTEApp.Save();
                 ExecutionContext.Current.SaveSettings();
             }
         }
