@@ -58,7 +58,7 @@ namespace GalroRo.Interior.Data.Gui
 			// pbEditField_SetValue, or the grid row reads and writes nothing. The set is rebuilt
 			// whenever EditMode is assigned.
 			_pbEditField.Properties.Add(new PropertySpec("Column Name", typeof(string), "Names", "The actual name of the field in the data source."));
-			_pbEditField.Properties.Add(new PropertySpec("Type", typeof(TypeCode), "Data Type", "The type of data this field contains."));
+			_pbEditField.Properties.Add(new PropertySpec("Type", typeof(FieldType), "Data Type", "The type of data this field contains."));
 			_pbEditField.Properties.Add(new PropertySpec("Size", typeof(int), "Data Type", "The size of data this field contains."));
 			_pbEditField.Properties.Add(new PropertySpec("Auto Increment", typeof(bool), "Data Type", "Add step to this field for every new record starting at sees."));
 			_pbEditField.Properties.Add(new PropertySpec("Auto Increment Seed", typeof(long), "Data Type", "Auto Increment seed."));
@@ -264,7 +264,7 @@ namespace GalroRo.Interior.Data.Gui
 					}
 					break;
 
-				case Table.FieldChangeArgs.Action.Deleted:
+				case Table.FieldChangeArgs.Action.Removed:
 					if (lviField != null)
 					{
 						lviField.Remove();
@@ -286,7 +286,7 @@ namespace GalroRo.Interior.Data.Gui
 			_pbEditField.Properties.Clear();
 
 			_pbEditField.Properties.Add(new PropertySpec("Column Name", typeof(string), "Names", "The actual name of the field in the data source."));
-			if (_emEditMode != EditType.Simple) _pbEditField.Properties.Add(new PropertySpec("Type", typeof(TypeCode), "Data Type", "The type of data this field contains."));
+			if (_emEditMode != EditType.Simple) _pbEditField.Properties.Add(new PropertySpec("Type", typeof(FieldType), "Data Type", "The type of data this field contains."));
 			if (_emEditMode != EditType.Simple) _pbEditField.Properties.Add(new PropertySpec("Size", typeof(int), "Data Type", "The size of data this field contains."));
 			if (_emEditMode != EditType.Simple) _pbEditField.Properties.Add(new PropertySpec("Auto Increment", typeof(bool), "Data Type", "Add step to this field for every new record starting at sees."));
 			if (_emEditMode != EditType.Simple) _pbEditField.Properties.Add(new PropertySpec("Auto Increment Seed", typeof(long), "Data Type", "Auto Increment seed."));

@@ -168,9 +168,10 @@ namespace GalroRo.Interior.Data.DataHelper
                             }
                             else
                             {
-                                // The column's database type name must parse as a DbType member,
-                                // ignoring case, or Enum.Parse throws.
-                                _pcDataValues.Add(strName, (DbType)Enum.Parse(typeof(DbType), rdrOutput.GetDataTypeName(intRetrunField), true)).Value = rdrOutput.GetValue(intRetrunField);
+                                // The DbType is named after the column's .NET type code (Int32,
+                                // String, Decimal ...); the database's own type names are not DbType
+                                // names.
+                                _pcDataValues.Add(strName, (DbType)Enum.Parse(typeof(DbType), Type.GetTypeCode(rdrOutput.GetFieldType(intRetrunField)).ToString(), true)).Value = rdrOutput.GetValue(intRetrunField);
                             }
                             intRetrunField++;
                         }

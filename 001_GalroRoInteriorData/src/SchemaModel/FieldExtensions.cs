@@ -8,7 +8,7 @@ namespace GalroRo.Interior.Data.SchemaModel
         /// Groups column types into broad families; anything not listed, including Unknown, maps to
         /// Unknown.
         /// </summary>
-        public static FieldTypeOrientation GetFieldOrientation( FieldType ftConvert )
+        public static FieldTypeOrientation GetFieldOrientation( this FieldType ftConvert )
             {
             switch( ftConvert)
                 {
@@ -47,7 +47,7 @@ namespace GalroRo.Interior.Data.SchemaModel
                 }
             }
 
-        public static FieldTypeOrientation GetTypeOrientation(Type typConvert)
+        public static FieldTypeOrientation GetTypeOrientation(this Type typConvert)
             {
             // GetTypeCode cannot tell Guid or arrays apart (they report Object), so those are
             // checked by type after the switch.
@@ -85,7 +85,7 @@ namespace GalroRo.Interior.Data.SchemaModel
 
 
         //helpers
-        public static FieldType TypeToFieldType(Type typConvert )
+        public static FieldType TypeToFieldType(this Type typConvert )
             {
             switch( Type.GetTypeCode(typConvert))
                 {
@@ -136,7 +136,7 @@ namespace GalroRo.Interior.Data.SchemaModel
         /// Returns null for Unknown or any unlisted value, so callers must check before using the
         /// type.
         /// </summary>
-        public static Type FieldTypeToType(FieldType ftConvert)
+        public static Type FieldTypeToType(this FieldType ftConvert)
             {
             switch( ftConvert )
                 {

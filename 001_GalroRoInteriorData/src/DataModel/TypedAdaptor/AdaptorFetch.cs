@@ -192,7 +192,6 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
 		internal virtual void CreateCommands (CommandFactory cfFactory)
 		{
 			_cmdSelect = cfFactory.CreateCommand (GetSelectSQL(), UsingStoredProceedures);
-			_cmdSelect.Prepare();
 		}
 
 		#endregion

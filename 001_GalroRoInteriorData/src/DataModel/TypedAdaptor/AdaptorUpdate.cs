@@ -7,7 +7,7 @@ using GalroRo.Interior.Data.DataModel.Record;
 namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
 {
     /// <summary>
-    /// Saves objects through three prepared commands: insert, update and delete. The commands are
+    /// Saves objects through three commands: insert, update and delete. The commands are
     /// bound to a connection and transaction only between BeginUpdate and EndUpdate.
     /// </summary>
     public abstract class AdaptorUpdate<TObject> : AdaptorFetch<TObject>
@@ -33,7 +33,6 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
                 if (acsObject.HaveAutoFields)
                 {
                     _cmdIdentity = this.Source.Factory.CreateIdentityCommand();
-                    _cmdIdentity.Prepare();
                 }
             }
         }
@@ -178,12 +177,10 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
         /// </summary>
         internal override void CreateCommands(CommandFactory cfFactory)
         {
+            base.CreateCommands(cfFactory);
             _cmdUpdate = cfFactory.CreateCommand(GetUpdateSQL(), this.UsingStoredProceedures);
             _cmdInsert = cfFactory.CreateCommand(GetInsertSQL(), this.UsingStoredProceedures);
             _cmdDelete = cfFactory.CreateCommand(GetDeleteSQL(), this.UsingStoredProceedures);
-            _cmdUpdate.Prepare();
-            _cmdInsert.Prepare();
-            _cmdDelete.Prepare();
         }
         private void BeginUpdate(ScopeInstance siConn)
         {

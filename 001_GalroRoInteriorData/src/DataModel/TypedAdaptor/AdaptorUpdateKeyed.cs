@@ -42,7 +42,6 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
                 if (dcaKey.HaveAutoFields || dcaObject.HaveAutoFields)
                 {
                     _cmdIdentity = Source.Factory.CreateIdentityCommand();
-                    _cmdIdentity.Prepare();
                 }
             }
         }
@@ -166,18 +165,16 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
         protected virtual Boolean FetchIdentityAfterInsert { get { return true; } }
 
         /// <summary>
-        /// The commands are built and prepared once; they are bound to a connection only between
-        /// BeginUpdate and EndUpdate.
+        /// The commands are built once; they are bound to a connection only between BeginUpdate and
+        /// EndUpdate.
         /// </summary>
         internal override void CreateCommands(CommandFactory cfFactory)
         {
+            base.CreateCommands(cfFactory);
+
             _cmdUpdate = cfFactory.CreateCommand(this.GetUpdateSQL(), this.UsingStoredProceedures);
             _cmdInsert = cfFactory.CreateCommand(this.GetInsertSQL(), this.UsingStoredProceedures);
             _cmdDelete = cfFactory.CreateCommand(this.GetDeleteSQL(), this.UsingStoredProceedures);
-
-            _cmdUpdate.Prepare();
-            _cmdInsert.Prepare();
-            _cmdDelete.Prepare();
         }
         /// <summary>
         /// Every command, including identity, must share the scope's connection and transaction so
@@ -203,7 +200,7 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
         }
 
         /// <summary>
-        /// Detaches the commands so the prepared objects hold no connection between saves.
+        /// Detaches the commands so the command objects hold no connection between saves.
         /// </summary>
         private void EndUpdate()
         {
@@ -249,7 +246,7 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
             }
 
             // This must run after EndRead, because the identity query uses the same connection.
-            this.IdentityProcess(macUpdate,toUpdate);
+            this.IdentityProcess(macUpdate,toUpdate,tkTarget);
             
             toUpdate.Key = tkTarget;
             macUpdate.Insert.ObjectSaved(toUpdate);
@@ -280,7 +277,7 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
 
             macUpdate.Update.ObjectSaved(toUpdate);
         }
-        private void IdentityProcess(MacroUpdate macUpdate,TObject toUpdate)
+        private void IdentityProcess(MacroUpdate macUpdate,TObject toUpdate,TKey tkTarget)
         {
             if (_cmdIdentity != null)
             {
@@ -290,7 +287,7 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
                 // other type throws.
                 decValue = (Decimal)_cmdIdentity.ExecuteScalar();
 
-                macUpdate.AutoFieldsLoad(toUpdate, decValue);
+                macUpdate.AutoFieldsLoad(toUpdate, tkTarget, decValue);
             }
         }
 

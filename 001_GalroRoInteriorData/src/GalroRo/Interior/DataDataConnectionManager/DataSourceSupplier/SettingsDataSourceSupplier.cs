@@ -5,10 +5,10 @@ using GalroRo.Interior.Data;
 using GalroRo.Interior.Data.DataConnectionManager;
 using GalroRo.Interior.Data.DataConnectionManager.DataSourceSupplier;
 using GalroRo.Interior.Data.DataModel;
-using GalroRo.Interior.DataDataConnectionManager.SettingsSpecialised;
+using GalroRo.Interior.Data.DataConnectionManager.SettingsSpecialised;
 
 
-namespace GalroRo.Interior.DataDataConnectionManager.DataSourceSupplier
+namespace GalroRo.Interior.Data.DataConnectionManager.DataSourceSupplier
 {
     /// <summary>
     /// Reads the connection details for a data source from the child setting that has the requested
