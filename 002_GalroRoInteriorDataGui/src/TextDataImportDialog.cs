@@ -422,7 +422,7 @@ namespace GalroRo.Interior.Data.Gui
 			taTokens[TokenArray.TokenID.RecordClose] = Regex.Unescape(textDelimeterControl.RecordClose);
 			taTokens[TokenArray.TokenID.FieldOpen] = Regex.Unescape(textDelimeterControl.FieldOpen);
 			taTokens[TokenArray.TokenID.FieldClose] = Regex.Unescape(textDelimeterControl.FieldClose);
-			taTokens[TokenArray.TokenID.FieldSeparate] = Regex.Unescape(textDelimeterControl.FieldSeparate);
+			taTokens[TokenArray.TokenID.FieldSeparator] = Regex.Unescape(textDelimeterControl.FieldSeparate);
 			return taTokens;
 		}
 
