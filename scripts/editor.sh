@@ -7,6 +7,6 @@ root=$(pwd)
 args=(); for f in "$@"; do args+=("$(realpath -m -- "$f")"); done
 dotnet build TabularTextEditor/TabularTextEditor.csproj -nologo -v q -clp:ErrorsOnly >&2 || exit 1
 bash scripts/printer.sh >/dev/null 2>&1
-export PATH="$root/stubs/bin:$PATH" MONO_IOMAP=all
+. scripts/xdgopen.sh || exit 1
 run=(mono "$root/out/bin/TabularTextEditor.exe" "${args[@]}")
 if [ -n "${DISPLAY:-}" ]; then exec "${run[@]}"; else exec xvfb-run -a -s "-screen 0 1280x1024x24" "${run[@]}"; fi

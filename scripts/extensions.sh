@@ -4,6 +4,6 @@
 cd "$(dirname "$0")/.."
 root=$(pwd)
 dotnet build TabularTextEditorExtensions/TabularTextEditorExtensions.csproj -nologo -v q -clp:ErrorsOnly >&2 || exit 1
-export PATH="$root/stubs/bin:$PATH" MONO_IOMAP=all
+. scripts/xdgopen.sh || exit 1
 run=(mono "$root/out/bin/TabularTextEditorExtensions.exe" "$@")
 if [ -n "${DISPLAY:-}" ]; then exec "${run[@]}"; else exec xvfb-run -a -s "-screen 0 1280x1024x24" "${run[@]}"; fi

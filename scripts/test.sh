@@ -2,7 +2,8 @@
 # Builds everything and runs the tests under mono in Xvfb; ends with "N passed, N failed".
 set -uo pipefail
 cd "$(dirname "$0")/.."
-export MONO_IOMAP=all
+root=$(pwd)
+. scripts/xdgopen.sh || { echo "0 passed, 1 failed"; exit 1; }
 # The test project references every project, so this builds them all.
 dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || { echo "0 passed, 1 failed"; exit 1; }
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
