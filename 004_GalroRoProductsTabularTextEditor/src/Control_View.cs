@@ -7,24 +7,18 @@ using GalroRo.Interior.Extensions;
 using GalroRo.Interior.Forms.CommandStructure;
 using GalroRo.Products.TabularTextEditor.GUI.DataGrid;
 using GalroRo.Products.TabularTextEditor.GUI.Editors;
-using GalroRo.Products.TabularTextEditor.GUI.Events;
 using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
 using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
-using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.RowSort;
+using static GalroRo.Products.TabularTextEditor.Reporting.ReportSource.RowSort;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using GalroRo.Interior.Logging;
 using DataGridView = System.Windows.Forms.DataGridView;
-using DataGridViewSelectedCellCollection = GalroRo.Products.TabularTextEditor.GUI.DataGrid.DataGridViewSelectedCellCollection;
-using DataGridViewSelectedColumnCollection = GalroRo.Products.TabularTextEditor.GUI.DataGrid.DataGridViewSelectedColumnCollection;
-using DataGridViewSelectedRowCollection = GalroRo.Products.TabularTextEditor.GUI.DataGrid.DataGridViewSelectedRowCollection;
 using Selection = GalroRo.Products.TabularTextEditor.GUI.DataGrid.Selection;
 using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
-using GalroRo.Products.TabularTextEditor.Reporting.Behavior;
 using GalroRo.Products.TabularTextEditor.Events;
 using GalroRo.Products.TabularTextEditor.Reporting.Events;
-using GalroRo.Products.TabularTextEditor.Targets;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport;
 using GalroRo.Interior.Forms.Controls;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
@@ -150,7 +144,7 @@ namespace GalroRo.Products.TabularTextEditor
 			        this.btnClose.FlatAppearance.MouseOverBackColor = System.Drawing.SystemColors.GradientInactiveCaption;
 			        this.btnClose.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 			        this.btnClose.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			        this.btnClose.Image = ((System.Drawing.Image)(_imageHolder.GetObject("btnClose.Image")));
+			        this.btnClose.Image = new System.Drawing.Bitmap(16, 16);
 			        this.btnClose.Location = new System.Drawing.Point(537, 8);
 			        this.btnClose.Margin = new System.Windows.Forms.Padding(0);
 			        this.btnClose.Name = "btnClose";
@@ -1494,14 +1488,14 @@ namespace GalroRo.Products.TabularTextEditor
                         dgReport.Columns.Insert(e.Index, ColumnStyles_CreateViewColumn(e.Index));
                         ColumnStyles_ReReferenceColumns();
                         break;
-                    case ColumnChangeType.Removed:
+                    case ColumnChangeType.Removing:
                         dgReport.Columns.RemoveAt(e.Index);
                         ColumnStyles_ReReferenceColumns();
                         break;
-                    case ColumnChangeType.Updated:
+                    case ColumnChangeType.Changed:
                         ColumnStyles_UpdateViewColumn(dgReport.Columns[e.Index], e.Index);
                         break;
-                    case ColumnChangeType.Reloaded:
+                    case ColumnChangeType.Reset:
                         // A reload rebuilds every column and drops cached heights.
                         ColumnStyles_Reload();
                         RowHeights_ClearCached();

@@ -10,6 +10,7 @@ using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewFilter;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Targets;
 
 using GalroRo.Interior.Forms.CommandStructure;
+using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
 
 namespace GalroRo.Products.TabularTextEditor
 {

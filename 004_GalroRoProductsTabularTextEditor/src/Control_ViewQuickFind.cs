@@ -1,7 +1,6 @@
 using System;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
-using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Data;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 using System.Drawing;
 

@@ -3,6 +3,7 @@ using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 using System.Windows.Forms;
 using System.Drawing;
+using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
 
 namespace GalroRo.Products.TabularTextEditor
 {

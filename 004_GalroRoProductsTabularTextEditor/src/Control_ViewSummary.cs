@@ -17,7 +17,6 @@ using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
-using GalroRo.Products.TabularTextEditor.Resources;
 
 namespace GalroRo.Products.TabularTextEditor
 {
@@ -411,7 +410,7 @@ namespace GalroRo.Products.TabularTextEditor
 			}
 
 			//Perform a sort on the source
-			((Reporting.ReportSource.Views.View)_TypedSource).Rows.Sort.SetFromColumn(cValueIndex, RowSort.Direction.Normal);
+			((Reporting.ReportSource.Views.View)_TypedSource).Rows.Sort.SetFromColumn(cValueIndex, RowSort.Direction.Ascending);
 
 			EndLargeUpdate();
 
@@ -564,31 +563,33 @@ namespace GalroRo.Products.TabularTextEditor
 					_tblSummary.Columns.Clear();
 
 					_tblSummary.Columns.Add("Name", cSource);
-					_tblSummary.Columns.Add("Count", Column.ColumnType.Int64);
-					_tblSummary.Columns.Add("Filled", Column.ColumnType.Int64);
-					_tblSummary.Columns.Add("Empty", Column.ColumnType.Int64);
+					_tblSummary.Columns.Add("Count", Column.ColumnType.Number);
+					_tblSummary.Columns.Add("Filled", Column.ColumnType.Number);
+					_tblSummary.Columns.Add("Empty", Column.ColumnType.Number);
 
 					switch (cValue.OutputType)
 					{
 						case Column.ColumnType.Boolean:
-						case Column.ColumnType.String:
+						case Column.ColumnType.Text:
+						case Column.ColumnType.Date:
+						case Column.ColumnType.Time:
 						case Column.ColumnType.DateTime:
 							_tblSummary.Columns.Add("Minimum", cValue);
 							_tblSummary.Columns.Add("Maximum", cValue);
 							break;
-						case Column.ColumnType.Int32:
+						case Column.ColumnType.Currency:
+						case Column.ColumnType.Percent:
 						case Column.ColumnType.Decimal:
-						case Column.ColumnType.Int64:
-						case Column.ColumnType.Double:
+						case Column.ColumnType.Number:
 							_tblSummary.Columns.Add("Minimum", cValue);
 							_tblSummary.Columns.Add("Maximum", cValue);
 
-							// An Int64 average gets a Double column shown to at most three
+							// A Number average gets a Decimal column shown to at most three
 							// decimals, so 7 over 2 shows as 3.5. Other numeric types average in
 							// their own type.
-							if (cValue.OutputType == Column.ColumnType.Int64)
+							if (cValue.OutputType == Column.ColumnType.Number)
 							{
-								_tblSummary.Columns.Add("Average", Column.ColumnType.Double);
+								_tblSummary.Columns.Add("Average", Column.ColumnType.Decimal);
 								_tblSummary.Columns["Average"].Format = "0.###";
 							}
 							else
@@ -597,10 +598,6 @@ namespace GalroRo.Products.TabularTextEditor
 							}
 
 							_tblSummary.Columns.Add("Total", cValue.OutputType);
-							break;
-						// Colour values get only Count, Filled and Empty.
-						case Column.ColumnType.ColourARGB:
-						case Column.ColumnType.ColourRGB:
 							break;
 					}
 

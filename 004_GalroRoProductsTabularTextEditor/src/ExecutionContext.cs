@@ -30,7 +30,7 @@ namespace GalroRo.Products.TabularTextEditor
         {
             // Excel availability is checked once at construction and cached for the life of the
             // context.
-            _bExcelInstalled = Excel.Instance.IsAvailable();
+            _bExcelInstalled = GalroRo.Windows.COMWrapper.Excel.Instance.IsAvailable();
         }
         /// <summary>
         /// Provide access to details globals.

@@ -246,7 +246,7 @@ namespace GalroRo.Products.TabularTextEditor
                         SetCurrentField(lviField);
                     }
                     break;
-                case ColumnChangeType.Deleted:
+                case ColumnChangeType.Removing:
                     if (lviField != null) lviField.Remove();
                     break;
             }
@@ -329,15 +329,15 @@ namespace GalroRo.Products.TabularTextEditor
             _pbEditField.Properties.Add(psName);
             _pbEditField.Properties.Add(new PropertySpec("Type", typeof(Column.ColumnType), "Data", "The type of data this column contains."));
             // A mixed-type selection yields null here, so neither Width/Wrap nor Format is
-            // offered. String columns get Width and Wrap; other types get Format.
+            // offered. Text columns get Width and Wrap; other types get Format.
             if (enmFieldType.HasValue)
             {
-                if (enmFieldType == Column.ColumnType.String && enmFieldType.HasValue)
+                if (enmFieldType == Column.ColumnType.Text && enmFieldType.HasValue)
                 {
                     _pbEditField.Properties.Add(new PropertySpec("Width", typeof(Nullable<Int32>), "Display", "The width of the displayed column."));
                     _pbEditField.Properties.Add(new PropertySpec("Wrap", typeof(bool), "Display", "Whether or not to allow the displayed data to wrap."));
                 }
-                if (enmFieldType != Column.ColumnType.String || !enmFieldType.HasValue)
+                if (enmFieldType != Column.ColumnType.Text || !enmFieldType.HasValue)
                 {
                     _pbEditField.Properties.Add(new PropertySpec("Format", typeof(string), "Display", "The formating of the displayed data."));
                 }

@@ -233,31 +233,30 @@ namespace GalroRo.Products.TabularTextEditor
             // Note that we are updateing filter information
             bUpdateingFilter = true;
 
-            // With no column the list stays empty. Any is always the first entry, and the only one
+            // With no column the list stays empty. Equal is always the first entry, and the only one
             // for Boolean and unlisted types.
             if (Column != null)
             {
                 // All types have these comparisons
-                lstentComparisons.Add(new ListEntry(Filter.Comparison.Any));
+                lstentComparisons.Add(new ListEntry(Filter.Comparison.Equal));
                 // Determine what Column type we cretae a source for
                 switch (Column.OutputType)
                 {
                     // Strings get no Between, so CreateControls never builds an upper box for
                     // them.
-                    case Column.ColumnType.String:
-                        lstentComparisons.Add(new ListEntry(Filter.Comparison.Contains));
-                        lstentComparisons.Add(new ListEntry(Filter.Comparison.BeginsWith));
-                        lstentComparisons.Add(new ListEntry(Filter.Comparison.EndsWith));
+                    case Column.ColumnType.Text:
+                        lstentComparisons.Add(new ListEntry(Filter.Comparison.Contain));
+                        lstentComparisons.Add(new ListEntry(Filter.Comparison.Start_With));
+                        lstentComparisons.Add(new ListEntry(Filter.Comparison.End_With));
                         break;
                     case Column.ColumnType.Date:
                     case Column.ColumnType.Time:
                     case Column.ColumnType.DateTime:
-                    case Column.ColumnType.Integer:
-                    case Column.ColumnType.Double:
-                    case Column.ColumnType.Money:
-                    case Column.ColumnType.Duration:
-                        lstentComparisons.Add(new ListEntry(Filter.Comparison.EqualTo));
-                        lstentComparisons.Add(new ListEntry(Filter.Comparison.GreaterThan));
+                    case Column.ColumnType.Number:
+                    case Column.ColumnType.Decimal:
+                    case Column.ColumnType.Currency:
+                    case Column.ColumnType.Percent:
+                        lstentComparisons.Add(new ListEntry(Filter.Comparison.Greater_than));
                         lstentComparisons.Add(new ListEntry(Filter.Comparison.Between));
                         break;
                     default:
@@ -308,7 +307,7 @@ namespace GalroRo.Products.TabularTextEditor
             {
                 switch (Column.OutputType)
                 {
-                    case Column.ColumnType.String:
+                    case Column.ColumnType.Text:
                         cntlValueLower = new TextBox();
                         cntlValueLower.Width = 250;
                         break;
@@ -352,10 +351,10 @@ namespace GalroRo.Products.TabularTextEditor
                             dtpDateLower.ShowCheckBox = true;
                         }
                         break;
-                    case Column.ColumnType.Integer:
-                    case Column.ColumnType.Double:
-                    case Column.ColumnType.Money:
-                    case Column.ColumnType.Duration:
+                    case Column.ColumnType.Number:
+                    case Column.ColumnType.Decimal:
+                    case Column.ColumnType.Currency:
+                    case Column.ColumnType.Percent:
                         TextBox txtValueLower = new TextBox();
                         cntlValueLower = txtValueLower;
                         cntlValueLower.Width = 100;
@@ -529,7 +528,7 @@ namespace GalroRo.Products.TabularTextEditor
 
                 switch (Column.OutputType)
                 {
-                    case Column.ColumnType.String:
+                    case Column.ColumnType.Text:
                         TextBox txtTarget = cntlTarget as TextBox;
                         if (objValue != null)
                         {
@@ -573,10 +572,10 @@ namespace GalroRo.Products.TabularTextEditor
                             dtpTargetTime.Checked = false;
                         }
                         break;
-                    case Column.ColumnType.Integer:
-                    case Column.ColumnType.Double:
-                    case Column.ColumnType.Money:
-                    case Column.ColumnType.Duration:
+                    case Column.ColumnType.Number:
+                    case Column.ColumnType.Decimal:
+                    case Column.ColumnType.Currency:
+                    case Column.ColumnType.Percent:
                         TextBox txtNumberTarget = cntlTarget as TextBox;
                         if (objValue != null)
                         {
@@ -617,7 +616,7 @@ namespace GalroRo.Products.TabularTextEditor
             {
                 switch (Column.OutputType)
                 {
-                    case Column.ColumnType.String:
+                    case Column.ColumnType.Text:
                         TextBox txtTarget = cntlTarget as TextBox;
 
                         objValue = txtTarget.Text;
@@ -647,10 +646,10 @@ namespace GalroRo.Products.TabularTextEditor
                             objValue = null;
                         }
                         break;
-                    case Column.ColumnType.Integer:
-                    case Column.ColumnType.Double:
-                    case Column.ColumnType.Money:
-                    case Column.ColumnType.Duration:
+                    case Column.ColumnType.Number:
+                    case Column.ColumnType.Decimal:
+                    case Column.ColumnType.Currency:
+                    case Column.ColumnType.Percent:
                         TextBox txtNumberTarget = cntlTarget as TextBox;
                         // The column parses the text. The result for text it cannot parse is
                         // whatever ParseValue returns.

@@ -1,6 +1,7 @@
 using System;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using System.Windows.Forms;
+using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
 
 namespace GalroRo.Products.TabularTextEditor
 {

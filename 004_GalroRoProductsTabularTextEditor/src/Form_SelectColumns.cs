@@ -144,7 +144,7 @@ namespace GalroRo.Products.TabularTextEditor
             this.lvColumns.Size = new Size(344, 247);
             this.lvColumns.TabIndex = 1;
             this.lvColumns.UseCompatibleStateImageBehavior = false;
-            this.lvColumns.View = View.Details;
+            this.lvColumns.View = System.Windows.Forms.View.Details;
             this.lvColumns.ItemCheck += new ItemCheckEventHandler(this.lvColumns_ItemCheck);
             this.lvColumns.SelectedIndexChanged += new EventHandler(this.lvColumns_SelectedIndexChanged);
             // 
@@ -538,7 +538,7 @@ namespace GalroRo.Products.TabularTextEditor
         {
             switch (e.Change)
             {
-                case GalroRo.Products.TabularTextEditor.Reporting.Events.ColumnViewChangeType.InsertItem:
+                case GalroRo.Products.TabularTextEditor.Reporting.Events.ColumnViewChangeType.Added:
                 {
                     ColumnView cvInsert = _cvcView[e.Index];
                     ListViewItem lviItem = new ListViewItem(cvInsert.Column.DataName);
@@ -557,19 +557,19 @@ namespace GalroRo.Products.TabularTextEditor
                     lvColumns.Items.Insert(e.Index, lviItem);
                     break;
                 }
-                case GalroRo.Products.TabularTextEditor.Reporting.Events.ColumnViewChangeType.RemoveItem:
+                case GalroRo.Products.TabularTextEditor.Reporting.Events.ColumnViewChangeType.Removing:
                 {
                     lvColumns.Items.RemoveAt(e.Index);
                     break;
                 }
-                case GalroRo.Products.TabularTextEditor.Reporting.Events.ColumnViewChangeType.ChangeItem:
+                case GalroRo.Products.TabularTextEditor.Reporting.Events.ColumnViewChangeType.Changed:
                 {
                     ListViewItem ltvChange = lvColumns.Items[e.Index];
                     UpdateField(ltvChange);
                     break;
                 }
 
-                case GalroRo.Products.TabularTextEditor.Reporting.Events.ColumnViewChangeType.Clear:
+                case GalroRo.Products.TabularTextEditor.Reporting.Events.ColumnViewChangeType.Reset:
                 {
                     ReloadAll();
                     break;

@@ -623,9 +623,9 @@ namespace GalroRo.Products.TabularTextEditor
 			tblPreview.Name = "Preview";
 
 			tblPreview.Columns.BeginEdit();
-			tblPreview.Columns.Add("Name", Column.ColumnType.StringType);
-			tblPreview.Columns.Add("Date", Column.ColumnType.DateTimeType);
-			tblPreview.Columns.Add("Number", Column.ColumnType.DecimalType);
+			tblPreview.Columns.Add("Name", Column.ColumnType.Text);
+			tblPreview.Columns.Add("Date", Column.ColumnType.DateTime);
+			tblPreview.Columns.Add("Number", Column.ColumnType.Decimal);
 			tblPreview.Columns.EndEdit();
 
 			Row row = tblPreview.CreateRow();

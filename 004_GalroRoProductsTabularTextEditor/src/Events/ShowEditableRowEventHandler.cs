@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using GalroRo.Products.TabularTextEditor.GUIControls;
-using GalroRo.Products.TabularTextEditor.GUIControls.Editors;
 using GalroRo.Interior.Forms;
 using GalroRo.Interior.Forms.Controls;
 

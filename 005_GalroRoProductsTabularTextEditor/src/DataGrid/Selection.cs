@@ -7,6 +7,7 @@ using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using GalroRo.Products.TabularTextEditor.GUI.Interfaces;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
+using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
 
 namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
 {
@@ -21,7 +22,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
         private CellRect _crBounds;
         private int _intCellCount;
         private bool _bRefresh = true;
-        private CellBlock.Shape _cbsBlockShape = CellBlock.Shape.Empty;
+        private CellBlock.Shape _cbsBlockShape = CellBlock.Shape.None;
 
         public Selection(DataGridView dgvSource, ICellSource rsSource)
         {
@@ -155,7 +156,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
 
         public ISelectionIterator CreateIterator()
         {
-            if (BlockShape == CellBlock.Shape.Unaligned)
+            if (BlockShape == CellBlock.Shape.Random)
             {
                 return new SelectionIteratorCells(this, true);
             }
@@ -187,7 +188,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
                 _bRefresh = false;
 
                 _intCellCount = _dgvSource.GetCellCount(DataGridViewElementStates.Selected);
-                _cbsBlockShape = CellBlock.Shape.Empty;
+                _cbsBlockShape = CellBlock.Shape.None;
 
                 if (_intCellCount == 0)
                 {
@@ -218,7 +219,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
                         _cbsBlockShape = CellBlock.Shape.Single;
                     }
 
-                    if (_cbsBlockShape == CellBlock.Shape.Empty)
+                    if (_cbsBlockShape == CellBlock.Shape.None)
                     {
                         if (_intCellCount > 1)
                         {
@@ -239,7 +240,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
                         }
                     }
 
-                    if (_cbsBlockShape == CellBlock.Shape.Empty)
+                    if (_cbsBlockShape == CellBlock.Shape.None)
                     {
                         // The bounds start from the extremes so that the first cell sets all four
                         // edges.
@@ -263,7 +264,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
                         }
                         else
                         {
-                            _cbsBlockShape = CellBlock.Shape.Unaligned;
+                            _cbsBlockShape = CellBlock.Shape.Random;
                         }
                     }
 

@@ -440,19 +440,19 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
             if (ListChanged != null)
             {
                 ListChangedEventArgs lce = null;
-                // Only Add, Remove and Clear are mapped. Any other change type leaves lce null and
+                // Only Added, Removed and Reset are mapped. Any other change type leaves lce null and
                 // raises nothing.
                 switch (e.Change)
                 {
-                    case RowChangeType.Add:
+                    case RowChangeType.Added:
                         // e.Index is passed through unchanged, so it must be the row's position in
                         // the view as the grid sees it.
                         lce = new ListChangedEventArgs(ListChangedType.ItemAdded, e.Index);
                         break;
-                    case RowChangeType.Remove:
+                    case RowChangeType.Removed:
                         lce = new ListChangedEventArgs(ListChangedType.ItemDeleted, e.Index);
                         break;
-                    case RowChangeType.Clear:
+                    case RowChangeType.Reset:
                         // After a Clear no single index describes the change, so grids get a Reset
                         // with index -1 and reload everything.
                         lce = new ListChangedEventArgs(ListChangedType.Reset, -1);

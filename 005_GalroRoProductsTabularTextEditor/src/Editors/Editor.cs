@@ -35,13 +35,13 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
 
       switch (ctEdit)
       {
-        case Column.ColumnType.String:
+        case Column.ColumnType.Text:
           return typeof(EditorText);
-        case Column.ColumnType.Long:
+        case Column.ColumnType.Number:
           return typeof(EditorNumber);
-        case Column.ColumnType.Double:
+        case Column.ColumnType.Decimal:
         case Column.ColumnType.Currency:
-        case Column.ColumnType.Numeric:
+        case Column.ColumnType.Percent:
           return typeof(EditorDecimal);
         case Column.ColumnType.Time:
           return typeof(EditorTime);

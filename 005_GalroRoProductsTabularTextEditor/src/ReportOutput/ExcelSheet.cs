@@ -6,7 +6,7 @@ using System.Threading;
 using GalroRo.Windows.COMWrapper.Excel;
 using GalroRo.Interior.Threading.Managment;
 using GalroRo.Interior.Logging;
-using GalroRo.Interior.Text.Common.Format;
+using static GalroRo.Interior.Text.Common.Format;
 using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.DataOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
@@ -140,10 +140,6 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
 		{
             switch (colSource.OutputType)
             {
-                case Column.ColumnType.String :
-                    // Excel columns are 1-based while source columns are 0-based, hence the + 1.
-                    Prepare_StringColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
-                    break;
                 case Column.ColumnType.Date :
 				    Prepare_DateColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
 				    break;
@@ -159,7 +155,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
                 case Column.ColumnType.Percent :
 				    Prepare_PercentColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
 				    break;
-                case Column.ColumnType.Float :
+                case Column.ColumnType.Decimal :
 				    Prepare_FloatColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
 				    break;
                 case Column.ColumnType.Number :
@@ -216,9 +212,6 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
                         break;
                     case Column.ColumnType.Number :
                         _aobjData[intColumn] = Convert.ToDecimal(objValue);
-                        break;
-                    case Column.ColumnType.String :
-                        _aobjData[intColumn] = colSource.FormatValue(objValue);
                         break;
                     case Column.ColumnType.Text :
 						// Multi-lines not working, try switching row chars.

@@ -132,7 +132,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
             {
                 switch (colSource.OutputType)
                 {
-                    case Column.ColumnType.MultilineText:
+                    case Column.ColumnType.Text:
                         // The value is cast to string, so a non-string value in a multiline column
                         // throws here. Encoding runs before Format_MultiLine, so any markup that
                         // call adds is not escaped.

@@ -101,7 +101,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
           {
             switch(colSource.OutputType)
             {
-              case Column.ColumnType.String:
+              case Column.ColumnType.Text:
                 // Encoding happens before the line-break formatting, so the markup it adds is not
                 // escaped.
                 strValue = HTMLElements.Format_MultiLine(HttpUtility.HtmlEncode((string)objValue));

@@ -16,7 +16,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
   /// Writes grid contents as delimited text, with separators, row breaks and field quoting taken
   /// from the token array.
   /// </summary>
-  public class Text : DataOperation.ExportData
+  public class Text : Reporting.DataOperation.ExportData
   {
     #region Variables
     private TextWriter _twOut = null;
@@ -60,10 +60,10 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
     {
       // The cell separator goes between fields only, so column 0 gets none and no trailing
       // separator appears.
-      if(intColumn > 0){this._twOut.Write(this._taSeperators[TokenArray.TokenID.Cell]);}
-      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldStart]);
+      if(intColumn > 0){this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldSeparator]);}
+      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldOpen]);
       this._twOut.Write(colSource.Name);
-      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldEnd]);
+      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldClose]);
     }
 
     public override void ColumnsClose(){}
@@ -72,12 +72,12 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
     {
       // The row separator is written before each row rather than after it, so the header line is
       // ended by the first row, and the last row has no trailing break.
-      this._twOut.Write(this._taSeperators[TokenArray.TokenID.Row]);
+      this._twOut.Write(this._taSeperators[TokenArray.TokenID.RecordClose]);
     }
 
     public override void CellOutput(int intRow, int intColumn, Column colSource, object objValue)
     {
-      if(intColumn > 0){this._twOut.Write(this._taSeperators[TokenArray.TokenID.Cell]);}
+      if(intColumn > 0){this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldSeparator]);}
       string strValue;
 
       if(objValue == null)
@@ -93,7 +93,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
           case Column.ColumnType.Boolean  :
             strValue = this.Format_Bool((bool)objValue);
             break;
-          case Column.ColumnType.String:
+          case Column.ColumnType.Text:
             strValue = this.Format_MultiLine((string)objValue);
             break;
           default:
@@ -104,9 +104,9 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
         }
       }
 
-      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldStart]);
+      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldOpen]);
       this._twOut.Write(Output_Escape(strValue));
-      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldEnd]);
+      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldClose]);
     }
 
     /// <summary>
@@ -115,9 +115,9 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
     /// </summary>
     public override void CellError	(int intRow,int intColumn,Column colSource,Exception expError)
     {
-      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldStart]);
+      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldOpen]);
       this._twOut.Write(Output_Escape("#Error: [" + expError.Message + "]#"));
-      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldEnd]);
+      this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldClose]);
     }
 
     public override void RowClose(int intRow)
@@ -143,16 +143,16 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
     {
       // Both of these defaults write into the caller's token array, so the caller sees the changes
       // after export.
-      if(this._taSeperators[TokenArray.TokenID.Cell].Length == 0){this._taSeperators[TokenArray.TokenID.Cell] = "\t";}
-      if(this._taSeperators[TokenArray.TokenID.Row].Length == 0){this._taSeperators[TokenArray.TokenID.Row] = "\r\n";}
+      if(this._taSeperators[TokenArray.TokenID.FieldSeparator].Length == 0){this._taSeperators[TokenArray.TokenID.FieldSeparator] = "\t";}
+      if(this._taSeperators[TokenArray.TokenID.RecordClose].Length == 0){this._taSeperators[TokenArray.TokenID.RecordClose] = "\r\n";}
 
       // A single given quote is mirrored to the other side, so "\"" alone quotes both ends.
-      if(this._taSeperators[TokenArray.TokenID.FieldStart].Length > 0 && this._taSeperators[TokenArray.TokenID.FieldEnd].Length == 0){this._taSeperators[TokenArray.TokenID.FieldEnd] = this._taSeperators[TokenArray.TokenID.FieldStart];}
-      if(this._taSeperators[TokenArray.TokenID.FieldStart].Length == 0 && this._taSeperators[TokenArray.TokenID.FieldEnd].Length > 0){this._taSeperators[TokenArray.TokenID.FieldStart] = this._taSeperators[TokenArray.TokenID.FieldEnd];}
+      if(this._taSeperators[TokenArray.TokenID.FieldOpen].Length > 0 && this._taSeperators[TokenArray.TokenID.FieldClose].Length == 0){this._taSeperators[TokenArray.TokenID.FieldClose] = this._taSeperators[TokenArray.TokenID.FieldOpen];}
+      if(this._taSeperators[TokenArray.TokenID.FieldOpen].Length == 0 && this._taSeperators[TokenArray.TokenID.FieldClose].Length > 0){this._taSeperators[TokenArray.TokenID.FieldOpen] = this._taSeperators[TokenArray.TokenID.FieldClose];}
 
       // Only matching start and end quotes get doubled-quote escaping; with '"' the escape is
       // "\"\"", as in CSV.
-      if(this._taSeperators[TokenArray.TokenID.FieldStart].Length > 0 && this._taSeperators[TokenArray.TokenID.FieldStart] ==  this._taSeperators[TokenArray.TokenID.FieldEnd]){this._strFieldEscape = this._taSeperators[TokenArray.TokenID.FieldEnd] + this._taSeperators[TokenArray.TokenID.FieldEnd];}
+      if(this._taSeperators[TokenArray.TokenID.FieldOpen].Length > 0 && this._taSeperators[TokenArray.TokenID.FieldOpen] ==  this._taSeperators[TokenArray.TokenID.FieldClose]){this._strFieldEscape = this._taSeperators[TokenArray.TokenID.FieldClose] + this._taSeperators[TokenArray.TokenID.FieldClose];}
     }
 
     private string Output_Escape(string strSource)
@@ -160,7 +160,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
       if(this._strFieldEscape.Length > 0)
       {
         // Any end quote inside the value is doubled, so a"b becomes a""b.
-        return strSource.Replace(this._taSeperators[TokenArray.TokenID.FieldEnd],this._strFieldEscape);
+        return strSource.Replace(this._taSeperators[TokenArray.TokenID.FieldClose],this._strFieldEscape);
       }
       else
         return strSource;

@@ -47,13 +47,12 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
                     {
                         switch (col.OutputType)
                         {
-                            case Column.ColumnType.AsText :
-                                // AsText columns must hold a string; any other type throws and is
+                            case Column.ColumnType.Text :
+                                // Text columns must hold a string; any other type throws and is
                                 // reported by the catch below.
                                 text = (string)value;
                                 break;
 
-                            case Column.ColumnType.Formatted :
                             default :
                                 text = col.FormatValue(value);
                                 break;

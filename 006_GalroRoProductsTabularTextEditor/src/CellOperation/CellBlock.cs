@@ -285,6 +285,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.CellOperation
 			Single = 0x01,
 			Block = 0x02,
 			Random = 0x03,
+			Mask = 0x0FFF,
 
 			Rows = 0x1000,
 			Columns = 0x2000

@@ -34,7 +34,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataOperation
         public override void ColumnsOpen() { }
         public override void ColumnOutput(int intColumn, Col colSource)
         {
-            if (intColumn > 0) { _twOut.Write(_taSeperators[TokenArray.TokenID.Column]); }
+            if (intColumn > 0) { _twOut.Write(_taSeperators[TokenArray.TokenID.FieldSeparator]); }
             bool bSurround = NeedsFieldSurround(colSource.Name);
             if (bSurround) { _twOut.Write(_taSeperators[TokenArray.TokenID.FieldOpen]); }
             _twOut.Write(Output_Escape(colSource.Name));
@@ -49,7 +49,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataOperation
         public override void RowOpen(int intRow) { _twOut.Write(_taSeperators[TokenArray.TokenID.RecordClose]); }
         public override void CellOutput(int intRow, int intColumn, Col colSource, object objValue)
         {
-            if (intColumn > 0) { _twOut.Write(_taSeperators[TokenArray.TokenID.Column]); }
+            if (intColumn > 0) { _twOut.Write(_taSeperators[TokenArray.TokenID.FieldSeparator]); }
 
             string strValue;
             if (objValue != null)
@@ -122,7 +122,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataOperation
                     // Column definitions are saved only when some column differs from a plain text
                     // template. Otherwise any existing .columns file is removed.
                     if (AreAllColumnsStandard(Source.Columns)) { File.Delete(strColumnsFile); }
-                    else { ReportSource.ColumnCollection.SaveColumns(strColumnsFile, Source.Columns); }
+                    else { Reporting.ReportSource.ColumnCollection.SaveColumns(strColumnsFile, Source.Columns); }
 
                     // Reached only after every step succeeded. Any exception leaves bCleanup true,
                     // and the temp file is deleted.
@@ -174,7 +174,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataOperation
         }
 
         /// <summary>
-        /// A value is quoted only when it contains a column, record-open or record-close token.
+        /// A value is quoted only when it contains a column, record-open, record-close or quote token.
         /// </summary>
         private bool NeedsFieldSurround(string strValue)
         {
@@ -189,7 +189,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataOperation
             if ((_taSeperators[TokenArray.TokenID.FieldOpen].Length == 0) && (_taSeperators[TokenArray.TokenID.FieldClose].Length == 0))
             { _astrSurroundTokens = null; }
             TokenArray.TokenID[] ataCheck = new TokenArray.TokenID[]
-                { TokenArray.TokenID.Column, TokenArray.TokenID.RecordOpen, TokenArray.TokenID.RecordClose };
+                { TokenArray.TokenID.FieldSeparator, TokenArray.TokenID.RecordOpen, TokenArray.TokenID.RecordClose, TokenArray.TokenID.FieldOpen, TokenArray.TokenID.FieldClose };
 
             int intLoop;
             string strToken;

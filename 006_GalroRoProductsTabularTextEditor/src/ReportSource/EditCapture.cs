@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GalroRo.Products.TabularTextEditor.Reporting.Display;
 using GalroRo.Products.TabularTextEditor.Reporting.Events;
 using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
 
@@ -180,9 +179,6 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
     {
       switch (e.Change)
       {
-        case RowBlockChangeType.Adding:
-          break;
-
         case RowBlockChangeType.Removing:
 
           foreach (Row row in e.Rows)
@@ -190,9 +186,6 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
             PushRowDeleted(row);
           }
 
-          break;
-
-        case RowBlockChangeType.Sorted:
           break;
       }
     }

@@ -219,8 +219,8 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid.Editors
 
       if (editText != null)
       {
-        // Multi-line editing is enabled only for String columns.
-        editText.SetMultiline(ctEdit == Column.ColumnType.String ? true : false);
+        // Multi-line editing is enabled only for Text columns.
+        editText.SetMultiline(ctEdit == Column.ColumnType.Text ? true : false);
       }
     }
     #endregion

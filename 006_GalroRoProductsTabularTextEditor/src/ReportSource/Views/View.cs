@@ -15,7 +15,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
         private bool _bDisposed = false;
         private ReportSource.Table _tblSource = null;
         private string _strName = String.Empty;
-        private ReportSource.ColumnViewCollection _cvcColumnsActual = null;
+        private ColumnViewCollection _cvcColumnsActual = null;
         private ColumnPresentation _cpColumnsInterface = null;
         private ViewColumnsSync _bResyncColumns = ViewColumnsSync.None;
         private RowPresentation _rpRows = null;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GalroRo.Interior.Text;
-using GalroRo.Products.TabularTextEditor.Reporting.Display;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
 
 namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views

@@ -4,9 +4,7 @@ using GalroRo.Interior.Forms.CommandStructure;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using GalroRo.Interior.Text.Parser;
-using GalroRo.Products.TabularTextEditor.Settings;
 using GalroRo.Interior.Settings;
-using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.LoadSave.OleDb;
 using System.Data.OleDb;
 using System.Data.Odbc;
 using System.Data.Common;
@@ -165,11 +163,11 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsMain
                 }
                 catch(Exception er)
                 {
-                    CurrentColumnType = Column.ColumnType.Unknown;
+                    CurrentColumnType = Column.ColumnType.Text;
                 }
 
                 // The index is one-based and padded to two digits, e.g. the third column of type
-                // Unknown is named "Unknown Column 03".
+                // Text is named "Text Column 03".
                 strColumnName = string.Format("{0} Column {1:00}", CurrentColumnType, i+1);
 
                 //Add a new column

@@ -7,6 +7,7 @@ using GalroRo.Products.TabularTextEditor.Reporting;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
 using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
+using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 {
@@ -49,7 +50,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
                 {
                     // With no selected block there is nothing to clear, so the view is left
                     // untouched.
-                    if (oControl.Selection.BlockShape != CellOperation.CellBlock.Shape.None)
+                    if (oControl.Selection.BlockShape != Reporting.CellOperation.CellBlock.Shape.None)
                     {
                         View oView = oControl.CurrentSource;
                         oView.RangeClearErrors(oControl.Selection);
@@ -68,7 +69,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
         {
             Control_View oControl = (Control_View)target.Control;
             return oControl != null && (
-                oControl.Selection.BlockShape >= CellOperation.CellBlock.Shape.Cell &&
+                oControl.Selection.BlockShape >= Reporting.CellOperation.CellBlock.Shape.Single &&
                 oControl.CurrentSource.CellMessages.Count > 0);
         }
     }

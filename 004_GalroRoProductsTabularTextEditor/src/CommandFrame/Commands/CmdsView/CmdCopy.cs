@@ -84,7 +84,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 			}
 			// Shapes below Single mean nothing is selected, so copying is disabled.
 			if(viewRpt.Selection.BlockShape < 
-				TTE.Selection.ReportViewBlockShape.Single) {
+				COPS.CellBlock.Shape.Single) {
 				return false;
 			}
 

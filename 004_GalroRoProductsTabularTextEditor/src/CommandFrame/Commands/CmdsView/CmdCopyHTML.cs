@@ -10,6 +10,7 @@ using RECS = GalroRo.Products.TabularTextEditor.Reporting;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using GalroRo.Interior.Forms.CommandStructure;
 using GalroRo.Interior.Forms.CommandStructure.Interfaces;
+using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 {
@@ -28,7 +29,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 			// A block wider than a single cell is copied through a view built from the selection;
 			// otherwise the whole current source is rendered.
 			if(viewRpt.Selection.BlockShape >
-				TTE.Selection.ReportViewBlockShape.Single) {
+				RECS.CellOperation.CellBlock.Shape.Single) {
 				viewSelection = viewRpt.Selection.CreateSelectionView();
 			}else {
 				viewSelection = viewRpt.CurrentSource;
@@ -82,7 +83,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 			}
 			// Shapes below Single count as no usable selection, so copying is disabled.
 			if(viewRpt.Selection.BlockShape < 
-				TTE.Selection.ReportViewBlockShape.Single) {
+				RECS.CellOperation.CellBlock.Shape.Single) {
 				return false;
 			}
 

@@ -22,14 +22,14 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 
 			// Set up the data source
 			View vwExcelData;
-			// Any block shape from Cells upward counts as a selection worth exporting on its own.
-			if (cntView.Selection.BlockShape >= BlockShape.Cells)
+			// Any block shape from Block upward counts as a selection worth exporting on its own.
+			if (cntView.Selection.BlockShape >= CellBlock.Shape.Block)
 				vwExcelData = cntView.Selection.CreateSelectionView();
 			else
 				vwExcelData = cntView.CurrentSource;
 
 			// Export the data
-			var rosExcel = new ReportOutput.ExcelSheet(vwExcelData);
+			var rosExcel = new GUI.ReportOutput.ExcelSheet(vwExcelData);
 			rosExcel.HeaderFontName = cntView.HeaderFont.Name;
 			rosExcel.BodyFontName   = cntView.ReportFont.Name;
 			frmTarget.ExecuteBackgroundTask("Exporting to Excel", rosExcel);

@@ -7,9 +7,6 @@ using GalroRo.Interior.Forms.QuickFind;
 using GalroRo.Interior.Forms.CommandStructure;
 using GalroRo.Interior.Forms.CommandStructure.Interfaces;
 using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
-using GalroRo.Products.TabularTextEditor.Reporting.Structures;
-using GalroRo.Products.TabularTextEditor.GUI.QuickFind;
-using GalroRo.Products.TabularTextEditor.GUI.FilterGui;
 using GalroRo.Products.TabularTextEditor.GUI.ReportOutput;
 using GalroRo.Products.TabularTextEditor.GUI;
 

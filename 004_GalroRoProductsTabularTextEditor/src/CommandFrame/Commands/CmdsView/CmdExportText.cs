@@ -1,11 +1,8 @@
 using GalroRo.Interior.Forms.CommandStructure.Interfaces;
 using GalroRo.Interior.Forms.CommandStructure;
-using GalroRo.Products.TabularTextEditor.BusinessProcesses;
 using System.Windows.Forms;
-using GalroRo.Products.TabularTextEditor.Settings;
 using GalroRo.Interior.Settings;
 using GalroRo.Interior.Text.Parser;
-using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.LoadSave.OleDb;
 using System.IO;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView

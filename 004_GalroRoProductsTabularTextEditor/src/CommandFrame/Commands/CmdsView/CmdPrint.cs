@@ -13,6 +13,7 @@ using System.Drawing.Printing;
 using GalroRo.ApplicationCore.Common;
 using GalroRo.ApplicationCore.Forms;
 using GalroRo.ApplicationCore.Common.Contracts;
+using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView {
     /// <summary>

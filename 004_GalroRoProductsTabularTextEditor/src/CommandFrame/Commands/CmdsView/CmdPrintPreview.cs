@@ -8,6 +8,7 @@ using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using GalroRo.ApplicationCore.Forms.SettingsSpecialised;
 using GalroRo.ApplicationCore.Forms.Dialogs;
 using GalroRo.Products.TabularTextEditor.GUI.ReportOutput;
+using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 {

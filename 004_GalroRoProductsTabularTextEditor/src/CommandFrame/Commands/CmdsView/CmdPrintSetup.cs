@@ -9,7 +9,6 @@ using GalroRo.Interior.Settings;
 using GalroRo.ApplicationCore.Common;
 using GalroRo.ApplicationCore.Forms.SettingsSpecialised;
 
-using GalroRo.Products.TabularTextEditor.Is;
 using GalroRo.Products.TabularTextEditor.Reporting;
 using GalroRo.Products.TabularTextEditor.GUI;
 using GalroRo.Products.TabularTextEditor.GUI.ReportOutput;
@@ -42,7 +41,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
             // test only skips a null control.
             if (ctlView != null)
             {
-                ReportSource.Views.View vrsViewSource = ctlView.CurrentSource;
+                Reporting.ReportSource.Views.View vrsViewSource = ctlView.CurrentSource;
 
                 using (Printer printerToUse = new Printer(vrsViewSource))
                 {

@@ -1,13 +1,9 @@
 using GalroRo.Interior.Forms.CommandStructure.Interfaces;
 using GalroRo.Interior.Forms.CommandStructure;
-using GalroRo.Products.TabularTextEditor.BusinessProcesses;
-using GalroRo.Products.TabularTextEditor.Settings;
 using GalroRo.ApplicationCore.Common;
 using GalroRo.Interior.Settings;
 using GalroRo.ApplicationCore.Common.ApplicationPromptOptions;
 using GalroRo.ApplicationCore.Common.ApplicationLanguage;
-using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.LoadSave.OleDb;
-using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.LoadSave;
 using System.Windows.Forms;
 using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;

@@ -3,9 +3,7 @@ using GalroRo.Interior.Forms.CommandStructure;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using GalroRo.Interior.Text.Parser;
-using GalroRo.Products.TabularTextEditor.Settings;
 using GalroRo.Interior.Settings;
-using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.LoadSave.OleDb;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 {

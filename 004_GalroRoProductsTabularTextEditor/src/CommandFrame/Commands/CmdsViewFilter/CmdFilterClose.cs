@@ -2,9 +2,6 @@ using System.Windows.Forms;
 
 using GalroRo.Interior.Forms.CommandStructure;
 using GalroRo.Interior.Forms.CommandStructure.Interfaces;
-using GalroRo.Products.TabularTextEditor.Application;
-using TabularTextEditor.FormsMain;
-using TabularTextEditor.GUI;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewFilter
 {

@@ -50,7 +50,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 				{
 					// Several cells are written as tab-separated text with display formatting, so
 					// other programs get what the grid shows.
-					ReportOutput.Text ribText = new ReportOutput.Text(cbDataCut, swClip, GalroRo.Interior.Text.Parser.TokenArray.CreateTABArray());
+					GUI.ReportOutput.Text ribText = new GUI.ReportOutput.Text(cbDataCut, swClip, GalroRo.Interior.Text.Parser.TokenArray.CreateTABArray());
 					ribText.DisplayDataFormat = true;
 					ribText.ProcessInline();
 				}
@@ -113,7 +113,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 		public static bool CanExecute(Target target)
 		{
 			Control_ViewReport view = target.Control as Control_ViewReport;
-			return (view != null) ? view.Selection.BlockShape > BlockShape.None : false;
+			return (view != null) ? view.Selection.BlockShape > CellBlock.Shape.None : false;
 		} // CanExecute
 	} // CmdCut
 } // namespace

@@ -4,10 +4,6 @@ using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 using GalroRo.Interior.Forms.CommandStructure;
 using GalroRo.Interior.Forms.CommandStructure.Interfaces;
 using GalroRo.Interior.Text;
-using GalroRo.Products.TabularTextEditor.Application;
-using TabularTextEditor.FormsMain;
-using TabularTextEditor.GUI;
-using TabularTextEditor.Reporting.Reporting;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport
 {

@@ -68,7 +68,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 			Control_ViewReport Vr = (Control_ViewReport)target.Control;
 
 			// This command only works on Blocks...
-			if (Vr.Selection.BlockShape != CellBlock.Shape.eBoundingBlock)
+			if (Vr.Selection.BlockShape != CellBlock.Shape.Block)
 			{
 				// Any other selection shape is a no-op that still reports success, and no capture
 				// is started, so _ecUndo keeps its previous value.
@@ -147,7 +147,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 			{
 				// Matches the guard in Execute, so the command is offered only for a bounding
 				// block selection.
-				return (Vr.Selection.BlockShape == CellBlock.Shape.eBoundingBlock);
+				return (Vr.Selection.BlockShape == CellBlock.Shape.Block);
 			}
 			else
 			{

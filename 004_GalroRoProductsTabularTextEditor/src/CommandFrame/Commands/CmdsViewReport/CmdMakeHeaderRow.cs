@@ -4,7 +4,6 @@ using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
 using GalroRo.Products.TabularTextEditor.Reporting;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
-using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.ChangeCapture;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport
 {
