@@ -322,12 +322,6 @@ namespace GalroRo.Products.TabularTextEditor
             set { this.tbReplace.Text = value; }
         }
 
-        public bool MatchCase
-        {
-            get { return this.cbMatchCase.Checked; }
-            set { this.cbMatchCase.Checked = value; }
-        }
-
         public bool UseWildcards
         {
             get { return this.cbWildcards.Checked; }

@@ -343,7 +343,6 @@ namespace GalroRo.Products.TabularTextEditor
             this._cbBroker.UndoStack.Clear();
             this.tcPages.Visible = true;
             this._vhMain = this.Page_Create(typeof(Control_ViewReport), "Main", tblReport);
-            this.UpdateReportSettings();
             this.ShowViewHost(this._vhMain);
         }
 
@@ -571,7 +570,8 @@ namespace GalroRo.Products.TabularTextEditor
 
         /// <summary>
         /// The page sits in this window before its view gets the source, so the view can reach the
-        /// broker, and the menus are given before the grid columns are made.
+        /// broker, and the menus are given before the grid columns are made. The page gets the
+        /// style and settings of its kind of view.
         /// </summary>
         private Control_ViewHost Page_Create(Type typView, string strKey, IReportSource rsBase)
         {
@@ -592,6 +592,7 @@ namespace GalroRo.Products.TabularTextEditor
             Setting setGeneral = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
             vhNew.ReportView.ShowLineNumbers = setGeneral.GetValue<bool>("ShownLineNumbers", true);
             vhNew.ReportView.MaxColumnWidth = setGeneral.GetValue<int>("MaximumColumnWidth", -1);
+            this.Page_ApplyStyles(vhNew);
             this.Page_UpdateTitle(vhNew);
             return vhNew;
         }

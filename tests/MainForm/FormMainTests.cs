@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GalroRo.Interior.Threading.Managment;
+using GalroRo.Products.TabularTextEditor;
+using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsMain;
+using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
+using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport;
+using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
+using GalroRo.Products.TabularTextEditor.Reporting.DataOperation;
+using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using Xunit;
+
+namespace Tests.MainForm
+{
+    /// <summary>
+    /// The editor's main window, driven as the program joins it: a file opened in a new window,
+    /// its pages, the find/replace dialog and the record page through the window's broker, saving,
+    /// closing, and background tasks. The data folders go to a temporary folder.
+    /// </summary>
+    public class FormMainTests : IDisposable
+    {
+        private const string CSV_TEXT = "Name,Value\r\na,1\r\nb,\"x,y\"\r\nc,3";
+        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly Form_Main _frmMain;
+        private readonly string _strFile;
+
+        private class RecordingOperation : DataOperation
+        {
+            public List<string> Calls = new List<string>();
+            public Exception Fault;
+
+            public override void Initialise() { Calls.Add("Initialise"); }
+            public override void Process(IMonitor monProgress)
+            {
+                Calls.Add(monProgress != null && monProgress.IsExecuting() ? "Process" : "Process without monitor");
+                if (Fault != null) throw Fault;
+            }
+            public override void Finalise(bool bSucessful) { Calls.Add("Finalise " + bSucessful); }
+        }
+
+        public FormMainTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
+            Directory.CreateDirectory(_strRoot);
+            new ExecutionContext();
+            _strFile = Path.Combine(_strRoot, "data.csv");
+            File.WriteAllText(_strFile, CSV_TEXT);
+            _frmMain = new Form_Main();
+            _frmMain.Show();
+            // As a file on the command line: the path is set on a new window, which opens it.
+            _frmMain.DocumentPath = _strFile;
+        }
+
+        public void Dispose()
+        {
+            _frmMain.Dispose();
+            Directory.Delete(_strRoot, true);
+        }
+
+        private Control_View MainView { get { return _frmMain.GetCurrentView(); } }
+
+        [Fact]
+        public void OpenedFileShowsAsTheMainPageAndSavesBackEqual()
+        {
+            Assert.True(_frmMain.HaveReport());
+            Assert.True(_frmMain.IsCurrentDocument(_strFile));
+            Assert.StartsWith("data.csv - ", _frmMain.Text);
+            Assert.Equal(3, MainView.CurrentSource.Rows.Count);
+            Assert.Equal("x,y", MainView.CurrentSource[1, 1]);
+            Assert.Equal(_strFile, ExecutionContext.Current.RecentFiles[0]);
+
+            string strCopy = Path.Combine(_strRoot, "copy.csv");
+            _frmMain.Report_Save(strCopy);
+            Assert.Equal(CSV_TEXT, File.ReadAllText(strCopy));
+            Assert.Equal(strCopy, _frmMain.DocumentPath);
+            Assert.Equal(DialogResult.No, _frmMain.Action_CheckSave());
+        }
+
+        [Fact]
+        public void ReplaceAllIsOneUndoStepThroughTheBroker()
+        {
+            Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdReplace)));
+            Form_FindReplace frmFind = _frmMain.OwnedForms.OfType<Form_FindReplace>().Single();
+            Assert.True(frmFind.ReplaceMode);
+
+            frmFind.FindText = "A";
+            frmFind.ReplaceText = "z";
+            Assert.Equal(1, frmFind.ReplaceAll());
+            frmFind.UseWildcards = true;
+            frmFind.FindText = "?";
+            Assert.Equal(5, frmFind.ReplaceAll());
+            Assert.Equal("z", MainView.CurrentSource[2, 1]);
+
+            _frmMain.CommandBroker.Execute(typeof(CmdUndo));
+            Assert.Equal("z", MainView.CurrentSource[0, 0]);
+            Assert.Equal("3", MainView.CurrentSource[2, 1]);
+            Assert.Equal("x,y", MainView.CurrentSource[1, 1]);
+        }
+
+        [Fact]
+        public void FindNextGoesOnFromTheCurrentCellAndRoundToTheStart()
+        {
+            MainView.CurrentCell = new Cell(1, 1);
+            _frmMain.CommandBroker.Execute(typeof(CmdFind));
+            Form_FindReplace frmFind = _frmMain.OwnedForms.OfType<Form_FindReplace>().Single();
+            Assert.False(frmFind.ReplaceMode);
+            frmFind.FindText = "a";
+
+            _frmMain.CommandBroker.Execute(typeof(CmdFindNext));
+            Assert.Equal(new Cell(0, 0), MainView.CurrentCell);
+        }
+
+        [Fact]
+        public void FilterAndQuickFindPagesOpenAndClose()
+        {
+            Control_ViewHost vhFilter = _frmMain.CreateNewFilterPage();
+            Control_ViewFilter cvfFilter = (Control_ViewFilter)vhFilter.ReportView;
+            Column colName = cvfFilter.CurrentSource.Columns[0];
+            cvfFilter.CurrentFilter[colName].Add(new Filter(Filter.Comparison.Equal, "b"));
+            _frmMain.ShowViewHost(vhFilter);
+            string strKey = vhFilter.Parent.Name;
+
+            Assert.Same(vhFilter, _frmMain.FindFilterPage(strKey));
+            Assert.Same(vhFilter, _frmMain.GetCurrentHost());
+            Assert.Equal(1, cvfFilter.CurrentSource.Rows.Count);
+
+            _frmMain.CommandBroker.Execute(typeof(CmdQuickFind));
+            Assert.True(_frmMain.QuickFindPage_Showing());
+            _frmMain.CommandBroker.Execute(typeof(CmdQuickFind));
+            Assert.False(_frmMain.QuickFindPage_Showing());
+
+            cvfFilter.CurrentFilter.Remove(colName);
+            _frmMain.RemoveEmptyFilterPages();
+            Assert.Null(_frmMain.FindFilterPage(strKey));
+            Assert.True(vhFilter.IsDisposed);
+        }
+
+        [Fact]
+        public void RecordPageShowsTheCurrentRow()
+        {
+            MainView.CurrentCell = new Cell(1, 0);
+            _frmMain.CommandBroker.Execute(typeof(CmdRowPerPage));
+
+            Form_RowPerPage frmRecord = _frmMain.OwnedForms.OfType<Form_RowPerPage>().Single();
+            Assert.Equal("Name\tb" + Environment.NewLine + "Value\tx,y" + Environment.NewLine, frmRecord.RecordText);
+        }
+
+        [Fact]
+        public void RefreshReadsTheChangedFileAgain()
+        {
+            File.WriteAllText(_strFile, "Name,Value\r\nd,4");
+            _frmMain.CommandBroker.Execute(typeof(CmdRefreshReport));
+
+            Assert.Equal(1, MainView.CurrentSource.Rows.Count);
+            Assert.Equal("d", MainView.CurrentSource[0, 0]);
+            Assert.True(_frmMain.IsCurrentDocument(_strFile));
+        }
+
+        [Fact]
+        public void CloseReportGoesBackToTheStartPage()
+        {
+            _frmMain.CommandBroker.Execute(typeof(CmdCloseReport));
+
+            Assert.False(_frmMain.HaveReport());
+            Assert.Equal(string.Empty, _frmMain.DocumentPath);
+            Assert.Equal(ExecutionContext.Current.ProductName, _frmMain.Text);
+            Assert.Null(_frmMain.GetCurrentHost());
+        }
+
+        [Fact]
+        public void ClipboardTextBecomesAReportInAnEmptyWindow()
+        {
+            Clipboard.SetText("Name\tValue\r\nq\t9");
+            using (Form_Main frmEmpty = new Form_Main())
+            {
+                frmEmpty.Show();
+                Assert.True(frmEmpty.CommandBroker.Execute(typeof(CmdNewReportClipboard)));
+
+                Assert.True(frmEmpty.HaveReport());
+                Assert.Equal(2, frmEmpty.GetCurrentView().CurrentSource.Rows.Count);
+                Assert.Equal("9", frmEmpty.GetCurrentView().CurrentSource[1, 1]);
+            }
+        }
+
+        [Fact]
+        public void BackgroundTaskRunsInOrderAndAFailureEndsWithFinaliseFalse()
+        {
+            RecordingOperation roGood = new RecordingOperation();
+            _frmMain.ExecuteBackgroundTask("Good", roGood);
+            Assert.Equal(new[] { "Initialise", "Process", "Finalise True" }, roGood.Calls);
+
+            RecordingOperation roBad = new RecordingOperation { Fault = new InvalidDataException("bad row") };
+            Assert.Throws<InvalidDataException>(() => _frmMain.ExecuteBackgroundTask("Bad", roBad));
+            Assert.Equal(new[] { "Initialise", "Process", "Finalise False" }, roBad.Calls);
+        }
+    }
+}
