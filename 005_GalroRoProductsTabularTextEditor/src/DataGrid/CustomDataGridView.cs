@@ -121,6 +121,8 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
             _intSingleLineHeight = GetSingleLineHeight();
             // Header height is 1.6 line heights, e.g. a 15 pixel line gives int(24.0) = 24.
             ColumnHeadersHeight = (int)(_intSingleLineHeight * 1.6);
+            // Mono keeps the first font in these styles; cells and column headers follow the grid.
+            DefaultCellStyle.Font = ColumnHeadersDefaultCellStyle.Font = Font;
 
             base.OnFontChanged(e);
         }
