@@ -167,10 +167,11 @@ namespace GalroRo.Products.TabularTextEditor
         /// </summary>
         private void Filter_FilterChanged(object sender, EventArgs e)
         {
-            // The display is rebuilt first because it also sets the source name, so listeners of
-            // ViewChanged see the new title.
-            UpdateFilterDisplay();
+            // The rows go first, so the grid keeps in step with them when a filter cannot be
+            // described (a value it needs is missing). The display also sets the source name, so
+            // listeners of ViewChanged see the new title.
             UpdateView();
+            UpdateFilterDisplay();
             OnViewChanged();
         }
         #endregion

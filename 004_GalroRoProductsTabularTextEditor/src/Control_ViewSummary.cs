@@ -396,7 +396,7 @@ namespace GalroRo.Products.TabularTextEditor
 						// so it depends on Total being present. UpdateTable adds Average and Total
 						// together. Example: values 2, 3 and 7 give a total of 12 over 3 filled
 						// rows, which is an average of 4.
-						rSummary[cAverage] = _Divide(cTotal.SystemType, rSummary[cTotal], rSummary[cFilled]);
+						rSummary[cAverage] = _Divide(cAverage.SystemType, Convert.ChangeType(rSummary[cTotal], cAverage.SystemType), rSummary[cFilled]);
 					}
 				}
 				else

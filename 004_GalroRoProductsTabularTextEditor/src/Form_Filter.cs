@@ -154,6 +154,12 @@ namespace GalroRo.Products.TabularTextEditor
                 FilterToControls(filtTemp, true);
                 filtTemp = null;
             }
+            else
+            {
+                // Changed from the keyboard, without a drop-down: the value controls still follow
+                // the new column's type.
+                CreateControls();
+            }
         }
 
         private void cbComparison_DropDown(object sender, System.EventArgs e)
@@ -625,10 +631,11 @@ namespace GalroRo.Products.TabularTextEditor
                     case Column.ColumnType.DateTime:
                         DateTimePicker dtpTarget = cntlTarget as DateTimePicker;
 
-                        // Between pickers have no check box, so their value is always taken.
+                        // Between pickers have no check box, so their value is always taken. The
+                        // column converts it, so a date loses the picker's time of day.
                         if (dtpTarget.Checked || IsBetween)
                         {
-                            objValue = dtpTarget.Value;
+                            objValue = Column.ConvertType(dtpTarget.Value);
                         }
                         else
                             objValue = null;
@@ -664,11 +671,11 @@ namespace GalroRo.Products.TabularTextEditor
                                 objValue = null;
                                 break;
                             case 1:
-                                // Yes and No come back as the integers 1 and 0, not as bool.
-                                objValue = 0;
+                                // No and Yes come back as bool, the type of the column's values.
+                                objValue = false;
                                 break;
                             case 2:
-                                objValue = 1;
+                                objValue = true;
                                 break;
                         }
                         break;

@@ -612,11 +612,16 @@ namespace GalroRo.Products.TabularTextEditor
             this.UpdateTitle();
         }
 
+        /// <summary>
+        /// A view that has not named itself yet (a new quick-find or filter page) shows the
+        /// report's name.
+        /// </summary>
         private void Page_UpdateTitle(Control_ViewHost vhPage)
         {
             if (vhPage.ReportView != null && vhPage.ReportView.CurrentSource != null)
             {
-                vhPage.Parent.Text = vhPage.ReportView.CurrentSource.Name;
+                string strName = vhPage.ReportView.CurrentSource.Name;
+                vhPage.Parent.Text = strName.Length > 0 ? strName : vhPage.ReportView.BaseSource.Name;
             }
         }
 

@@ -165,6 +165,20 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
             }
         }
 
+        /// <summary>
+        /// Mono's grid never raises CellContentDoubleClick or RowHeaderMouseDoubleClick; there a
+        /// double click on a cell or on a row header raises them here.
+        /// </summary>
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            HitTestInfo htiHit = HitTest(e.X, e.Y);
+            if (Type.GetType("Mono.Runtime") != null && htiHit.Type == DataGridViewHitTestType.Cell)
+                OnCellContentDoubleClick(new DataGridViewCellEventArgs(htiHit.ColumnIndex, htiHit.RowIndex));
+            else if (Type.GetType("Mono.Runtime") != null && htiHit.Type == DataGridViewHitTestType.RowHeader)
+                OnRowHeaderMouseDoubleClick(new DataGridViewCellMouseEventArgs(-1, htiHit.RowIndex, e.X, e.Y, e));
+        }
+
         protected override void OnRowPostPaint(DataGridViewRowPostPaintEventArgs e)
         {
             if (_bShowLineNumbers)
