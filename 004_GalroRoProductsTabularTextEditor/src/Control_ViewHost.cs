@@ -369,6 +369,8 @@ namespace GalroRo.Products.TabularTextEditor {
             Int32 intDivision = us.GetValue<Int32> ("VirticalSize", intBottomMin + this.scMain.SplitterWidth + 2);
             this.scMain.Panel1MinSize = intTopMin;
             this.scMain.Panel2MinSize = intBottomMin;
+            // Shown first: Mono's SplitContainer drops a distance set while the panel is collapsed.
+            this.scMain.Panel2Collapsed = false;
             this.scMain.SplitterDistance = this.Height - intDivision;
         }
 

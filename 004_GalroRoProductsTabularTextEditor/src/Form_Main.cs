@@ -874,6 +874,15 @@ namespace GalroRo.Products.TabularTextEditor
             {
                 cntFocus = ((ContainerControl)cntFocus).ActiveControl;
             }
+            if (TextBoxKeepsKey(cntFocus, keyData))
+            {
+                return false;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        private static bool TextBoxKeepsKey(Control cntFocus, Keys keyData)
+        {
             if (cntFocus is TextBoxBase)
             {
                 switch (keyData)
@@ -886,10 +895,26 @@ namespace GalroRo.Products.TabularTextEditor
                     case Keys.Control | Keys.Y:
                     case Keys.Delete:
                     case Keys.Insert:
-                        return false;
+                        return true;
                 }
             }
-            return base.ProcessCmdKey(ref msg, keyData);
+            return false;
+        }
+
+        /// <summary>
+        /// A menu item that leaves the editing keys to a focused text box as well: Mono runs menu
+        /// shortcuts from the innermost container control, before the form's ProcessCmdKey.
+        /// </summary>
+        private class CommandMenuItem : ToolStripMenuItem
+        {
+            public CommandMenuItem(string strText) : base(strText)
+            {
+            }
+
+            protected override bool ProcessCmdKey(ref Message m, Keys keyData)
+            {
+                return !TextBoxKeepsKey(Control.FromHandle(m.HWnd), keyData) && base.ProcessCmdKey(ref m, keyData);
+            }
         }
 
         /// <summary>

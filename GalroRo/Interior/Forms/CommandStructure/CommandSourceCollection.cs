@@ -155,7 +155,7 @@ namespace GalroRo.Interior.Forms.CommandStructure
                 // Only LinkClicked is hooked, so one click on a link runs the command once.
                 seAdd.LinkHandler = delegate(object sender, LinkLabelLinkClickedEventArgs e)
                 {
-                    _cbOwner.Run(seAdd.CommandType, cmpSource, seAdd.Params ?? new object[] { e.Link.LinkData }, seAdd.Initializer);
+                    Run(seAdd, seAdd.Params ?? new object[] { e.Link.LinkData });
                 };
                 llSource.LinkClicked += seAdd.LinkHandler;
             }
@@ -163,7 +163,7 @@ namespace GalroRo.Interior.Forms.CommandStructure
             {
                 seAdd.ClickHandler = delegate
                 {
-                    _cbOwner.Run(seAdd.CommandType, cmpSource, seAdd.Params ?? new object[0], seAdd.Initializer);
+                    Run(seAdd, seAdd.Params ?? new object[0]);
                 };
                 if (tsiSource != null)
                 {
@@ -177,6 +177,23 @@ namespace GalroRo.Interior.Forms.CommandStructure
 
             _lseSources.Add(seAdd);
             _cbOwner.SourcesChanged();
+        }
+
+        /// <summary>
+        /// An error of the command goes to Application.ThreadException, as an error of an event
+        /// handler does. Mono's message loop would let it escape from a shortcut key and end the
+        /// program.
+        /// </summary>
+        private void Run(SourceEntry se, object[] aobjParams)
+        {
+            try
+            {
+                _cbOwner.Run(se.CommandType, se.Source, aobjParams, se.Initializer);
+            }
+            catch (Exception exError)
+            {
+                Application.OnThreadException(exError);
+            }
         }
 
         private static void Unhook(SourceEntry se)

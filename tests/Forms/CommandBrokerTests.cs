@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GalroRo.Products.TabularTextEditor;
+using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
+using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewFilter;
+using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport;
+using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
+using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using Tests.MainForm;
+using Xunit;
+
+namespace Tests.Forms
+{
+    /// <summary>
+    /// The broker's rules, through the editor's own window, targets and commands: which target a
+    /// command runs on, refused types, sources disabled by CanExecute, the LinkLabel parameter and
+    /// the order of undo and redo.
+    /// </summary>
+    public class CommandBrokerTests : IDisposable
+    {
+        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly Form_Main _frmMain;
+
+        public CommandBrokerTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
+            Directory.CreateDirectory(_strRoot);
+            new ExecutionContext();
+            string strFile = Path.Combine(_strRoot, "data.csv");
+            File.WriteAllText(strFile, "Name,Value\r\na,1\r\nb,2\r\nc,3");
+            _frmMain = new Form_Main();
+            _frmMain.Show();
+            _frmMain.DocumentPath = strFile;
+        }
+
+        public void Dispose()
+        {
+            _frmMain.Dispose();
+            Directory.Delete(_strRoot, true);
+        }
+
+        private Control_View MainView { get { return _frmMain.GetCurrentView(); } }
+
+        /// <summary>
+        /// A filter page on the report with one filter on each column.
+        /// </summary>
+        private Control_ViewFilter ShowFilterPage()
+        {
+            Control_ViewHost vhFilter = _frmMain.CreateNewFilterPage();
+            Control_ViewFilter cvfFilter = (Control_ViewFilter)vhFilter.ReportView;
+            cvfFilter.CurrentFilter[cvfFilter.CurrentSource.Columns[0]].Add(new Filter(Filter.Comparison.Contain, "b"));
+            cvfFilter.CurrentFilter[cvfFilter.CurrentSource.Columns[1]].Add(new Filter(Filter.Comparison.Equal, "2"));
+            _frmMain.ShowViewHost(vhFilter);
+            return cvfFilter;
+        }
+
+        [Fact]
+        public void CommandRunsOnTheViewOfTheShownPage()
+        {
+            Control_ViewFilter cvfFilter = ShowFilterPage();
+            DataGridView dgvFilter = WindowDriver.Find<DataGridView>(cvfFilter);
+            DataGridView dgvMain = WindowDriver.Find<DataGridView>(MainView);
+
+            Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdSelectAll)));
+            Assert.Equal(2, dgvFilter.SelectedCells.Count);
+            Assert.True(dgvMain.SelectedCells.Count <= 1);
+
+            _frmMain.ShowViewHost(FindHost(MainView));
+            _frmMain.CommandBroker.Execute(typeof(CmdSelect));
+            Assert.Equal(0, dgvMain.SelectedCells.Count);
+            Assert.Equal(2, dgvFilter.SelectedCells.Count);
+        }
+
+        [Fact]
+        public void TypeTheActiveTargetDoesNotAcceptIsRefused()
+        {
+            Control_ViewFilter cvfFilter = ShowFilterPage();
+
+            // A filter page is read-only: its target takes no editing commands.
+            cvfFilter.CurrentCell = new Cell(0, 0);
+            Assert.False(_frmMain.CommandBroker.Execute(typeof(CmdDelete)));
+            Assert.Equal("b", MainView.CurrentSource[1, 0]);
+
+            _frmMain.ShowViewHost(FindHost(MainView));
+            Assert.False(_frmMain.CommandBroker.Execute(typeof(CmdFilterClose)));
+            Assert.False(cvfFilter.IsDisposed);
+        }
+
+        [Fact]
+        public void SourceIsDisabledWhileCanExecuteIsFalse()
+        {
+            ToolStripItem tsiUndo = MenuItem("&Edit", "&Undo");
+
+            Application.RaiseIdle(EventArgs.Empty);
+            Assert.False(tsiUndo.Enabled);
+
+            MainView.CurrentCell = new Cell(0, 0);
+            _frmMain.CommandBroker.Execute(typeof(CmdDelete));
+            Application.RaiseIdle(EventArgs.Empty);
+            Assert.True(tsiUndo.Enabled);
+
+            tsiUndo.PerformClick();
+            Application.RaiseIdle(EventArgs.Empty);
+            Assert.False(tsiUndo.Enabled);
+            Assert.Equal("a", MainView.CurrentSource[0, 0]);
+        }
+
+        [Fact]
+        public void FilterLinkPassesItsFilterToTheEditCommand()
+        {
+            Control_ViewFilter cvfFilter = ShowFilterPage();
+            LinkLabel llFilters = WindowDriver.Find<LinkLabel>(cvfFilter, ll => ll.Links.Count == 2);
+            Filter fltSecond = (Filter)llFilters.Links[1].LinkData;
+
+            // The filter dialog's Delete answer removes the filter it was given.
+            WindowDriver.AnswerWhenShown<Form_Filter>(frm => true, frm => frm.DialogResult = DialogResult.Abort);
+            WindowDriver.ClickLink(llFilters, 1);
+
+            Assert.Equal(1, cvfFilter.CurrentFilter[cvfFilter.CurrentSource.Columns[0]].Count);
+            Assert.False(cvfFilter.CurrentFilter[cvfFilter.CurrentSource.Columns[1]].Contains(fltSecond));
+        }
+
+        [Fact]
+        public void UndoTakesBackTheLatestFirstAndANewCommandEndsRedo()
+        {
+            MainView.CurrentCell = new Cell(0, 0);
+            _frmMain.CommandBroker.Execute(typeof(CmdDelete));
+            MainView.CurrentCell = new Cell(2, 1);
+            _frmMain.CommandBroker.Execute(typeof(CmdDelete));
+
+            _frmMain.CommandBroker.Execute(typeof(CmdUndo));
+            Assert.Equal("3", MainView.CurrentSource[2, 1]);
+            Assert.Equal(string.Empty, MainView.CurrentSource[0, 0] ?? string.Empty);
+            _frmMain.CommandBroker.Execute(typeof(CmdUndo));
+            Assert.Equal("a", MainView.CurrentSource[0, 0]);
+
+            _frmMain.CommandBroker.Execute(typeof(CmdRedo));
+            Assert.Equal(string.Empty, MainView.CurrentSource[0, 0] ?? string.Empty);
+            Assert.Equal("3", MainView.CurrentSource[2, 1]);
+            Assert.True(_frmMain.CommandBroker.UndoStack.CanRedo());
+
+            MainView.CurrentCell = new Cell(1, 0);
+            _frmMain.CommandBroker.Execute(typeof(CmdDelete));
+            Assert.False(_frmMain.CommandBroker.UndoStack.CanRedo());
+        }
+
+        private static Control_ViewHost FindHost(Control cntView)
+        {
+            Control cnt = cntView;
+            while (!(cnt is Control_ViewHost))
+            {
+                cnt = cnt.Parent;
+            }
+            return (Control_ViewHost)cnt;
+        }
+
+        private ToolStripItem MenuItem(string strGroup, string strItem)
+        {
+            ToolStripMenuItem tsmiGroup = (ToolStripMenuItem)_frmMain.MainMenuStrip.Items.Cast<ToolStripItem>().First(tsi => tsi.Text == strGroup);
+            return tsmiGroup.DropDownItems.Cast<ToolStripItem>().First(tsi => tsi.Text == strItem);
+        }
+    }
+}
