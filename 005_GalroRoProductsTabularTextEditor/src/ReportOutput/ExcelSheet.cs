@@ -164,6 +164,9 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
                 case Column.ColumnType.Text :
 					Prepare_TextColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
 					break;
+                case Column.ColumnType.Boolean :
+                    Prepare_StringColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
+                    break;
 			}
 		}
 
@@ -786,7 +789,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
             {
                 case Column.HAlignment.Right :
                     return XlHAlign.xlRight;
-                case Column.HAlignment.Left :
+                case Column.HAlignment.Center :
                     return XlHAlign.xlCenter;
                 default :
                     return XlHAlign.xlLeft;
