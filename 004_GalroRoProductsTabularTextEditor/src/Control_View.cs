@@ -1049,9 +1049,13 @@ namespace GalroRo.Products.TabularTextEditor
 
                         #region cleanup helpers
                             // The old fonts are disposed only after the new ones are assigned, so
-                            // the grid never holds a disposed font.
+                            // the grid never holds a disposed font. Without a report font the grid
+                            // showed its parent's font, which is not the grid's to dispose.
                             fontHeader.Dispose();
-                            fontReport.Dispose();
+                            if (fontReport != Font)
+                            {
+                                fontReport.Dispose();
+                            }
                         #endregion
 
                         #region fix fit
@@ -1243,10 +1247,15 @@ namespace GalroRo.Products.TabularTextEditor
 
             /// <summary>
             /// Shift+click passes no limit to ToggleTop, while a plain click passes 1; when header
-            /// sorting is off, the click runs the select-column command instead.
+            /// sorting is off, the click runs the select-column command instead. A right click only
+            /// opens the header menu.
             /// </summary>
             private void dgReport_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
             {
+				if (e.Button != MouseButtons.Left)
+				{
+					return;
+				}
 				if (_bHeaderModeSort)
 				{ 
 					if (ModifierKeys == Keys.Shift)

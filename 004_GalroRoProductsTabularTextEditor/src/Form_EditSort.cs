@@ -283,6 +283,9 @@ namespace GalroRo.Products.TabularTextEditor
                 RowSort.Property property = (RowSort.Property)lvi.Tag;
 
                 _rsEdit.AddTop(property.Column, property.Direction);
+                // AddTop makes a new entry; the item holds it, so later direction changes show
+                // and are kept by the next move.
+                lvi.Tag = _rsEdit[0];
             }
         }
     }

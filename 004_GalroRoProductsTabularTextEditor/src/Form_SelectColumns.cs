@@ -521,6 +521,9 @@ namespace GalroRo.Products.TabularTextEditor
 
         void btnGoto_Click(object sender, EventArgs e)
         {
+            // The list also holds the hidden columns and a move leaves the last index behind; the
+            // grid column is the selected column's place among the shown ones.
+            _nCurrentCol = _cvhSource.ReportView.CurrentSource.Columns.IndexOf(((ColumnView)SelectedField().Tag).Column);
             DialogResult = System.Windows.Forms.DialogResult.OK;
             Close();
         }

@@ -121,6 +121,9 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
             _intSingleLineHeight = GetSingleLineHeight();
             // Header height is 1.6 line heights, e.g. a 15 pixel line gives int(24.0) = 24.
             ColumnHeadersHeight = (int)(_intSingleLineHeight * 1.6);
+            // Mono's grid keeps the font it had when it was made for its cells; as in .NET, they
+            // follow the grid's font.
+            DefaultCellStyle.Font = Font;
 
             base.OnFontChanged(e);
         }

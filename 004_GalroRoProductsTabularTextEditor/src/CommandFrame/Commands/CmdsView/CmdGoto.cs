@@ -27,6 +27,10 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 				// The row is selected only when the dialog is accepted; cancelling leaves the
 				// selection as is.
 				if(frmGoto.ShowDialog(frmMain) == DialogResult.OK) {
+					// Mono's grid scrolls only to a new current cell (its FirstDisplayedScrollingRowIndex
+					// does not scroll), so the row's cell becomes current first.
+					if(frmGoto.CurrentRow >= 0)
+						ctlView.CurrentCell = new Reporting.CellOperation.Cell(frmGoto.CurrentRow, ctlView.CurrentCell.IsEmpty() ? 0 : ctlView.CurrentCell.Column);
 					ctlView.SelectRow(frmGoto.CurrentRow);
 				}
 			}
