@@ -260,6 +260,7 @@ namespace GalroRo.Products.TabularTextEditor
                 this._tblReport.ResetDirty();
                 this._tblReport.Name = Path.GetFileName(strPath);
                 this.RecentFiles_Add(strPath);
+                this.Page_UpdateTitle(this._vhMain);
                 this.UpdateTitle();
             }
         }
@@ -304,10 +305,15 @@ namespace GalroRo.Products.TabularTextEditor
 
         /// <summary>
         /// Asks to save unsaved changes. Yes saves (Cancel when the save did not happen), No goes
-        /// on without saving, Cancel stops the caller.
+        /// on without saving, Cancel stops the caller. A cell still being edited is committed
+        /// first, so it counts as a change (and no editor is left open while the window goes).
         /// </summary>
         public DialogResult Action_CheckSave()
         {
+            foreach (Control_ViewHost vhPage in this.Pages())
+            {
+                vhPage.ReportView.StopEditing();
+            }
             if (!this.HaveReport() || !this._tblReport.IsDirty())
             {
                 return DialogResult.No;
@@ -532,13 +538,14 @@ namespace GalroRo.Products.TabularTextEditor
                 this._vhQuickFind = null;
             }
             // Another page is shown first, and the focus leaves the page before it goes: Mono's tab
-            // control fails when the page it removes holds the focus.
+            // control fails when the page it removes holds the focus, or the window's active
+            // control while the focus is in another window.
             int iIndex = this.tcPages.TabPages.IndexOf(tpClose);
             if (this.tcPages.SelectedIndex == iIndex && this.tcPages.TabPages.Count > 1)
             {
                 this.tcPages.SelectedIndex = iIndex > 0 ? iIndex - 1 : 1;
             }
-            if (tpClose.ContainsFocus)
+            if (tpClose.ContainsFocus || tpClose.Contains(this.ActiveControl))
             {
                 this.ActiveControl = this.tcPages;
             }

@@ -142,6 +142,23 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
             return base.ProcessDataGridViewKey(e);
         }
 
+        /// <summary>
+        /// While editing, Return and Tab go to the grid unless the editor wants them, as .NET's
+        /// grid does; Mono's grid hands Return to the editor and asks for Tab as if the grid did
+        /// not want it.
+        /// </summary>
+        protected override bool ProcessKeyPreview(ref Message m)
+        {
+            Keys keyData = (Keys)(int)m.WParam | ModifierKeys;
+            IDataGridViewEditingControl decEditor = EditingControl as IDataGridViewEditingControl;
+            if (m.Msg == 0x0100 && decEditor != null && ((keyData & Keys.KeyCode) == Keys.Return || (keyData & Keys.KeyCode) == Keys.Tab)
+                && !decEditor.EditingControlWantsInputKey(keyData, true))
+            {
+                return ProcessDataGridViewKey(new KeyEventArgs(keyData));
+            }
+            return base.ProcessKeyPreview(ref m);
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             if (_bSuspendPaint)

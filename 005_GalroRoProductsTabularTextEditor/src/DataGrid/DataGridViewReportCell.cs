@@ -433,8 +433,13 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid {
                 host.SetEditorType(GridColumn.Column, objValue);
             }
 
-            // prepare to start the edit session
-            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            // prepare to start the edit session. Mono's text box cell would put its own text box
+            // in place of the host (disposing the host), so there the host stays as it is; and
+            // Mono's grid gives the host its grid only later, which the editor's events need now.
+            if (host == null || !MonoGrid)
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            else
+                host.EditingControlDataGridView = DataGridView;
             if (host != null) {
                 // tell the editor to prepare itself - see the ICellEditor Interface for an understanding
                 // of what this call is used for.
@@ -483,6 +488,15 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid {
         }
 
         /// <summary>
+        /// A key starts an edit only where the grid's edit mode lets keystrokes do so; Mono's grid
+        /// asks the cell whatever its edit mode.
+        /// </summary>
+        public override bool KeyEntersEditMode(KeyEventArgs e) {
+            return DataGridView.EditMode != DataGridViewEditMode.EditOnF2 && DataGridView.EditMode != DataGridViewEditMode.EditProgrammatically
+                && base.KeyEntersEditMode(e);
+        }
+
+        /// <summary>
         /// Called by the DataGridView control when the cell's editing control needs to be repositioned,
         /// resized, or shown or hidden.
         /// </summary>
@@ -498,7 +512,8 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid {
         public override void PositionEditingControl(bool setLocation, bool setSize, Rectangle cellBounds, Rectangle cellClip, DataGridViewCellStyle cellStyle, bool singleVerticalBorderAdded, bool singleHorizontalBorderAdded, bool isFirstDisplayedColumn, bool isFirstDisplayedRow)
         {
             // Let the DataGridViewTextBoxCell type handle the positioning and resizing of the editing control.
-            Rectangle bounds = PositionEditingPanel(cellBounds, cellClip, cellStyle, singleVerticalBorderAdded, singleHorizontalBorderAdded, isFirstDisplayedColumn, isFirstDisplayedRow);
+            // Mono's grid has no editing panel (its PositionEditingPanel throws): the host sits on the cell.
+            Rectangle bounds = MonoGrid ? cellBounds : PositionEditingPanel(cellBounds, cellClip, cellStyle, singleVerticalBorderAdded, singleHorizontalBorderAdded, isFirstDisplayedColumn, isFirstDisplayedRow);
             DataGridView.EditingControl.Location = new Point(bounds.X, bounds.Y);
             // Only position and width follow the cell. The height is kept as set in
             // InitializeEditingControl, where it was matched to the possibly grown row.
@@ -543,6 +558,11 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid {
         #endregion
 
         #region "Utility"
+        /// <summary>
+        /// Mono's grid handles an editing control of its own type differently from .NET's.
+        /// </summary>
+        private static readonly bool MonoGrid = Type.GetType("Mono.Runtime") != null;
+
         private bool RowInRange(int intRow) {
             // The range is checked against the report's rows, not the grid's, so any grid row
             // beyond the report, and -1, count as out of range.

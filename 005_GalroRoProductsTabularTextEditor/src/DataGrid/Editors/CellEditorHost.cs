@@ -115,6 +115,8 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid.Editors
     }
     public void PrepareEditingControlForEdit(bool selectAll)
     {
+      // Mono's grid leaves the focus with itself (its own editing control takes it here).
+      CurrentEditorControl.Focus();
       CurrentEditor.PrepareForEdit(selectAll);
     }
     public bool EditingControlWantsInputKey(Keys keyData, bool dataGridViewWantsInputKey)

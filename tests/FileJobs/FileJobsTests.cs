@@ -1,0 +1,317 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GalroRo.Interior.Data.Gui;
+using GalroRo.Interior.Text.Parser;
+using GalroRo.Products.TabularTextEditor;
+using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsMain;
+using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
+using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport;
+using GalroRo.Products.TabularTextEditor.GUI.DataGrid;
+using GalroRo.Products.TabularTextEditor.GUI.Editors;
+using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
+using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using Xunit;
+using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
+
+namespace Tests.FileJobs
+{
+    /// <summary>
+    /// The editor's file jobs as a user runs them: from the start page, the menus and the command
+    /// line, with the dialogs they open answered. Each test has its own data folders and files.
+    /// </summary>
+    public class FileJobsTests : IDisposable
+    {
+        private const string COMMA = "Name,Value,Note\r\na,1,plain\r\nb,\"x,y\",\"say \"\"hi\"\"\"\r\nc,3,\"line1\r\nline2\"";
+        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+        public FileJobsTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
+            Directory.CreateDirectory(_strRoot);
+            new ExecutionContext();
+        }
+
+        public void Dispose()
+        {
+            foreach (Form frmOpen in Application.OpenForms.Cast<Form>().ToList())
+            {
+                frmOpen.Dispose();
+            }
+            Directory.Delete(_strRoot, true);
+        }
+
+        private string MakeFile(string strName, string strText)
+        {
+            string strPath = Path.Combine(_strRoot, strName);
+            File.WriteAllText(strPath, strText);
+            return strPath;
+        }
+
+        /// <summary>
+        /// A window of the program, with the file opened as from the command line.
+        /// </summary>
+        private Form_Main Window(string strPath)
+        {
+            Form_Main frmMain = new Form_Main();
+            ExecutionContext.Current.Forms.Add(frmMain);
+            if (strPath != null)
+            {
+                frmMain.DocumentPath = strPath;
+            }
+            return frmMain;
+        }
+
+        private static View Source(Form_Main frmMain)
+        {
+            return frmMain.GetCurrentView().CurrentSource;
+        }
+
+        private static CustomDataGridView Grid(Form_Main frmMain)
+        {
+            return Ui.All(frmMain.GetCurrentView()).OfType<CustomDataGridView>().Single();
+        }
+
+        private static EditorText Editor(CustomDataGridView dgvGrid)
+        {
+            return Ui.All(dgvGrid.EditingControl).OfType<EditorText>().Single();
+        }
+
+        private static string[][] Cells(View vwSource)
+        {
+            return Enumerable.Range(0, vwSource.Rows.Count)
+                .Select(r => Enumerable.Range(0, vwSource.Columns.Count).Select(c => vwSource.GetFormatedValue(r, vwSource.Columns[c])).ToArray()).ToArray();
+        }
+
+        [Fact]
+        public void StartPageOpenLinkAsksForTheFile()
+        {
+            string strPipe = MakeFile("pipe.psv", "Name|Value\r\nb|\"x|y\"");
+            Form_Main frmMain = Window(null);
+
+            Ui.AnswerFile("Open Report", strPipe);
+            Ui.Click(Ui.Find<LinkLabel>(frmMain, "llblOpenFile"));
+
+            Assert.True(frmMain.IsCurrentDocument(strPipe));
+            Assert.Equal("x|y", Source(frmMain)[0, 1]);
+            Assert.Equal("pipe.psv - " + ExecutionContext.Current.ProductName, frmMain.Text);
+        }
+
+        [Fact]
+        public void RecentFileLinkOpensItsFileWithTheTokensOfItsExtension()
+        {
+            string strTab = MakeFile("data.tab", "Name\tValue\r\n\"q\"\t2");
+            ExecutionContext.Current.RecentFiles.Add(strTab);
+            Form_Main frmMain = Window(null);
+
+            Ui.Click(Ui.Find<Panel>(frmMain, "pnlRecentFiles").Controls.OfType<LinkLabel>().Single(l => l.Text == "data.tab"));
+
+            Assert.True(frmMain.IsCurrentDocument(strTab));
+            Assert.Equal("\"q\"", Source(frmMain)[0, 0]);
+        }
+
+        [Fact]
+        public void MenuOpensASecondFileInANewWindowAndAnOpenFileComesForward()
+        {
+            string strComma = MakeFile("data.csv", COMMA);
+            string strPipe = MakeFile("pipe.psv", "A|B\r\n1|2");
+            Form_Main frmMain = Window(strComma);
+
+            Ui.AnswerFile("Open Report", strPipe);
+            frmMain.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First().DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Open...").PerformClick();
+
+            Assert.Equal(2, ExecutionContext.Current.Forms.Count);
+            Assert.True(((Form_Main)ExecutionContext.Current.Forms[1]).IsCurrentDocument(strPipe));
+            Assert.True(frmMain.IsCurrentDocument(strComma));
+
+            // A later launch with files: the open one comes forward, a missing one is left out.
+            ExecutionContext.Current.ApplicationStartInstance(new[] { strComma, strPipe, Path.Combine(_strRoot, "missing.csv") });
+            Assert.Equal(2, ExecutionContext.Current.Forms.Count);
+        }
+
+        [Fact]
+        public void MissingFileIsNotOpened()
+        {
+            Form_Main frmMain = Window(null);
+
+            Assert.Throws<FileNotFoundException>(() => frmMain.Report_Open(Path.Combine(_strRoot, "missing.csv")));
+            Assert.False(frmMain.HaveReport());
+            Assert.Equal(string.Empty, frmMain.DocumentPath);
+        }
+
+        [Fact]
+        public void CellEditInTheGridIsOneUndoStep()
+        {
+            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            CustomDataGridView dgvGrid = Grid(frmMain);
+            Assert.False(dgvGrid.CurrentCell.KeyEntersEditMode(new KeyEventArgs(Keys.Z)));
+
+            Ui.Key(dgvGrid, Keys.F2);
+            EditorText etEditor = Editor(dgvGrid);
+            etEditor.Text = "zz";
+            Ui.Key(etEditor, Keys.Return);
+
+            Assert.False(dgvGrid.IsCurrentCellInEditMode);
+            Assert.Equal(1, dgvGrid.CurrentCell.RowIndex);
+            Assert.Equal("zz", Source(frmMain)[0, 0]);
+            Ui.Key(dgvGrid, Keys.F2);
+            Editor(dgvGrid).Text = "yy";
+            Ui.Key(Editor(dgvGrid), Keys.Tab);
+            Assert.Equal("yy", Source(frmMain)[1, 0]);
+
+            frmMain.CommandBroker.Execute(typeof(CmdUndo));
+            Assert.Equal("b", Source(frmMain)[1, 0]);
+            Assert.Equal("zz", Source(frmMain)[0, 0]);
+            frmMain.CommandBroker.Execute(typeof(CmdUndo));
+            Assert.Equal("a", Source(frmMain)[0, 0]);
+        }
+
+        [Fact]
+        public void SaveRewritesTheFileWithItsRaggedRowFilledAndReopensEqual()
+        {
+            string strFile = MakeFile("ragged.csv", "A,B,C\r\n1,\"x,\"\"y\"\"\",3\r\n4,5\r\n");
+            Form_Main frmMain = Window(strFile);
+            Source(frmMain).SetValue(1, 0, "four");
+
+            Assert.True(frmMain.CommandBroker.Execute(typeof(CmdSaveReport)));
+
+            Assert.Equal("A,B,C\r\n1,\"x,\"\"y\"\"\",3\r\nfour,5,", File.ReadAllText(strFile));
+            Assert.Equal(DialogResult.No, frmMain.Action_CheckSave());
+            Assert.False(File.Exists(strFile + ".columns"));
+            Form_Main frmAgain = Window(null);
+            frmAgain.Report_Open(strFile);
+            Assert.Equal(Cells(Source(frmMain)), Cells(Source(frmAgain)));
+        }
+
+        [Fact]
+        public void SaveAsTakesTheNewNameAndKeepsTypedColumnsBeside()
+        {
+            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            ColumnCollection ccColumns = ((Table)frmMain.GetCurrentView().BaseSource).Columns;
+            ccColumns.BeginEdit();
+            ccColumns[1].OutputType = Column.ColumnType.Number;
+            ccColumns.EndEdit();
+            string strNew = Path.Combine(_strRoot, "copy.psv");
+
+            Ui.AnswerFile("Save Report", strNew);
+            frmMain.CommandBroker.Execute(typeof(CmdSaveReportAs));
+
+            Assert.Equal(strNew, frmMain.DocumentPath);
+            Assert.Equal(strNew, ExecutionContext.Current.RecentFiles[0]);
+            Assert.StartsWith("copy.psv - ", frmMain.Text);
+            Assert.Equal("copy.psv", frmMain.GetCurrentHost().Parent.Text);
+            Assert.StartsWith("Name|Value|Note\r\na|1|plain\r\n", File.ReadAllText(strNew));
+            Assert.True(File.Exists(strNew + ".columns"));
+            Form_Main frmAgain = Window(strNew);
+            Assert.Equal(Column.ColumnType.Number, Source(frmAgain).Columns[1].OutputType);
+            Assert.Equal(Cells(Source(frmMain)), Cells(Source(frmAgain)));
+        }
+
+        [Fact]
+        public void StartPageEmptyReportTakesTheSchemaAndTheRowCount()
+        {
+            Form_Main frmMain = Window(null);
+            Ui.Find<NumericUpDown>(frmMain, "nudRows").Value = 3;
+            Ui.Find<NumericUpDown>(frmMain, "nudColumns").Value = 4;
+
+            Ui.Answer(f => f is Form_EditSchema, f => Ui.Find<Button>(f, "btnDone").PerformClick());
+            Ui.Click(Ui.Find<LinkLabel>(frmMain, "llblNewEmpty"));
+
+            Assert.Equal(4, Source(frmMain).Columns.Count);
+            Assert.Equal(3, Source(frmMain).Rows.Count);
+            Assert.StartsWith("New Report - ", frmMain.Text);
+        }
+
+        [Fact]
+        public void StartPageRandomReportTakesTheRowAndColumnBoxes()
+        {
+            Form_Main frmMain = Window(null);
+            Ui.Find<NumericUpDown>(frmMain, "nudRows").Value = 6;
+            Ui.Find<NumericUpDown>(frmMain, "nudColumns").Value = 2;
+
+            Ui.Click(Ui.Find<LinkLabel>(frmMain, "llblNewFilled"));
+
+            Assert.Equal(2, Source(frmMain).Columns.Count);
+            Assert.Equal(6, Source(frmMain).Rows.Count);
+            Assert.DoesNotContain(null, Cells(Source(frmMain)).SelectMany(r => r));
+        }
+
+        [Fact]
+        public void ClipboardTextBesideAnOpenReportBecomesANewWindow()
+        {
+            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            Clipboard.SetText("City\tCount\r\nOslo\t3");
+
+            frmMain.CommandBroker.Execute(typeof(CmdNewReportClipboard));
+
+            Form_Main frmNew = (Form_Main)ExecutionContext.Current.Forms[1];
+            Assert.Equal(new[] { new[] { "City", "Count" }, new[] { "Oslo", "3" } }, Cells(Source(frmNew)));
+            Assert.Equal(3, Source(frmMain).Rows.Count);
+        }
+
+        [Fact]
+        public void ImportMapsTheFileColumnsOntoTheReportByName()
+        {
+            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            string strImport = MakeFile("more.csv", "Note,Other,name\r\nn1,o1,d\r\n");
+
+            Ui.Answer(f => f is TextDataImportDialog, f =>
+            {
+                ((TextDataImportDialog)f).FileName = strImport;
+                Ui.Find<Button>(f, "btnDone").PerformClick();
+            });
+            frmMain.CommandBroker.Execute(typeof(CmdImportFile));
+
+            Assert.Equal(new[] { "d", "", "n1" }, Cells(Source(frmMain))[3]);
+            Assert.True(((Table)frmMain.GetCurrentView().BaseSource).IsDirty());
+        }
+
+        [Fact]
+        public void CloseAndExitAskToSaveACellBeingEditedAndCancelKeepsIt()
+        {
+            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            Ui.Key(Grid(frmMain), Keys.F2);
+            Editor(Grid(frmMain)).Text = "edited";
+
+            Ui.AnswerMessage("Cancel");
+            frmMain.CommandBroker.Execute(typeof(CmdCloseReport));
+            Assert.True(frmMain.HaveReport());
+            Assert.Equal("edited", Source(frmMain)[0, 0]);
+            Ui.AnswerMessage("Cancel");
+            frmMain.CommandBroker.Execute(typeof(CmdExit));
+            Assert.True(frmMain.Visible);
+
+            Ui.AnswerMessage("No");
+            frmMain.CommandBroker.Execute(typeof(CmdExit));
+            Assert.Empty(ExecutionContext.Current.Forms);
+        }
+
+        [Fact]
+        public void CloseWhileTheFocusIsInAnotherWindowGoesBackToTheStartPage()
+        {
+            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            frmMain.CommandBroker.Execute(typeof(CmdFind));
+
+            frmMain.CommandBroker.Execute(typeof(CmdCloseReport));
+
+            Assert.False(frmMain.HaveReport());
+        }
+
+        [Fact]
+        public void ChangeOnDiskIsOfferedAsARefreshOnActivation()
+        {
+            string strFile = MakeFile("data.csv", COMMA);
+            Form_Main frmMain = Window(strFile);
+            File.WriteAllText(strFile, "Name\r\nnew");
+            File.SetLastWriteTime(strFile, DateTime.Now.AddMinutes(1));
+
+            Ui.AnswerMessage("Yes");
+            typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(frmMain, new object[] { EventArgs.Empty });
+
+            Assert.Equal(new[] { new[] { "new" } }, Cells(Source(frmMain)));
+        }
+    }
+}
