@@ -354,7 +354,9 @@ namespace GalroRo.Products.TabularTextEditor
                         {
                             if (_bHoldUpdates)
                             { 
-                                // If holding changes, sync front end
+                                // If holding changes, sync front end; Mono raises no SelectionChanged
+                                // for a selection set in code, so the selection is read again here.
+                                _dgvsrSelection.Refresh();
                                 _SyncCell();
                                 OnSelectionChanged();
                                 OnCellChanged();
@@ -732,6 +734,7 @@ namespace GalroRo.Products.TabularTextEditor
                     { 
                         dgReport.ClearSelection();
                     }
+                    _dgvsrSelection.Refresh();
                 }
 
                 /// <summary>

@@ -187,7 +187,8 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
                 // otherwise refresh again.
                 _bRefresh = false;
 
-                _intCellCount = _dgvSource.GetCellCount(DataGridViewElementStates.Selected);
+                // Counted from SelectedCells: Mono's GetCellCount leaves out the cells of selected rows.
+                _intCellCount = _dgvSource.SelectedCells.Count;
                 _cbsBlockShape = CellBlock.Shape.None;
 
                 if (_intCellCount == 0)
