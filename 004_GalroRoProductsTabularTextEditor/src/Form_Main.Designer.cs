@@ -245,7 +245,7 @@ namespace GalroRo.Products.TabularTextEditor
 
         private ToolStripMenuItem MenuItem(ToolStripMenuItem tsmiParent, string strText, Keys kShortcut)
         {
-            ToolStripMenuItem tsmiItem = new ToolStripMenuItem(strText);
+            ToolStripMenuItem tsmiItem = new ShortcutMenuItem(strText);
             tsmiItem.ShortcutKeys = kShortcut;
             tsmiParent.DropDownItems.Add(tsmiItem);
             return tsmiItem;

@@ -874,6 +874,15 @@ namespace GalroRo.Products.TabularTextEditor
             {
                 cntFocus = ((ContainerControl)cntFocus).ActiveControl;
             }
+            if (TextBoxKeepsKey(cntFocus, keyData))
+            {
+                return false;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        private static bool TextBoxKeepsKey(Control cntFocus, Keys keyData)
+        {
             if (cntFocus is TextBoxBase)
             {
                 switch (keyData)
@@ -886,10 +895,25 @@ namespace GalroRo.Products.TabularTextEditor
                     case Keys.Control | Keys.Y:
                     case Keys.Delete:
                     case Keys.Insert:
-                        return false;
+                        return true;
                 }
             }
-            return base.ProcessCmdKey(ref msg, keyData);
+            return false;
+        }
+
+        /// <summary>
+        /// Mono's container controls (a user control round a text box) hand a key to the menu
+        /// shortcuts before the form's ProcessCmdKey sees it, so the menu items keep the editing
+        /// keys with a focused text box too.
+        /// </summary>
+        private class ShortcutMenuItem : ToolStripMenuItem
+        {
+            public ShortcutMenuItem(string strText) : base(strText) { }
+
+            protected override bool ProcessCmdKey(ref Message m, Keys keyData)
+            {
+                return !TextBoxKeepsKey(Control.FromHandle(m.HWnd), keyData) && base.ProcessCmdKey(ref m, keyData);
+            }
         }
 
         /// <summary>
