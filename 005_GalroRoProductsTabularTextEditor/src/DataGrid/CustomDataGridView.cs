@@ -111,6 +111,16 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
             base.OnRowsRemoved(e);
         }
 
+        /// <summary>
+        /// Mono's grid keeps a removed row's cell as the current cell when that row was being
+        /// edited (the undo of an added row); leaving that cell has nothing to leave.
+        /// </summary>
+        protected override void OnCellLeave(DataGridViewCellEventArgs e)
+        {
+            if (e.ColumnIndex < 0) return;
+            base.OnCellLeave(e);
+        }
+
         protected override void OnFontChanged(EventArgs e)
         {
             if (_bShowLineNumbers)

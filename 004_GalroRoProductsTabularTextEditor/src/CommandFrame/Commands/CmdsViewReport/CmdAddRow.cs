@@ -68,6 +68,10 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 			// Setup variables.
 			Control_ViewReport Vr = (Control_ViewReport)target.Control;
 
+			// A cell still being edited is written first, as its own undo step; inside this capture
+			// its own capture could not start.
+			Vr.StopEditing();
+
 			// Begin capturing the change for an undo.
 			Vr.CurrentSource.Source.BeginCapture();
 

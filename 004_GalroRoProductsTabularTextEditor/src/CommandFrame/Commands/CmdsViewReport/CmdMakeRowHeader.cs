@@ -50,7 +50,8 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
                     intRow = ctlCaller.Selection.Bounds.TopRow;
                 }
             }
-            if (intRow == -1)
+            // An empty hit cell (no cell pressed) leaves -1, which returns false below.
+            if (intRow == -1 && !ctlCaller.LastCellHit.IsEmpty())
             {
                 intRow = ctlCaller.LastCellHit.Row;
             }
