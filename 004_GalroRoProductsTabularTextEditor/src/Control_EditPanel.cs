@@ -66,9 +66,10 @@ namespace GalroRo.Products.TabularTextEditor
             this.pnlHeader.SuspendLayout();
             this.SuspendLayout();
 
-            // The buttons are docked right in reverse order, so they read Commit ... Close.
-            Button[] abtnHeader = { btnClose, btnRight, btnLeft, btnDown, btnUp, btnCancel, btnComit };
-            string[] astrText = { "X", "Right", "Left", "Down", "Up", "Cancel", "Commit" };
+            // Right-docked buttons dock last-added first (at the right edge), so they read
+            // Commit ... Close.
+            Button[] abtnHeader = { btnComit, btnCancel, btnUp, btnDown, btnLeft, btnRight, btnClose };
+            string[] astrText = { "Commit", "Cancel", "Up", "Down", "Left", "Right", "X" };
             for (int i = 0; i < abtnHeader.Length; i++)
             {
                 abtnHeader[i].Text = astrText[i];
