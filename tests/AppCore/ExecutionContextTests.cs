@@ -105,14 +105,14 @@ namespace Tests.AppCore
 
             Assert.Equal(Path.Combine(_strRoot, "config", "GalroRo", "Tabular Text Editor"), tcFirst.AppDataPath);
             Assert.Equal(Path.Combine(_strRoot, "data", "GalroRo", "Tabular Text Editor"), tcFirst.UserDataPath);
-            Assert.Equal(Path.Combine(tcFirst.AppDataPath, "Tests.settings"), tcFirst.AppSettings.FilePath);
 
             // A read through AddPath (as the editor's associations list does) is no change.
             tcFirst.AppSettings.AddPath("Associations");
             tcFirst.UserSettings.AddPath("MainWindow")["MRUList"] = "a.csv";
             tcFirst.SaveSettings();
 
-            Assert.False(File.Exists(tcFirst.AppSettings.FilePath));
+            Assert.Empty(Directory.GetFiles(tcFirst.AppDataPath));
+            Assert.True(File.Exists(Path.Combine(tcFirst.UserDataPath, "Tests.user.settings")));
             Assert.Equal("a.csv", new TestContext().UserSettings.GotoPath("MainWindow").GetValue<string>("MRUList", null));
         }
 

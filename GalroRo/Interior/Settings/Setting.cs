@@ -15,7 +15,6 @@ namespace GalroRo.Interior.Settings
 
         private string _strName;
         private object _objValue;
-        private Setting _setParent;
         private SettingCollection _scChildren = new SettingCollection();
 
         #endregion
@@ -46,14 +45,6 @@ namespace GalroRo.Interior.Settings
         {
             get { return _objValue; }
             set { _objValue = value; }
-        }
-
-        /// <summary>
-        /// The node above this one; null for the root.
-        /// </summary>
-        public Setting Parent
-        {
-            get { return _setParent; }
         }
 
         /// <summary>
@@ -223,7 +214,6 @@ namespace GalroRo.Interior.Settings
             if (!_scChildren.TryGetValue(strName, out setChild))
             {
                 setChild = new Setting(strName);
-                setChild._setParent = this;
                 _scChildren.Add(strName, setChild);
             }
             return setChild;

@@ -59,18 +59,6 @@ namespace GalroRo.Interior.Settings
 
         #endregion
 
-        #region Properties
-
-        /// <summary>
-        /// The file this store loads from and saves to.
-        /// </summary>
-        public string FilePath
-        {
-            get { return _strFilePath; }
-        }
-
-        #endregion
-
         #region Methods
 
         /// <summary>
@@ -111,14 +99,11 @@ namespace GalroRo.Interior.Settings
                 {
                     Setting setChild = setTarget.Child_Add(xeChild.GetAttribute("Name"));
 
-                    if (setChild != null)
+                    if (xeChild.HasAttribute("Value"))
                     {
-                        if (xeChild.HasAttribute("Value"))
-                        {
-                            setChild.Value = xeChild.GetAttribute("Value");
-                        }
-                        Node_Load(setChild, xeChild);
+                        setChild.Value = xeChild.GetAttribute("Value");
                     }
+                    Node_Load(setChild, xeChild);
                 }
             }
         }
