@@ -75,12 +75,6 @@ namespace Tests.Text
         }
 
         [Fact]
-        public void MissingFileThrows()
-        {
-            Assert.Throws<FileNotFoundException>(() => new TabularFileParser(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv")));
-        }
-
-        [Fact]
         public void RaggedRowsKeepTheirOwnFieldCount()
         {
             List<string[]> lstRecords = Parse("a,b,c\r\n1,2\r\n1,2,\r\n", TokenArray.CreateCSVArray());

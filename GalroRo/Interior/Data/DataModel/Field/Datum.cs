@@ -5,19 +5,6 @@ namespace GalroRo.Interior.Data.DataModel.Field
     /// </summary>
     public class Datum<T> : DatumBase<T>
     {
-        #region Constructor(s)
-
-        public Datum()
-        {
-        }
-
-        public Datum(T tValue)
-            : base(tValue)
-        {
-        }
-
-        #endregion
-
         #region Properties
 
         public T Value

@@ -6,6 +6,5 @@ namespace GalroRo.Interior.Data.DataModel.Record
     /// </summary>
     public interface IDataObjectCollection
     {
-        int Count { get; }
     }
 }
