@@ -316,18 +316,6 @@ namespace GalroRo.Products.TabularTextEditor
             set { this.tbFind.Text = value; }
         }
 
-        public string ReplaceText
-        {
-            get { return this.tbReplace.Text; }
-            set { this.tbReplace.Text = value; }
-        }
-
-        public bool UseWildcards
-        {
-            get { return this.cbWildcards.Checked; }
-            set { this.cbWildcards.Checked = value; }
-        }
-
         private StringComparison Comparison
         {
             get { return this.cbMatchCase.Checked ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase; }

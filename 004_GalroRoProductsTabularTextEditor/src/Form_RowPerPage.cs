@@ -119,14 +119,6 @@ namespace GalroRo.Products.TabularTextEditor
             this.btnNext.Enabled = this._iRow < iRows - 1;
             this.btnCopy.Enabled = iRows > 0;
         }
-
-        /// <summary>
-        /// The record as it is shown.
-        /// </summary>
-        public string RecordText
-        {
-            get { return this.tbRecord.Text; }
-        }
         #endregion
 
         #region Events

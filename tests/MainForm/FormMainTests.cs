@@ -88,9 +88,10 @@ namespace Tests.MainForm
             Assert.True(frmFind.ReplaceMode);
 
             frmFind.FindText = "A";
-            frmFind.ReplaceText = "z";
+            // The replace box is the dialog's second text box.
+            frmFind.Controls.OfType<TextBox>().ElementAt(1).Text = "z";
             Assert.Equal(1, frmFind.ReplaceAll());
-            frmFind.UseWildcards = true;
+            WindowDriver.Find<CheckBox>(frmFind, cb => cb.Text.Contains("wildcards")).Checked = true;
             frmFind.FindText = "?";
             Assert.Equal(5, frmFind.ReplaceAll());
             Assert.Equal("z", MainView.CurrentSource[2, 1]);
@@ -146,7 +147,7 @@ namespace Tests.MainForm
             _frmMain.CommandBroker.Execute(typeof(CmdRowPerPage));
 
             Form_RowPerPage frmRecord = _frmMain.OwnedForms.OfType<Form_RowPerPage>().Single();
-            Assert.Equal("Name\tb" + Environment.NewLine + "Value\tx,y" + Environment.NewLine, frmRecord.RecordText);
+            Assert.Equal("Name\tb" + Environment.NewLine + "Value\tx,y" + Environment.NewLine, WindowDriver.Find<TextBox>(frmRecord).Text);
         }
 
         [Fact]
