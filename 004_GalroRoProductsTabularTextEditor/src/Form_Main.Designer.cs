@@ -219,28 +219,17 @@ namespace GalroRo.Products.TabularTextEditor
         /// <summary>
         /// Adds an item that runs the command; fixed arguments are passed to every run.
         /// </summary>
-        private ToolStripMenuItem MenuCommand(ToolStripMenuItem tsmiParent, string strText, Keys kShortcut, Type typCommand, params object[] aobjParams)
+        private void MenuCommand(ToolStripMenuItem tsmiParent, string strText, Keys kShortcut, Type typCommand, params object[] aobjParams)
         {
-            ToolStripMenuItem tsmiCommand = this.MenuItem(tsmiParent, strText, kShortcut);
-            if (aobjParams.Length > 0)
-            {
-                this.CommandBroker.Sources.Add(tsmiCommand, typCommand, aobjParams);
-            }
-            else
-            {
-                this.CommandBroker.Sources.Add(tsmiCommand, typCommand);
-            }
-            return tsmiCommand;
+            this.CommandBroker.Sources.Add(this.MenuItem(tsmiParent, strText, kShortcut), typCommand, aobjParams);
         }
 
         /// <summary>
         /// Adds an item whose command gets its settings from the initializer before it runs.
         /// </summary>
-        private ToolStripMenuItem MenuCommand(ToolStripMenuItem tsmiParent, string strText, Keys kShortcut, Type typCommand, CommandInitializer ciInit)
+        private void MenuCommand(ToolStripMenuItem tsmiParent, string strText, Keys kShortcut, Type typCommand, CommandInitializer ciInit)
         {
-            ToolStripMenuItem tsmiCommand = this.MenuItem(tsmiParent, strText, kShortcut);
-            this.CommandBroker.Sources.Add(tsmiCommand, typCommand, ciInit);
-            return tsmiCommand;
+            this.CommandBroker.Sources.Add(this.MenuItem(tsmiParent, strText, kShortcut), typCommand, ciInit);
         }
 
         private ToolStripMenuItem MenuItem(ToolStripMenuItem tsmiParent, string strText, Keys kShortcut)

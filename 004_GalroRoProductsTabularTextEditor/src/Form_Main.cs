@@ -370,16 +370,9 @@ namespace GalroRo.Products.TabularTextEditor
 
         public void UpdateReportSettings()
         {
-            Setting setGeneral = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
-            bool bLineNumbers = setGeneral.GetValue<bool>("ShownLineNumbers", true);
-            int iMaxWidth = setGeneral.GetValue<int>("MaximumColumnWidth", -1);
             foreach (Control_ViewHost vhPage in this.Pages())
             {
-                foreach (Control_View cvView in Page_Views(vhPage))
-                {
-                    cvView.ShowLineNumbers = bLineNumbers;
-                    cvView.MaxColumnWidth = iMaxWidth;
-                }
+                this.Page_ApplySettings(vhPage);
             }
         }
 
@@ -420,6 +413,16 @@ namespace GalroRo.Products.TabularTextEditor
                     }
                 }
                 this._lstLargeUpdate.Clear();
+            }
+        }
+
+        private void Page_ApplySettings(Control_ViewHost vhPage)
+        {
+            Setting setGeneral = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
+            foreach (Control_View cvView in Page_Views(vhPage))
+            {
+                cvView.ShowLineNumbers = setGeneral.GetValue<bool>("ShownLineNumbers", true);
+                cvView.MaxColumnWidth = setGeneral.GetValue<int>("MaximumColumnWidth", -1);
             }
         }
 
@@ -589,9 +592,7 @@ namespace GalroRo.Products.TabularTextEditor
             vhNew.CloseClicked += new EventHandler(this.Host_CloseClicked);
             vhNew.ShowEditableRow += new ShowEditableRowEventHandler(this.Host_ShowEditableRow);
             vhNew.ReportView.BaseSource = rsBase;
-            Setting setGeneral = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
-            vhNew.ReportView.ShowLineNumbers = setGeneral.GetValue<bool>("ShownLineNumbers", true);
-            vhNew.ReportView.MaxColumnWidth = setGeneral.GetValue<int>("MaximumColumnWidth", -1);
+            this.Page_ApplySettings(vhNew);
             this.Page_ApplyStyles(vhNew);
             this.Page_UpdateTitle(vhNew);
             return vhNew;
