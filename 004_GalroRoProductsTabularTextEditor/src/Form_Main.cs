@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Drawing;
 using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
@@ -60,7 +59,6 @@ namespace GalroRo.Products.TabularTextEditor
         public Form_Main()
         {
             this.InitializeComponent();
-            this.Icon = CreateWindowIcon();
             this._cbBroker.Targets.AddTarget(new TargetMain(this));
             this.StartPage_Show();
         }
@@ -721,7 +719,6 @@ namespace GalroRo.Products.TabularTextEditor
             }
             int iRow = cvView.CurrentCell.IsEmpty() ? 0 : cvView.CurrentCell.Row;
             Form_RowPerPage frmRecord = new Form_RowPerPage(cvView.CurrentSource, iRow);
-            frmRecord.Icon = this.Icon;
             frmRecord.Show(this);
         }
 
@@ -960,60 +957,6 @@ namespace GalroRo.Products.TabularTextEditor
         private void InitializeHeightMeasure(ICommand cmdInit)
         {
             ((CmdAutoHeight)cmdInit).Mode = Control_View.AutoHeightMode.Measure;
-        }
-        #endregion
-
-        #region Icon
-        /// <summary>
-        /// The window icon, drawn here as a small sheet with a header row and grid lines, and
-        /// packed as a 32 bit icon.
-        /// </summary>
-        private static Icon CreateWindowIcon()
-        {
-            const int SIZE = 32;
-            using (Bitmap bmpIcon = new Bitmap(SIZE, SIZE))
-            {
-                using (Graphics g = Graphics.FromImage(bmpIcon))
-                {
-                    g.Clear(Color.Transparent);
-                    g.FillRectangle(Brushes.White, 2, 4, 28, 24);
-                    g.FillRectangle(Brushes.SteelBlue, 2, 4, 28, 6);
-                    for (int i = 10; i < 28; i += 6)
-                    {
-                        g.DrawLine(Pens.Silver, 2, i, 29, i);
-                    }
-                    for (int i = 11; i < 30; i += 9)
-                    {
-                        g.DrawLine(Pens.Silver, i, 4, i, 27);
-                    }
-                    g.DrawRectangle(Pens.DimGray, 2, 4, 27, 23);
-                }
-                using (MemoryStream msIcon = new MemoryStream())
-                {
-                    BinaryWriter bwIcon = new BinaryWriter(msIcon);
-                    int iPixels = SIZE * SIZE * 4, iMask = SIZE * 4;
-                    // Icon directory with one entry.
-                    bwIcon.Write((short)0); bwIcon.Write((short)1); bwIcon.Write((short)1);
-                    bwIcon.Write((byte)SIZE); bwIcon.Write((byte)SIZE); bwIcon.Write((byte)0); bwIcon.Write((byte)0);
-                    bwIcon.Write((short)1); bwIcon.Write((short)32); bwIcon.Write(40 + iPixels + iMask); bwIcon.Write(22);
-                    // Bitmap header: the height counts the colour rows and the mask rows.
-                    bwIcon.Write(40); bwIcon.Write(SIZE); bwIcon.Write(SIZE * 2); bwIcon.Write((short)1); bwIcon.Write((short)32);
-                    bwIcon.Write(0); bwIcon.Write(iPixels + iMask); bwIcon.Write(0); bwIcon.Write(0); bwIcon.Write(0); bwIcon.Write(0);
-                    // Rows go bottom up; the mask stays clear, so the alpha channel decides.
-                    for (int y = SIZE - 1; y >= 0; y--)
-                    {
-                        for (int x = 0; x < SIZE; x++)
-                        {
-                            Color clrPixel = bmpIcon.GetPixel(x, y);
-                            bwIcon.Write(clrPixel.B); bwIcon.Write(clrPixel.G); bwIcon.Write(clrPixel.R); bwIcon.Write(clrPixel.A);
-                        }
-                    }
-                    bwIcon.Write(new byte[iMask]);
-                    bwIcon.Flush();
-                    msIcon.Position = 0;
-                    return new Icon(msIcon);
-                }
-            }
         }
         #endregion
     }
