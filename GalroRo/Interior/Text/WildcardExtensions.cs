@@ -1,4 +1,5 @@
-using System;
+using System.Text.RegularExpressions;
+using GalroRo.Interior.Text.Common;
 
 namespace GalroRo.Interior.Text
 {
@@ -8,48 +9,13 @@ namespace GalroRo.Interior.Text
     public static class WildcardExtensions
     {
         /// <summary>
-        /// True when the whole value matches the pattern: '*' is any run of characters (also
-        /// none), '?' is one character and everything else is literal. A null value is taken as
-        /// empty.
+        /// True when the whole value matches the pattern of <see cref="Search.WildcardToRegex"/>.
+        /// A null value is taken as empty. Filters match every row with one pattern, so it goes
+        /// through Regex's cache of patterns rather than a new Regex each call.
         /// </summary>
         public static bool IsWildcardMatch(this string strValue, string strWildcard, bool bIgnoreCase)
         {
-            string strText = strValue ?? string.Empty;
-            int intText = 0, intWild = 0;
-            // Where the last '*' was seen and the text position it is currently taken to reach.
-            int intStarWild = -1, intStarText = 0;
-
-            while (intText < strText.Length)
-            {
-                if (intWild < strWildcard.Length && strWildcard[intWild] == '*')
-                {
-                    intStarWild = intWild++;
-                    intStarText = intText;
-                }
-                else if (intWild < strWildcard.Length
-                    && (strWildcard[intWild] == '?' || IsSameChar(strWildcard[intWild], strText[intText], bIgnoreCase)))
-                {
-                    intWild++;
-                    intText++;
-                }
-                else if (intStarWild >= 0)
-                {
-                    // Let the last '*' take one more character and try again after it.
-                    intWild = intStarWild + 1;
-                    intText = ++intStarText;
-                }
-                else
-                {
-                    return (false);
-                }
-            }
-            while (intWild < strWildcard.Length && strWildcard[intWild] == '*') { intWild++; }
-            return (intWild == strWildcard.Length);
-        }
-
-        private static bool IsSameChar(char chA, char chB, bool bIgnoreCase)
-        {
-            return (chA == chB) || (bIgnoreCase && char.ToUpperInvariant(chA) == char.ToUpperInvariant(chB));
+            return Regex.IsMatch(strValue ?? string.Empty, Search.WildcardPattern(strWildcard, false), Search.WildcardOptions(bIgnoreCase));
         }
     }
 }

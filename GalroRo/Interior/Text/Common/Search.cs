@@ -16,6 +16,11 @@ namespace GalroRo.Interior.Text.Common
         /// </summary>
         public static Regex WildcardToRegex(string strWildcard, bool bIgnoreCase, bool bMatchAnywhere)
         {
+            return new Regex(WildcardPattern(strWildcard, bMatchAnywhere), WildcardOptions(bIgnoreCase));
+        }
+
+        internal static string WildcardPattern(string strWildcard, bool bMatchAnywhere)
+        {
             StringBuilder sbPattern = new StringBuilder();
 
             foreach (char chCurrent in strWildcard)
@@ -28,11 +33,15 @@ namespace GalroRo.Interior.Text.Common
                 }
             }
             if (!bMatchAnywhere) { sbPattern.Insert(0, @"\A").Append(@"\z"); }
+            return sbPattern.ToString();
+        }
 
+        internal static RegexOptions WildcardOptions(bool bIgnoreCase)
+        {
             RegexOptions roOptions = RegexOptions.Singleline | RegexOptions.CultureInvariant;
 
             if (bIgnoreCase) { roOptions |= RegexOptions.IgnoreCase; }
-            return new Regex(sbPattern.ToString(), roOptions);
+            return roOptions;
         }
     }
 }
