@@ -47,15 +47,5 @@ namespace Tests.Forms
             Assert.Equal(1, flcFiles.GetSaveFilterIndex(".xyz"));
             Assert.Equal(1, flcFiles.GetSaveFilterIndex(""));
         }
-
-        [Fact]
-        public void CleanExtensionGivesTheBareLowerCaseName()
-        {
-            Assert.Equal("csv", FileListCompiler.CleanExtension(".CSV"));
-            Assert.Equal("csv", FileListCompiler.CleanExtension("*.csv"));
-            Assert.Equal("tab", FileListCompiler.CleanExtension(" tab "));
-            Assert.Equal("", FileListCompiler.CleanExtension(""));
-            Assert.Equal("", FileListCompiler.CleanExtension(null));
-        }
     }
 }

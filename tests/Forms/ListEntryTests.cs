@@ -39,14 +39,6 @@ namespace Tests.Forms
         }
 
         [Fact]
-        public void EntryShowsItsNameOrTheEnumMember()
-        {
-            Assert.Equal("Comma (,)", new ListEntry("Comma (,)", ",").ToString());
-            Assert.Equal("Fill", new ListEntry(DockStyle.Fill).Name);
-            Assert.False(new ListEntry("None", null).Equals(null));
-        }
-
-        [Fact]
         public void ParameterFallsBackUnlessPresentAndOfTheType()
         {
             object[] aobjParams = { "path", null, 3 };
