@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 
+using DataLibraryExample;
 using GalroRo.Interior.Data.DataConnectionManager;
 using GalroRo.Interior.Data.DataHelper;
 using GalroRo.Interior.Data.DataHelper.Specialised;
@@ -30,7 +31,7 @@ namespace Tests.Data
 
         private static CommandExecutor Query()
         {
-            CommandExecutor ceQuery = new CommandExecutor(DataFixture.SOURCE, "SELECT code AS \"Code\", name AS \"Name\" FROM test_item WHERE price < @MaxPrice ORDER BY code", CommandType.Text);
+            CommandExecutor ceQuery = new CommandExecutor(DataFixture.SOURCE, "SELECT code AS \"Code\", name AS \"Name\" FROM item WHERE price < @MaxPrice ORDER BY code", CommandType.Text);
 
             ceQuery.Parameters.Add("MaxPrice", DbType.Decimal, 100m);
             return ceQuery;
@@ -39,12 +40,12 @@ namespace Tests.Data
         [Fact]
         public void CommandExecutor_RunsNonQueryScalarAndRowsWithParameters()
         {
-            CommandExecutor ceUpdate = new CommandExecutor(DataFixture.SOURCE, "UPDATE test_item SET price = @Price WHERE code = @Code", CommandType.Text);
+            CommandExecutor ceUpdate = new CommandExecutor(DataFixture.SOURCE, "UPDATE item SET price = @Price WHERE code = @Code", CommandType.Text);
             ceUpdate.Parameters.Add("Price", DbType.Decimal, 2.5m);
             ceUpdate.Parameters.Add("Code", DbType.String, "A1");
             ceUpdate.ExecuteNonQuery();
 
-            CommandExecutor ceCount = new CommandExecutor(DataFixture.SOURCE, "SELECT count(*) FROM test_item WHERE price < @MaxPrice", CommandType.Text);
+            CommandExecutor ceCount = new CommandExecutor(DataFixture.SOURCE, "SELECT count(*) FROM item WHERE price < @MaxPrice", CommandType.Text);
             ceCount.Parameters.Add("MaxPrice", DbType.Decimal, 10m);
             Assert.Equal(2L, ceCount.ExecuteScalar());
 
@@ -66,7 +67,7 @@ namespace Tests.Data
         [Fact]
         public void ProcedureAdaptor_PassesIdsInAndReadsValuesOut()
         {
-            ProcedureAdaptor paItem = new ProcedureAdaptor("test_item", DataManager.Current.Sources[DataFixture.SOURCE]);
+            ProcedureAdaptor paItem = new ProcedureAdaptor("item", DataManager.Current.Sources[DataFixture.SOURCE]);
             paItem.DataIDs.Add("Id", DbType.Int32, 3);
 
             Assert.True(paItem.Fetch());
@@ -76,7 +77,7 @@ namespace Tests.Data
             paItem.DataValues["name"].Value = "Chain, 2 m";
             Assert.True(paItem.Update());
             Assert.Equal(2, paItem.DataValues["revision"].Value);
-            Assert.Equal("Chain, 2 m", _dfData.Scalar("SELECT name FROM test_item WHERE id = 3"));
+            Assert.Equal("Chain, 2 m", _dfData.Scalar("SELECT name FROM item WHERE id = 3"));
 
             paItem.Delete();
             Assert.False(paItem.Fetch());
@@ -85,12 +86,12 @@ namespace Tests.Data
         [Fact]
         public void AdaptorUpdate_InsertsWithIdentityUpdatesAndDeletes()
         {
-            using (RowAdaptor raRows = new RowAdaptor(_dfData.CreateScope()))
+            using (ItemRowAdaptor raRows = new ItemRowAdaptor(_dfData.CreateScope()))
             {
-                Rows rwsRows = new Rows();
+                ItemRows rwsRows = new ItemRows();
                 Assert.Equal(3, raRows.Load(rwsRows));
 
-                Row rwNew = new Row("D4", "Drill");
+                ItemRow rwNew = new ItemRow("D4", "Drill", 0m);
                 rwsRows.Add(rwNew);
                 Assert.Equal(-1, rwNew.Id);
                 rwsRows[0].Price = 99m;
@@ -99,7 +100,7 @@ namespace Tests.Data
 
                 Assert.Equal(4, rwNew.Id);
             }
-            Assert.Equal("A1 99.00;C3 14.00;D4 0.00", new CommandToString(" ", ";").ToString(new CommandExecutor(DataFixture.SOURCE, "SELECT code, price FROM test_item ORDER BY id", CommandType.Text)));
+            Assert.Equal("A1 99.00;C3 14.00;D4 0.00", new CommandToString(" ", ";").ToString(new CommandExecutor(DataFixture.SOURCE, "SELECT code, price FROM item ORDER BY id", CommandType.Text)));
         }
 
         [Fact]
@@ -108,7 +109,7 @@ namespace Tests.Data
             using (ItemAdaptor iaItems = new ItemAdaptor(_dfData.CreateScope()))
             {
                 Items itsItems = new Items();
-                Item itNew = new Item("E5", "Engine");
+                Item itNew = new Item("E5", "Engine", 0m);
 
                 Assert.Equal(3, iaItems.Load(itsItems));
                 itsItems.Add(itNew);
@@ -126,8 +127,8 @@ namespace Tests.Data
         [Fact]
         public void Schema_DescribesTheTableAndMakesSqlThatRuns()
         {
-            DataTable dtItem = new CommandExecutor(DataFixture.SOURCE, "SELECT * FROM test_item", CommandType.Text).ExecuteToTable();
-            dtItem.TableName = "test_item";
+            DataTable dtItem = new CommandExecutor(DataFixture.SOURCE, "SELECT * FROM item", CommandType.Text).ExecuteToTable();
+            dtItem.TableName = "item";
 
             Table tblItem = dtItem.ToTableDef();
             Assert.Equal(new[] { "id Integer", "code NVarChar", "name NVarChar", "price Money", "revision Integer" }, Enumerable.Range(0, tblItem.Fields.Count).Select(i => tblItem.Fields[i].Name + " " + tblItem.Fields[i].FieldType).ToArray());
@@ -139,18 +140,18 @@ namespace Tests.Data
         [Fact]
         public void DatumVersions_DecideBetweenInsertUpdateAndNothing()
         {
-            using (RowAdaptor raRows = new RowAdaptor(_dfData.CreateScope()))
+            using (ItemRowAdaptor raRows = new ItemRowAdaptor(_dfData.CreateScope()))
             {
-                Rows rwsRows = new Rows();
+                ItemRows rwsRows = new ItemRows();
                 raRows.Load(rwsRows);
 
                 rwsRows[0].Name = "Anvil, big";
                 rwsRows[1].Name = "Bolt";
                 rwsRows[1].Name = "Bolt <M6>";
-                rwsRows.Add(new Row("F6", "File"));
+                rwsRows.Add(new ItemRow("F6", "File", 0m));
                 raRows.Update(rwsRows);
             }
-            Assert.Equal("2;1;1;1", new CommandToString(",", ";").ToString(new CommandExecutor(DataFixture.SOURCE, "SELECT revision FROM test_item ORDER BY id", CommandType.Text)));
+            Assert.Equal("2;1;1;1", new CommandToString(",", ";").ToString(new CommandExecutor(DataFixture.SOURCE, "SELECT revision FROM item ORDER BY id", CommandType.Text)));
         }
 
         [Fact]
@@ -175,18 +176,18 @@ namespace Tests.Data
         [Fact]
         public void Scope_RollsBackEveryWriteWhenOneFails()
         {
-            using (RowAdaptor raRows = new RowAdaptor(_dfData.CreateScope()))
+            using (ItemRowAdaptor raRows = new ItemRowAdaptor(_dfData.CreateScope()))
             {
-                Rows rwsRows = new Rows();
+                ItemRows rwsRows = new ItemRows();
                 raRows.Load(rwsRows);
                 rwsRows[0].Name = "Anvil, changed";
-                rwsRows.Add(new Row("G7", "Gauge"));
-                rwsRows.Add(new Row("A1", "Duplicate code"));
+                rwsRows.Add(new ItemRow("G7", "Gauge", 0m));
+                rwsRows.Add(new ItemRow("A1", "Duplicate code", 0m));
 
                 Assert.ThrowsAny<DbException>(() => raRows.Update(rwsRows));
             }
-            Assert.Equal(3L, _dfData.Scalar("SELECT count(*) FROM test_item"));
-            Assert.Equal("Anvil", _dfData.Scalar("SELECT name FROM test_item WHERE code = 'A1'"));
+            Assert.Equal(3L, _dfData.Scalar("SELECT count(*) FROM item"));
+            Assert.Equal("Anvil", _dfData.Scalar("SELECT name FROM item WHERE code = 'A1'"));
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace Tests.Data
         [Fact]
         public void EditSchemaDialog_EditsTheSelectedFieldThroughItsGrid()
         {
-            DataTable dtItem = new CommandExecutor(DataFixture.SOURCE, "SELECT * FROM test_item", CommandType.Text).ExecuteToTable();
+            DataTable dtItem = new CommandExecutor(DataFixture.SOURCE, "SELECT * FROM item", CommandType.Text).ExecuteToTable();
             Table tblItem = dtItem.ToTableDef();
 
             using (EditSchemaDialog esdItem = new EditSchemaDialog())
