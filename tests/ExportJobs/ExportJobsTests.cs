@@ -9,6 +9,7 @@ using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
 using GalroRo.Products.TabularTextEditor.Reporting.DataOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using Tests.MainForm;
 using Xunit;
 using ExecutionContext = GalroRo.Products.TabularTextEditor.ExecutionContext;
 using Thread = System.Threading.Thread;
@@ -71,30 +72,16 @@ namespace Tests.ExportJobs
         /// </summary>
         private static void AnswerFileDialog(string strTitle, string strPath)
         {
-            System.Windows.Forms.Timer tmrAnswer = new System.Windows.Forms.Timer { Interval = 50 };
-            tmrAnswer.Tick += (objSender, eaArgs) =>
+            WindowDriver.AnswerWhenShown<Form>(frm => frm.Text == strTitle, frmDialog =>
             {
-                Form frmDialog = Application.OpenForms.Cast<Form>().FirstOrDefault(frm => frm.Visible && frm.Text == strTitle);
-                if (frmDialog == null) return;
-                tmrAnswer.Dispose();
                 if (strPath != null)
                 {
-                    Controls(frmDialog).OfType<ComboBox>().First(cbo => cbo.DropDownStyle == ComboBoxStyle.DropDown).Text = strPath;
+                    WindowDriver.Find<ComboBox>(frmDialog, cbo => cbo.DropDownStyle == ComboBoxStyle.DropDown).Text = strPath;
                     ((Button)frmDialog.AcceptButton).PerformClick();
                 }
                 else
                     ((Button)frmDialog.CancelButton).PerformClick();
-            };
-            tmrAnswer.Start();
-        }
-
-        private static IEnumerable<Control> Controls(Control cntParent)
-        {
-            foreach (Control cntChild in cntParent.Controls)
-            {
-                yield return cntChild;
-                foreach (Control cntInner in Controls(cntChild)) yield return cntInner;
-            }
+            });
         }
 
         /// <summary>
@@ -221,7 +208,7 @@ namespace Tests.ExportJobs
         [Fact]
         public void ExportExcel_WritesOnlyTheSelectedBlock()
         {
-            DataGridView dgvReport = Controls(MainView).OfType<DataGridView>().Single();
+            DataGridView dgvReport = WindowDriver.Find<DataGridView>(MainView);
             dgvReport.ClearSelection();
             foreach (int iRow in new[] { 1, 2 }) dgvReport[1, iRow].Selected = true;
 
@@ -234,15 +221,8 @@ namespace Tests.ExportJobs
         public void CancelOnTheProgressDisplayStopsTheTaskAndFinalisesItAsFailed()
         {
             WaitForCancel woTask = new WaitForCancel();
-            System.Windows.Forms.Timer tmrCancel = new System.Windows.Forms.Timer { Interval = 50 };
-            tmrCancel.Tick += (objSender, eaArgs) =>
-            {
-                Form frmProgress = Application.OpenForms.Cast<Form>().FirstOrDefault(frm => frm.Visible && frm.Text == "Waiting");
-                if (frmProgress == null) return;
-                tmrCancel.Dispose();
-                Controls(frmProgress).OfType<Button>().Single(btn => btn.Text == "Cancel").PerformClick();
-            };
-            tmrCancel.Start();
+            WindowDriver.AnswerWhenShown<Form>(frm => frm.Text == "Waiting",
+                frmProgress => WindowDriver.Find<Button>(frmProgress, btn => btn.Text == "Cancel").PerformClick());
 
             _frmMain.ExecuteBackgroundTask("Waiting", woTask);
 
