@@ -58,8 +58,8 @@ namespace GalroRo.ApplicationCore.Forms
         /// Runs the program whose entry point calls this: with
         /// <see cref="InstanceMode.UseActiveWindow"/> a later launch hands its arguments to the
         /// running instance and returns. Otherwise it creates the program's context (the class that
-        /// declares the entry point, or the one concrete context class of the entry assembly), runs
-        /// ApplicationInitialise, the message loop while a window is open, and ApplicationClosing.
+        /// declares the entry point), runs ApplicationInitialise, the message loop while a window is
+        /// open, and ApplicationClosing.
         /// </summary>
         public static void Embedded_Main(InstanceMode imMode, string[] astrArgs)
         {
@@ -151,25 +151,13 @@ namespace GalroRo.ApplicationCore.Forms
 
         private static Type Context_Find(Assembly asmEntry)
         {
-            if (asmEntry == null)
+            Type tEntry = asmEntry != null && asmEntry.EntryPoint != null ? asmEntry.EntryPoint.DeclaringType : null;
+
+            if (tEntry == null || tEntry.IsAbstract || !typeof(ExecutionContextForm).IsAssignableFrom(tEntry))
             {
-                throw new InvalidOperationException("Embedded_Main needs an entry assembly.");
+                throw new InvalidOperationException("Embedded_Main must be called from the Main of a concrete ExecutionContextForm class.");
             }
-
-            Type tEntry = asmEntry.EntryPoint != null ? asmEntry.EntryPoint.DeclaringType : null;
-
-            if (tEntry != null && !tEntry.IsAbstract && typeof(ExecutionContextForm).IsAssignableFrom(tEntry))
-            {
-                return tEntry;
-            }
-
-            Type[] atContexts = asmEntry.GetTypes().Where(t => !t.IsAbstract && typeof(ExecutionContextForm).IsAssignableFrom(t)).ToArray();
-
-            if (atContexts.Length != 1)
-            {
-                throw new InvalidOperationException(asmEntry.GetName().Name + " must have exactly one ExecutionContextForm class; it has " + atContexts.Length + ".");
-            }
-            return atContexts[0];
+            return tEntry;
         }
 
         private static void Error_Report(string strContext, Exception exError, bool bTerminating)

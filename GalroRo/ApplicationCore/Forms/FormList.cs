@@ -45,33 +45,15 @@ namespace GalroRo.ApplicationCore.Forms
 
         protected override void RemoveItem(int iIndex)
         {
-            Form_Release(this[iIndex]);
-            base.RemoveItem(iIndex);
-            List_CheckEmpty();
-        }
+            Form frmItem = this[iIndex];
 
-        protected override void ClearItems()
-        {
-            foreach (Form frmItem in this)
-            {
-                Form_Release(frmItem);
-            }
-            base.ClearItems();
-            List_CheckEmpty();
-        }
-
-        private void Form_Release(Form frmItem)
-        {
             frmItem.FormClosed -= Form_Closed;
             frmItem.Activated -= Form_Activated;
             if (_frmActive == frmItem)
             {
                 _frmActive = null;
             }
-        }
-
-        private void List_CheckEmpty()
-        {
+            base.RemoveItem(iIndex);
             if (Count == 0 && Emptied != null)
             {
                 Emptied(this, EventArgs.Empty);
