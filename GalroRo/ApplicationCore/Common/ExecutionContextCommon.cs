@@ -26,8 +26,8 @@ namespace GalroRo.ApplicationCore.Common
     /// AppDataPath\&lt;assembly name&gt;.settings, <see cref="UserSettings"/>
     /// UserDataPath\&lt;assembly name&gt;.user.settings and the log UserDataPath\&lt;assembly name&gt;.log.
     /// Online addresses are the values CompanyURL, ProductURL, ContributeURL and VersionURL under
-    /// AppSettings\Online, or else the assembly metadata of the same names; the next update check
-    /// date is UserSettings\VersionCheck\NextCheck (yyyy-MM-dd).
+    /// AppSettings\Online; the next update check date is UserSettings\VersionCheck\NextCheck
+    /// (yyyy-MM-dd).
     /// </remarks>
     public abstract class ExecutionContextCommon
     {
@@ -178,7 +178,7 @@ namespace GalroRo.ApplicationCore.Common
         }
 
         /// <summary>
-        /// The product's web addresses, from AppSettings\Online or the product data.
+        /// The product's web addresses, from AppSettings\Online.
         /// </summary>
         public Product.OnlineLocation GetOnlineLocation()
         {
@@ -307,19 +307,8 @@ namespace GalroRo.ApplicationCore.Common
         private string Online_Address(string strKey)
         {
             Setting setOnline = _ssApp.GotoPath("Online");
-            string strAddress = setOnline != null ? setOnline.GetValue<string>(strKey, null) : null;
 
-            if (string.IsNullOrEmpty(strAddress))
-            {
-                foreach (AssemblyMetadataAttribute amaData in GetType().Assembly.GetCustomAttributes(typeof(AssemblyMetadataAttribute), false))
-                {
-                    if (amaData.Key == strKey)
-                    {
-                        strAddress = amaData.Value;
-                    }
-                }
-            }
-            return strAddress;
+            return setOnline != null ? setOnline.GetValue<string>(strKey, null) : null;
         }
 
         /// <summary>

@@ -10,9 +10,8 @@ namespace GalroRo.ApplicationCore.Common
     {
         /// <summary>
         /// The web addresses of the product, its maker and the contribution page. They come from
-        /// the program's settings or product data (see
-        /// <see cref="ExecutionContextCommon.GetOnlineLocation"/>); an address that is not set is
-        /// empty.
+        /// the program's settings (see <see cref="ExecutionContextCommon.GetOnlineLocation"/>); an
+        /// address that is not set is empty.
         /// </summary>
         public class OnlineLocation
         {
