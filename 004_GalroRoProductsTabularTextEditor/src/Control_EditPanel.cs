@@ -270,15 +270,6 @@ namespace GalroRo.Products.TabularTextEditor
             }
         }
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                Editor_Kill();
-            }
-            base.Dispose(disposing);
-        }
-
         #endregion
     }
 }
