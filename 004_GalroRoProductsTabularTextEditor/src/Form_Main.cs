@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Drawing;
 using System.IO;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
@@ -60,7 +59,6 @@ namespace GalroRo.Products.TabularTextEditor
         public Form_Main()
         {
             this.InitializeComponent();
-            this.Icon = CreateWindowIcon();
             this._cbBroker.Targets.AddTarget(new TargetMain(this));
             this.StartPage_Show();
         }
@@ -376,16 +374,9 @@ namespace GalroRo.Products.TabularTextEditor
 
         public void UpdateReportSettings()
         {
-            Setting setGeneral = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
-            bool bLineNumbers = setGeneral.GetValue<bool>("ShownLineNumbers", true);
-            int iMaxWidth = setGeneral.GetValue<int>("MaximumColumnWidth", -1);
             foreach (Control_ViewHost vhPage in this.Pages())
             {
-                foreach (Control_View cvView in Page_Views(vhPage))
-                {
-                    cvView.ShowLineNumbers = bLineNumbers;
-                    cvView.MaxColumnWidth = iMaxWidth;
-                }
+                this.Page_ApplySettings(vhPage);
             }
         }
 
@@ -426,6 +417,16 @@ namespace GalroRo.Products.TabularTextEditor
                     }
                 }
                 this._lstLargeUpdate.Clear();
+            }
+        }
+
+        private void Page_ApplySettings(Control_ViewHost vhPage)
+        {
+            Setting setGeneral = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
+            foreach (Control_View cvView in Page_Views(vhPage))
+            {
+                cvView.ShowLineNumbers = setGeneral.GetValue<bool>("ShownLineNumbers", true);
+                cvView.MaxColumnWidth = setGeneral.GetValue<int>("MaximumColumnWidth", -1);
             }
         }
 
@@ -596,9 +597,7 @@ namespace GalroRo.Products.TabularTextEditor
             vhNew.CloseClicked += new EventHandler(this.Host_CloseClicked);
             vhNew.ShowEditableRow += new ShowEditableRowEventHandler(this.Host_ShowEditableRow);
             vhNew.ReportView.BaseSource = rsBase;
-            Setting setGeneral = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
-            vhNew.ReportView.ShowLineNumbers = setGeneral.GetValue<bool>("ShownLineNumbers", true);
-            vhNew.ReportView.MaxColumnWidth = setGeneral.GetValue<int>("MaximumColumnWidth", -1);
+            this.Page_ApplySettings(vhNew);
             this.Page_ApplyStyles(vhNew);
             this.Page_UpdateTitle(vhNew);
             return vhNew;
@@ -727,7 +726,6 @@ namespace GalroRo.Products.TabularTextEditor
             }
             int iRow = cvView.CurrentCell.IsEmpty() ? 0 : cvView.CurrentCell.Row;
             Form_RowPerPage frmRecord = new Form_RowPerPage(cvView.CurrentSource, iRow);
-            frmRecord.Icon = this.Icon;
             frmRecord.Show(this);
         }
 
@@ -966,60 +964,6 @@ namespace GalroRo.Products.TabularTextEditor
         private void InitializeHeightMeasure(ICommand cmdInit)
         {
             ((CmdAutoHeight)cmdInit).Mode = Control_View.AutoHeightMode.Measure;
-        }
-        #endregion
-
-        #region Icon
-        /// <summary>
-        /// The window icon, drawn here as a small sheet with a header row and grid lines, and
-        /// packed as a 32 bit icon.
-        /// </summary>
-        private static Icon CreateWindowIcon()
-        {
-            const int SIZE = 32;
-            using (Bitmap bmpIcon = new Bitmap(SIZE, SIZE))
-            {
-                using (Graphics g = Graphics.FromImage(bmpIcon))
-                {
-                    g.Clear(Color.Transparent);
-                    g.FillRectangle(Brushes.White, 2, 4, 28, 24);
-                    g.FillRectangle(Brushes.SteelBlue, 2, 4, 28, 6);
-                    for (int i = 10; i < 28; i += 6)
-                    {
-                        g.DrawLine(Pens.Silver, 2, i, 29, i);
-                    }
-                    for (int i = 11; i < 30; i += 9)
-                    {
-                        g.DrawLine(Pens.Silver, i, 4, i, 27);
-                    }
-                    g.DrawRectangle(Pens.DimGray, 2, 4, 27, 23);
-                }
-                using (MemoryStream msIcon = new MemoryStream())
-                {
-                    BinaryWriter bwIcon = new BinaryWriter(msIcon);
-                    int iPixels = SIZE * SIZE * 4, iMask = SIZE * 4;
-                    // Icon directory with one entry.
-                    bwIcon.Write((short)0); bwIcon.Write((short)1); bwIcon.Write((short)1);
-                    bwIcon.Write((byte)SIZE); bwIcon.Write((byte)SIZE); bwIcon.Write((byte)0); bwIcon.Write((byte)0);
-                    bwIcon.Write((short)1); bwIcon.Write((short)32); bwIcon.Write(40 + iPixels + iMask); bwIcon.Write(22);
-                    // Bitmap header: the height counts the colour rows and the mask rows.
-                    bwIcon.Write(40); bwIcon.Write(SIZE); bwIcon.Write(SIZE * 2); bwIcon.Write((short)1); bwIcon.Write((short)32);
-                    bwIcon.Write(0); bwIcon.Write(iPixels + iMask); bwIcon.Write(0); bwIcon.Write(0); bwIcon.Write(0); bwIcon.Write(0);
-                    // Rows go bottom up; the mask stays clear, so the alpha channel decides.
-                    for (int y = SIZE - 1; y >= 0; y--)
-                    {
-                        for (int x = 0; x < SIZE; x++)
-                        {
-                            Color clrPixel = bmpIcon.GetPixel(x, y);
-                            bwIcon.Write(clrPixel.B); bwIcon.Write(clrPixel.G); bwIcon.Write(clrPixel.R); bwIcon.Write(clrPixel.A);
-                        }
-                    }
-                    bwIcon.Write(new byte[iMask]);
-                    bwIcon.Flush();
-                    msIcon.Position = 0;
-                    return new Icon(msIcon);
-                }
-            }
         }
         #endregion
     }
