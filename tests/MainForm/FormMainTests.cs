@@ -11,6 +11,7 @@ using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport;
 using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.DataOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using Tests.Shared;
 using Xunit;
 
 namespace Tests.MainForm
@@ -23,7 +24,7 @@ namespace Tests.MainForm
     public class FormMainTests : IDisposable
     {
         private const string CSV_TEXT = "Name,Value\r\na,1\r\nb,\"x,y\"\r\nc,3";
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly TestSession _tsSession = new TestSession();
         private readonly Form_Main _frmMain;
         private readonly string _strFile;
 
@@ -43,22 +44,13 @@ namespace Tests.MainForm
 
         public FormMainTests()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Directory.CreateDirectory(_strRoot);
-            new ExecutionContext();
-            _strFile = Path.Combine(_strRoot, "data.csv");
-            File.WriteAllText(_strFile, CSV_TEXT);
-            _frmMain = new Form_Main();
-            _frmMain.Show();
-            // As a file on the command line: the path is set on a new window, which opens it.
-            _frmMain.DocumentPath = _strFile;
+            _strFile = _tsSession.MakeFile("data.csv", CSV_TEXT);
+            _frmMain = _tsSession.Open(_strFile);
         }
 
         public void Dispose()
         {
-            _frmMain.Dispose();
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         private Control_View MainView { get { return _frmMain.GetCurrentView(); } }
@@ -73,7 +65,7 @@ namespace Tests.MainForm
             Assert.Equal("x,y", MainView.CurrentSource[1, 1]);
             Assert.Equal(_strFile, ExecutionContext.Current.RecentFiles[0]);
 
-            string strCopy = Path.Combine(_strRoot, "copy.csv");
+            string strCopy = Path.Combine(_tsSession.Root, "copy.csv");
             _frmMain.Report_Save(strCopy);
             Assert.Equal(CSV_TEXT, File.ReadAllText(strCopy));
             Assert.Equal(strCopy, _frmMain.DocumentPath);
@@ -91,7 +83,7 @@ namespace Tests.MainForm
             // The replace box is the dialog's second text box.
             frmFind.Controls.OfType<TextBox>().ElementAt(1).Text = "z";
             Assert.Equal(1, frmFind.ReplaceAll());
-            WindowDriver.Find<CheckBox>(frmFind, cb => cb.Text.Contains("wildcards")).Checked = true;
+            Ui.Find<CheckBox>(frmFind, cb => cb.Text.Contains("wildcards")).Checked = true;
             frmFind.FindText = "?";
             Assert.Equal(5, frmFind.ReplaceAll());
             Assert.Equal("z", MainView.CurrentSource[2, 1]);
@@ -147,7 +139,7 @@ namespace Tests.MainForm
             _frmMain.CommandBroker.Execute(typeof(CmdRowPerPage));
 
             Form_RowPerPage frmRecord = _frmMain.OwnedForms.OfType<Form_RowPerPage>().Single();
-            Assert.Equal("Name\tb" + Environment.NewLine + "Value\tx,y" + Environment.NewLine, WindowDriver.Find<TextBox>(frmRecord).Text);
+            Assert.Equal("Name\tb" + Environment.NewLine + "Value\tx,y" + Environment.NewLine, Ui.Find<TextBox>(frmRecord).Text);
         }
 
         [Fact]
@@ -176,15 +168,12 @@ namespace Tests.MainForm
         public void ClipboardTextBecomesAReportInAnEmptyWindow()
         {
             Clipboard.SetText("Name\tValue\r\nq\t9");
-            using (Form_Main frmEmpty = new Form_Main())
-            {
-                frmEmpty.Show();
-                Assert.True(frmEmpty.CommandBroker.Execute(typeof(CmdNewReportClipboard)));
+            Form_Main frmEmpty = _tsSession.Open(null);
+            Assert.True(frmEmpty.CommandBroker.Execute(typeof(CmdNewReportClipboard)));
 
-                Assert.True(frmEmpty.HaveReport());
-                Assert.Equal(2, frmEmpty.GetCurrentView().CurrentSource.Rows.Count);
-                Assert.Equal("9", frmEmpty.GetCurrentView().CurrentSource[1, 1]);
-            }
+            Assert.True(frmEmpty.HaveReport());
+            Assert.Equal(2, frmEmpty.GetCurrentView().CurrentSource.Rows.Count);
+            Assert.Equal("9", frmEmpty.GetCurrentView().CurrentSource[1, 1]);
         }
 
         [Fact]

@@ -1,11 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using GalroRo.ApplicationCore.Common;
 using GalroRo.Interior.Logging;
 using GalroRo.Products.TabularTextEditor;
+using Tests.Shared;
 using Xunit;
 
 namespace Tests.MainForm
@@ -18,9 +18,8 @@ namespace Tests.MainForm
     /// </summary>
     public class StartUpTests : IDisposable
     {
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly TestSession _tsSession = new TestSession(false);
         private readonly string _strFile;
-        private readonly List<EditorContext> _lstStarted = new List<EditorContext>();
 
         private class EditorContext : ExecutionContext
         {
@@ -50,29 +49,17 @@ namespace Tests.MainForm
 
         public StartUpTests()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Directory.CreateDirectory(_strRoot);
-            _strFile = Path.Combine(_strRoot, "data.csv");
-            File.WriteAllText(_strFile, "Name,Value\r\na,1\r\nb,2");
+            _strFile = _tsSession.MakeFile("data.csv", "Name,Value\r\na,1\r\nb,2");
         }
 
         public void Dispose()
         {
-            foreach (EditorContext ecStarted in _lstStarted)
-            {
-                foreach (Form frmOpen in ecStarted.Forms.ToArray())
-                {
-                    frmOpen.Dispose();
-                }
-            }
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         private EditorContext Start(params string[] astrArgs)
         {
             EditorContext ecStart = new EditorContext();
-            _lstStarted.Add(ecStart);
             ecStart.Start(astrArgs);
             return ecStart;
         }
@@ -85,17 +72,17 @@ namespace Tests.MainForm
             Assert.Single(ecEditor.Forms);
             Assert.True(ecEditor.Window(0).Visible);
             Assert.False(ecEditor.Window(0).HaveReport());
-            Assert.NotNull(WindowDriver.Find<Control_StartPage>(ecEditor.Window(0)));
+            Assert.NotNull(Ui.Find<Control_StartPage>(ecEditor.Window(0)));
         }
 
         [Fact]
         public void FileArgumentOpensInItsWindowAndAMissingOneIsSkipped()
         {
-            EditorContext ecEditor = Start(Path.Combine(_strRoot, "missing.csv"), _strFile);
+            EditorContext ecEditor = Start(Path.Combine(_tsSession.Root, "missing.csv"), _strFile);
 
             Assert.Single(ecEditor.Forms);
             Assert.True(ecEditor.Window(0).IsCurrentDocument(_strFile));
-            Assert.Null(WindowDriver.Find<Control_StartPage>(ecEditor.Window(0)));
+            Assert.Null(Ui.Find<Control_StartPage>(ecEditor.Window(0)));
         }
 
         [Fact]
@@ -117,19 +104,19 @@ namespace Tests.MainForm
             EditorContext ecFirst = Start(_strFile);
             Control_ViewHost vhFirst = ecFirst.Window(0).GetCurrentHost();
             vhFirst.EditPanelVisible = true;
-            WindowDriver.Find<SplitContainer>(vhFirst).SplitterDistance = vhFirst.Height - 200;
+            Ui.Find<SplitContainer>(vhFirst).SplitterDistance = vhFirst.Height - 200;
             vhFirst.EditPanelVisible = false;
             ecFirst.Close();
 
             EditorContext ecSecond = Start();
             Form_Main frmSecond = ecSecond.Window(0);
-            LinkLabel llRecent = WindowDriver.Find<LinkLabel>(frmSecond, ll => ll.Text == "data.csv");
-            WindowDriver.ClickLink(llRecent, 0);
+            LinkLabel llRecent = Ui.Find<LinkLabel>(frmSecond, ll => ll.Text == "data.csv");
+            Ui.ClickLink(llRecent);
 
             Assert.True(frmSecond.IsCurrentDocument(_strFile));
             Control_ViewHost vhSecond = frmSecond.GetCurrentHost();
             vhSecond.EditPanelVisible = true;
-            Assert.Equal(200, vhSecond.Height - WindowDriver.Find<SplitContainer>(vhSecond).SplitterDistance);
+            Assert.Equal(200, vhSecond.Height - Ui.Find<SplitContainer>(vhSecond).SplitterDistance);
         }
 
         [Fact]
@@ -139,13 +126,13 @@ namespace Tests.MainForm
             Form_Main frmMain = Start(_strFile).Window(0);
             Control_ViewHost vhMain = frmMain.GetCurrentHost();
             vhMain.EditPanelVisible = true;
-            TextBoxBase tbEdit = WindowDriver.Find<TextBoxBase>(vhMain.EditPanel);
+            TextBoxBase tbEdit = Ui.Find<TextBoxBase>(vhMain.EditPanel);
             Message msgDelete = Message.Create(tbEdit.Handle, WM_KEYDOWN, (IntPtr)Keys.Delete, IntPtr.Zero);
 
             Assert.False(tbEdit.PreProcessMessage(ref msgDelete));
             Assert.Equal("a", frmMain.GetCurrentView().CurrentSource[0, 0]);
 
-            Control cntGrid = WindowDriver.Find<DataGridView>(frmMain.GetCurrentView());
+            Control cntGrid = Ui.Find<DataGridView>(frmMain.GetCurrentView());
             msgDelete.HWnd = cntGrid.Handle;
             Assert.True(cntGrid.PreProcessMessage(ref msgDelete));
             Assert.Null(frmMain.GetCurrentView().CurrentSource[0, 0]);
@@ -158,7 +145,6 @@ namespace Tests.MainForm
             // writing it.
             File.WriteAllText(_strFile + ".columns", "<columns><column name=\"Name\"");
             EditorContext ecEditor = new EditorContext();
-            _lstStarted.Add(ecEditor);
             ecEditor.RecentFiles.Add(_strFile);
             ecEditor.Start();
             string strShown = null;
@@ -171,12 +157,12 @@ namespace Tests.MainForm
             Application.ThreadException += tehRoute;
             try
             {
-                WindowDriver.AnswerWhenShown<Form>(frm => frm.Text.EndsWith(" - Error"), delegate (Form frmError)
+                DialogAnswer.Titled(ecEditor.ProductName + " - Error", delegate (Form frmError)
                 {
-                    strShown = WindowDriver.Find<Label>(frmError).Text;
+                    strShown = Ui.Find<Label>(frmError).Text;
                     frmError.Close();
                 });
-                WindowDriver.ClickLink(WindowDriver.Find<LinkLabel>(ecEditor.Window(0), ll => ll.Text == "data.csv"), 0);
+                Ui.ClickLink(Ui.Find<LinkLabel>(ecEditor.Window(0), ll => ll.Text == "data.csv"));
             }
             finally
             {
