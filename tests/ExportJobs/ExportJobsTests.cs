@@ -9,7 +9,7 @@ using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
 using GalroRo.Products.TabularTextEditor.Reporting.DataOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
-using Tests.MainForm;
+using Tests.Shared;
 using Xunit;
 using ExecutionContext = GalroRo.Products.TabularTextEditor.ExecutionContext;
 using Thread = System.Threading.Thread;
@@ -24,7 +24,7 @@ namespace Tests.ExportJobs
     public class ExportJobsTests : IDisposable
     {
         private const string CSV_TEXT = "Name,Value <x>\r\nAnn & Co,12.5\r\nb,\"x,y\"\r\nZoë,\"<i>\"\"7\"\"</i>\"";
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly TestSession _tsSession = new TestSession();
         private readonly Form_Main _frmMain;
 
         /// <summary>
@@ -45,56 +45,15 @@ namespace Tests.ExportJobs
 
         public ExportJobsTests()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Environment.SetEnvironmentVariable("XDG_OPEN_LOG", Path.Combine(_strRoot, "xdg-open.log"));
-            Environment.SetEnvironmentVariable("EXCEL_STUB_DIR", Path.Combine(_strRoot, "excel"));
-            Directory.CreateDirectory(_strRoot);
-            new ExecutionContext();
-            string strFile = Path.Combine(_strRoot, "data.csv");
-            File.WriteAllText(strFile, CSV_TEXT);
-            _frmMain = new Form_Main();
-            _frmMain.Show();
-            _frmMain.DocumentPath = strFile;
+            _frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", CSV_TEXT));
         }
 
         public void Dispose()
         {
-            _frmMain.Dispose();
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         private Control_View MainView { get { return _frmMain.GetCurrentView(); } }
-
-        /// <summary>
-        /// Answers the next file dialog with this title as a user would: the path typed into the
-        /// name box and Save pressed, or Cancel pressed when the path is null.
-        /// </summary>
-        private static void AnswerFileDialog(string strTitle, string strPath)
-        {
-            WindowDriver.AnswerWhenShown<Form>(frm => frm.Text == strTitle, frmDialog =>
-            {
-                if (strPath != null)
-                {
-                    WindowDriver.Find<ComboBox>(frmDialog, cbo => cbo.DropDownStyle == ComboBoxStyle.DropDown).Text = strPath;
-                    ((Button)frmDialog.AcceptButton).PerformClick();
-                }
-                else
-                    ((Button)frmDialog.CancelButton).PerformClick();
-            });
-        }
-
-        /// <summary>
-        /// The folders that xdg-open (the stand-in) was asked to open; it runs as a child process.
-        /// </summary>
-        private string[] OpenedFolders(int iExpected)
-        {
-            string strLog = Path.Combine(_strRoot, "xdg-open.log");
-            string[] astrLines = new string[0];
-            for (int i = 0; i < 100 && astrLines.Length < iExpected; i++, Thread.Sleep(50))
-                if (File.Exists(strLog)) astrLines = File.ReadAllLines(strLog);
-            return astrLines.Select(strLine => strLine.Split('\t')[1]).ToArray();
-        }
 
         /// <summary>
         /// The lines of the one sheet that the Excel stand-in wrote: its values (".tsv") or its
@@ -102,20 +61,20 @@ namespace Tests.ExportJobs
         /// </summary>
         private string[] ExcelSheet(string strKind)
         {
-            return File.ReadAllLines(Directory.GetFiles(Path.Combine(_strRoot, "excel"), "*-Report" + strKind).Single());
+            return File.ReadAllLines(Directory.GetFiles(Path.Combine(_tsSession.Root, "excel"), "*-Report" + strKind).Single());
         }
 
         [Fact]
         public void ExportText_WritesTheTokensOfTheExtensionAndOpensTheFolder()
         {
-            string strCopy = Path.Combine(_strRoot, "out", "copy.csv");
+            string strCopy = Path.Combine(_tsSession.Root, "out", "copy.csv");
             Directory.CreateDirectory(Path.GetDirectoryName(strCopy));
 
-            AnswerFileDialog("Export to Text", strCopy);
+            DialogAnswer.File("Export to Text", strCopy);
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdExportText)));
 
             Assert.Equal("\"Name\",\"Value <x>\"\r\n\"Ann & Co\",\"12.5\"\r\n\"b\",\"x,y\"\r\n\"Zoë\",\"<i>\"\"7\"\"</i>\"", File.ReadAllText(strCopy));
-            Assert.Equal(new[] { Path.GetDirectoryName(strCopy) }, OpenedFolders(1));
+            Assert.Equal(new[] { Path.GetDirectoryName(strCopy) }, _tsSession.Opened(1));
 
             // Read back by the editor itself, the export equals the view it came from.
             _frmMain.Report_Open(strCopy);
@@ -126,19 +85,19 @@ namespace Tests.ExportJobs
         [Fact]
         public void ExportText_CancelledDialogWritesAndOpensNothing()
         {
-            AnswerFileDialog("Export to Text", null);
+            DialogAnswer.File("Export to Text", null);
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdExportText)));
 
-            Assert.Empty(Directory.GetFiles(_strRoot, "*.txt"));
-            Assert.Empty(OpenedFolders(0));
+            Assert.Empty(Directory.GetFiles(_tsSession.Root, "*.txt"));
+            Assert.Empty(_tsSession.Opened(0));
         }
 
         [Fact]
         public void ExportHtml_WritesAFullPageWithNamesAndValuesEncoded()
         {
-            string strPage = Path.Combine(_strRoot, "page.htm");
+            string strPage = Path.Combine(_tsSession.Root, "page.htm");
 
-            AnswerFileDialog("Export to HTML", strPage);
+            DialogAnswer.File("Export to HTML", strPage);
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdExportHTML)));
 
             string strHtml = File.ReadAllText(strPage);
@@ -148,7 +107,7 @@ namespace Tests.ExportJobs
             Assert.Contains("<TD class=\"DLW\">Ann &amp; Co</TD>", strHtml);
             Assert.Contains("<TD class=\"DLW\">Zo&#235;</TD>", strHtml);
             Assert.Contains("<TD class=\"DLW\">&lt;i&gt;&quot;7&quot;&lt;/i&gt;</TD>", strHtml);
-            Assert.Equal(new[] { _strRoot }, OpenedFolders(1));
+            Assert.Equal(new[] { _tsSession.Root }, _tsSession.Opened(1));
         }
 
         [Fact]
@@ -169,7 +128,7 @@ namespace Tests.ExportJobs
         [Fact]
         public void ExportExcel_WritesTheWholeViewWithTypedColumnFormats()
         {
-            string strTyped = Path.Combine(_strRoot, "typed.csv");
+            string strTyped = Path.Combine(_tsSession.Root, "typed.csv");
             File.WriteAllText(strTyped, "Name,Price,Rate,Count,Ratio,Day,At,Flag\r\n" +
                 "Ann,12.5,0.25,7,1.5,2024-03-05,13:45:00,true\r\nOld,1,0,1,0,1850-01-01,00:00:00,false");
             _frmMain.Report_Open(strTyped);
@@ -208,7 +167,7 @@ namespace Tests.ExportJobs
         [Fact]
         public void ExportExcel_WritesOnlyTheSelectedBlock()
         {
-            DataGridView dgvReport = WindowDriver.Find<DataGridView>(MainView);
+            DataGridView dgvReport = Ui.Grid(MainView);
             dgvReport.ClearSelection();
             foreach (int iRow in new[] { 1, 2 }) dgvReport[1, iRow].Selected = true;
 
@@ -221,8 +180,7 @@ namespace Tests.ExportJobs
         public void CancelOnTheProgressDisplayStopsTheTaskAndFinalisesItAsFailed()
         {
             WaitForCancel woTask = new WaitForCancel();
-            WindowDriver.AnswerWhenShown<Form>(frm => frm.Text == "Waiting",
-                frmProgress => WindowDriver.Find<Button>(frmProgress, btn => btn.Text == "Cancel").PerformClick());
+            DialogAnswer.Titled("Waiting", frmProgress => Ui.Click(frmProgress, "Cancel"));
 
             _frmMain.ExecuteBackgroundTask("Waiting", woTask);
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using GalroRo.Products.TabularTextEditor;
@@ -8,7 +7,7 @@ using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewFilter;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport;
 using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
-using Tests.MainForm;
+using Tests.Shared;
 using Xunit;
 
 namespace Tests.Forms
@@ -20,26 +19,17 @@ namespace Tests.Forms
     /// </summary>
     public class CommandBrokerTests : IDisposable
     {
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly TestSession _tsSession = new TestSession();
         private readonly Form_Main _frmMain;
 
         public CommandBrokerTests()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Directory.CreateDirectory(_strRoot);
-            new ExecutionContext();
-            string strFile = Path.Combine(_strRoot, "data.csv");
-            File.WriteAllText(strFile, "Name,Value\r\na,1\r\nb,2\r\nc,3");
-            _frmMain = new Form_Main();
-            _frmMain.Show();
-            _frmMain.DocumentPath = strFile;
+            _frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", "Name,Value\r\na,1\r\nb,2\r\nc,3"));
         }
 
         public void Dispose()
         {
-            _frmMain.Dispose();
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         private Control_View MainView { get { return _frmMain.GetCurrentView(); } }
@@ -61,8 +51,8 @@ namespace Tests.Forms
         public void CommandRunsOnTheViewOfTheShownPage()
         {
             Control_ViewFilter cvfFilter = ShowFilterPage();
-            DataGridView dgvFilter = WindowDriver.Find<DataGridView>(cvfFilter);
-            DataGridView dgvMain = WindowDriver.Find<DataGridView>(MainView);
+            DataGridView dgvFilter = Ui.Find<DataGridView>(cvfFilter);
+            DataGridView dgvMain = Ui.Find<DataGridView>(MainView);
 
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdSelectAll)));
             Assert.Equal(2, dgvFilter.SelectedCells.Count);
@@ -92,7 +82,7 @@ namespace Tests.Forms
         [Fact]
         public void SourceIsDisabledWhileCanExecuteIsFalse()
         {
-            ToolStripItem tsiUndo = MenuItem("&Edit", "&Undo");
+            ToolStripItem tsiUndo = Ui.MenuItem(_frmMain, "&Edit", "&Undo");
 
             Application.RaiseIdle(EventArgs.Empty);
             Assert.False(tsiUndo.Enabled);
@@ -112,12 +102,12 @@ namespace Tests.Forms
         public void FilterLinkPassesItsFilterToTheEditCommand()
         {
             Control_ViewFilter cvfFilter = ShowFilterPage();
-            LinkLabel llFilters = WindowDriver.Find<LinkLabel>(cvfFilter, ll => ll.Links.Count == 2);
+            LinkLabel llFilters = Ui.Find<LinkLabel>(cvfFilter, ll => ll.Links.Count == 2);
             Filter fltSecond = (Filter)llFilters.Links[1].LinkData;
 
             // The filter dialog's Delete answer removes the filter it was given.
-            WindowDriver.AnswerWhenShown<Form_Filter>(frm => true, frm => frm.DialogResult = DialogResult.Abort);
-            WindowDriver.ClickLink(llFilters, 1);
+            DialogAnswer.For<Form_Filter>(frm => frm.DialogResult = DialogResult.Abort);
+            Ui.ClickLink(llFilters, 1);
 
             Assert.Equal(1, cvfFilter.CurrentFilter[cvfFilter.CurrentSource.Columns[0]].Count);
             Assert.False(cvfFilter.CurrentFilter[cvfFilter.CurrentSource.Columns[1]].Contains(fltSecond));
@@ -155,12 +145,6 @@ namespace Tests.Forms
                 cnt = cnt.Parent;
             }
             return (Control_ViewHost)cnt;
-        }
-
-        private ToolStripItem MenuItem(string strGroup, string strItem)
-        {
-            ToolStripMenuItem tsmiGroup = (ToolStripMenuItem)_frmMain.MainMenuStrip.Items.Cast<ToolStripItem>().First(tsi => tsi.Text == strGroup);
-            return tsmiGroup.DropDownItems.Cast<ToolStripItem>().First(tsi => tsi.Text == strItem);
         }
     }
 }
