@@ -14,8 +14,8 @@ namespace Tests.Forms
 {
     /// <summary>
     /// The broker's rules, through the editor's own window, targets and commands: which target a
-    /// command runs on, refused types, sources disabled by CanExecute, the LinkLabel parameter and
-    /// the order of undo and redo.
+    /// command runs on, refused types, sources disabled by CanExecute and the order of undo and redo
+    /// (a LinkLabel's parameter is taken by the filter jobs' header link test).
     /// </summary>
     public class CommandBrokerTests : IDisposable
     {
@@ -96,21 +96,6 @@ namespace Tests.Forms
             Application.RaiseIdle(EventArgs.Empty);
             Assert.False(tsiUndo.Enabled);
             Assert.Equal("a", MainView.CurrentSource[0, 0]);
-        }
-
-        [Fact]
-        public void FilterLinkPassesItsFilterToTheEditCommand()
-        {
-            Control_ViewFilter cvfFilter = ShowFilterPage();
-            LinkLabel llFilters = Ui.Find<LinkLabel>(cvfFilter, ll => ll.Links.Count == 2);
-            Filter fltSecond = (Filter)llFilters.Links[1].LinkData;
-
-            // The filter dialog's Delete answer removes the filter it was given.
-            DialogAnswer.For<Form_Filter>(frm => frm.DialogResult = DialogResult.Abort);
-            Ui.ClickLink(llFilters, 1);
-
-            Assert.Equal(1, cvfFilter.CurrentFilter[cvfFilter.CurrentSource.Columns[0]].Count);
-            Assert.False(cvfFilter.CurrentFilter[cvfFilter.CurrentSource.Columns[1]].Contains(fltSecond));
         }
 
         [Fact]
