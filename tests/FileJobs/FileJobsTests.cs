@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -13,6 +12,7 @@ using GalroRo.Products.TabularTextEditor.GUI.DataGrid;
 using GalroRo.Products.TabularTextEditor.GUI.Editors;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using Tests.Shared;
 using Xunit;
 using View = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views.View;
 
@@ -25,44 +25,11 @@ namespace Tests.FileJobs
     public class FileJobsTests : IDisposable
     {
         private const string COMMA = "Name,Value,Note\r\na,1,plain\r\nb,\"x,y\",\"say \"\"hi\"\"\"\r\nc,3,\"line1\r\nline2\"";
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-        public FileJobsTests()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Directory.CreateDirectory(_strRoot);
-            new ExecutionContext();
-        }
+        private readonly TestSession _tsSession = new TestSession();
 
         public void Dispose()
         {
-            foreach (Form frmOpen in Application.OpenForms.Cast<Form>().ToList())
-            {
-                frmOpen.Dispose();
-            }
-            Directory.Delete(_strRoot, true);
-        }
-
-        private string MakeFile(string strName, string strText)
-        {
-            string strPath = Path.Combine(_strRoot, strName);
-            File.WriteAllText(strPath, strText);
-            return strPath;
-        }
-
-        /// <summary>
-        /// A window of the program, with the file opened as from the command line.
-        /// </summary>
-        private Form_Main Window(string strPath)
-        {
-            Form_Main frmMain = new Form_Main();
-            ExecutionContext.Current.Forms.Add(frmMain);
-            if (strPath != null)
-            {
-                frmMain.DocumentPath = strPath;
-            }
-            return frmMain;
+            _tsSession.Dispose();
         }
 
         private static View Source(Form_Main frmMain)
@@ -72,7 +39,7 @@ namespace Tests.FileJobs
 
         private static CustomDataGridView Grid(Form_Main frmMain)
         {
-            return Ui.All(frmMain.GetCurrentView()).OfType<CustomDataGridView>().Single();
+            return Ui.Grid(frmMain.GetCurrentView());
         }
 
         private static EditorText Editor(CustomDataGridView dgvGrid)
@@ -89,11 +56,11 @@ namespace Tests.FileJobs
         [Fact]
         public void StartPageOpenLinkAsksForTheFile()
         {
-            string strPipe = MakeFile("pipe.psv", "Name|Value\r\nb|\"x|y\"");
-            Form_Main frmMain = Window(null);
+            string strPipe = _tsSession.MakeFile("pipe.psv", "Name|Value\r\nb|\"x|y\"");
+            Form_Main frmMain = _tsSession.Open(null);
 
-            Ui.AnswerFile("Open Report", strPipe);
-            Ui.Click(Ui.Find<LinkLabel>(frmMain, "llblOpenFile"));
+            DialogAnswer.File("Open Report", strPipe);
+            Ui.ClickLink(Ui.Find<LinkLabel>(frmMain, "llblOpenFile"));
 
             Assert.True(frmMain.IsCurrentDocument(strPipe));
             Assert.Equal("x|y", Source(frmMain)[0, 1]);
@@ -103,11 +70,11 @@ namespace Tests.FileJobs
         [Fact]
         public void RecentFileLinkOpensItsFileWithTheTokensOfItsExtension()
         {
-            string strTab = MakeFile("data.tab", "Name\tValue\r\n\"q\"\t2");
+            string strTab = _tsSession.MakeFile("data.tab", "Name\tValue\r\n\"q\"\t2");
             ExecutionContext.Current.RecentFiles.Add(strTab);
-            Form_Main frmMain = Window(null);
+            Form_Main frmMain = _tsSession.Open(null);
 
-            Ui.Click(Ui.Find<Panel>(frmMain, "pnlRecentFiles").Controls.OfType<LinkLabel>().Single(l => l.Text == "data.tab"));
+            Ui.ClickLink(Ui.Find<Panel>(frmMain, "pnlRecentFiles").Controls.OfType<LinkLabel>().Single(l => l.Text == "data.tab"));
 
             Assert.True(frmMain.IsCurrentDocument(strTab));
             Assert.Equal("\"q\"", Source(frmMain)[0, 0]);
@@ -116,28 +83,28 @@ namespace Tests.FileJobs
         [Fact]
         public void MenuOpensASecondFileInANewWindowAndAnOpenFileComesForward()
         {
-            string strComma = MakeFile("data.csv", COMMA);
-            string strPipe = MakeFile("pipe.psv", "A|B\r\n1|2");
-            Form_Main frmMain = Window(strComma);
+            string strComma = _tsSession.MakeFile("data.csv", COMMA);
+            string strPipe = _tsSession.MakeFile("pipe.psv", "A|B\r\n1|2");
+            Form_Main frmMain = _tsSession.Open(strComma);
 
-            Ui.AnswerFile("Open Report", strPipe);
-            frmMain.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First().DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Open...").PerformClick();
+            DialogAnswer.File("Open Report", strPipe);
+            Ui.MenuItem(frmMain, "&File", "&Open...").PerformClick();
 
             Assert.Equal(2, ExecutionContext.Current.Forms.Count);
             Assert.True(((Form_Main)ExecutionContext.Current.Forms[1]).IsCurrentDocument(strPipe));
             Assert.True(frmMain.IsCurrentDocument(strComma));
 
             // A later launch with files: the open one comes forward, a missing one is left out.
-            ExecutionContext.Current.ApplicationStartInstance(new[] { strComma, strPipe, Path.Combine(_strRoot, "missing.csv") });
+            ExecutionContext.Current.ApplicationStartInstance(new[] { strComma, strPipe, Path.Combine(_tsSession.Root, "missing.csv") });
             Assert.Equal(2, ExecutionContext.Current.Forms.Count);
         }
 
         [Fact]
         public void MissingFileIsNotOpened()
         {
-            Form_Main frmMain = Window(null);
+            Form_Main frmMain = _tsSession.Open(null);
 
-            Assert.Throws<FileNotFoundException>(() => frmMain.Report_Open(Path.Combine(_strRoot, "missing.csv")));
+            Assert.Throws<FileNotFoundException>(() => frmMain.Report_Open(Path.Combine(_tsSession.Root, "missing.csv")));
             Assert.False(frmMain.HaveReport());
             Assert.Equal(string.Empty, frmMain.DocumentPath);
         }
@@ -145,7 +112,7 @@ namespace Tests.FileJobs
         [Fact]
         public void CellEditInTheGridIsOneUndoStep()
         {
-            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
             CustomDataGridView dgvGrid = Grid(frmMain);
             Assert.False(dgvGrid.CurrentCell.KeyEntersEditMode(new KeyEventArgs(Keys.Z)));
 
@@ -172,8 +139,8 @@ namespace Tests.FileJobs
         [Fact]
         public void SaveRewritesTheFileWithItsRaggedRowFilledAndReopensEqual()
         {
-            string strFile = MakeFile("ragged.csv", "A,B,C\r\n1,\"x,\"\"y\"\"\",3\r\n4,5\r\n");
-            Form_Main frmMain = Window(strFile);
+            string strFile = _tsSession.MakeFile("ragged.csv", "A,B,C\r\n1,\"x,\"\"y\"\"\",3\r\n4,5\r\n");
+            Form_Main frmMain = _tsSession.Open(strFile);
             Source(frmMain).SetValue(1, 0, "four");
 
             Assert.True(frmMain.CommandBroker.Execute(typeof(CmdSaveReport)));
@@ -181,7 +148,7 @@ namespace Tests.FileJobs
             Assert.Equal("A,B,C\r\n1,\"x,\"\"y\"\"\",3\r\nfour,5,", File.ReadAllText(strFile));
             Assert.Equal(DialogResult.No, frmMain.Action_CheckSave());
             Assert.False(File.Exists(strFile + ".columns"));
-            Form_Main frmAgain = Window(null);
+            Form_Main frmAgain = _tsSession.Open(null);
             frmAgain.Report_Open(strFile);
             Assert.Equal(Cells(Source(frmMain)), Cells(Source(frmAgain)));
         }
@@ -189,14 +156,14 @@ namespace Tests.FileJobs
         [Fact]
         public void SaveAsTakesTheNewNameAndKeepsTypedColumnsBeside()
         {
-            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
             ColumnCollection ccColumns = ((Table)frmMain.GetCurrentView().BaseSource).Columns;
             ccColumns.BeginEdit();
             ccColumns[1].OutputType = Column.ColumnType.Number;
             ccColumns.EndEdit();
-            string strNew = Path.Combine(_strRoot, "copy.psv");
+            string strNew = Path.Combine(_tsSession.Root, "copy.psv");
 
-            Ui.AnswerFile("Save Report", strNew);
+            DialogAnswer.File("Save Report", strNew);
             frmMain.CommandBroker.Execute(typeof(CmdSaveReportAs));
 
             Assert.Equal(strNew, frmMain.DocumentPath);
@@ -205,7 +172,7 @@ namespace Tests.FileJobs
             Assert.Equal("copy.psv", frmMain.GetCurrentHost().Parent.Text);
             Assert.StartsWith("Name|Value|Note\r\na|1|plain\r\n", File.ReadAllText(strNew));
             Assert.True(File.Exists(strNew + ".columns"));
-            Form_Main frmAgain = Window(strNew);
+            Form_Main frmAgain = _tsSession.Open(strNew);
             Assert.Equal(Column.ColumnType.Number, Source(frmAgain).Columns[1].OutputType);
             Assert.Equal(Cells(Source(frmMain)), Cells(Source(frmAgain)));
         }
@@ -213,12 +180,12 @@ namespace Tests.FileJobs
         [Fact]
         public void StartPageEmptyReportTakesTheSchemaAndTheRowCount()
         {
-            Form_Main frmMain = Window(null);
+            Form_Main frmMain = _tsSession.Open(null);
             Ui.Find<NumericUpDown>(frmMain, "nudRows").Value = 3;
             Ui.Find<NumericUpDown>(frmMain, "nudColumns").Value = 4;
 
-            Ui.Answer(f => f is Form_EditSchema, f => Ui.Find<Button>(f, "btnDone").PerformClick());
-            Ui.Click(Ui.Find<LinkLabel>(frmMain, "llblNewEmpty"));
+            DialogAnswer.For<Form_EditSchema>(f => Ui.Find<Button>(f, "btnDone").PerformClick());
+            Ui.ClickLink(Ui.Find<LinkLabel>(frmMain, "llblNewEmpty"));
 
             Assert.Equal(4, Source(frmMain).Columns.Count);
             Assert.Equal(3, Source(frmMain).Rows.Count);
@@ -228,11 +195,11 @@ namespace Tests.FileJobs
         [Fact]
         public void StartPageRandomReportTakesTheRowAndColumnBoxes()
         {
-            Form_Main frmMain = Window(null);
+            Form_Main frmMain = _tsSession.Open(null);
             Ui.Find<NumericUpDown>(frmMain, "nudRows").Value = 6;
             Ui.Find<NumericUpDown>(frmMain, "nudColumns").Value = 2;
 
-            Ui.Click(Ui.Find<LinkLabel>(frmMain, "llblNewFilled"));
+            Ui.ClickLink(Ui.Find<LinkLabel>(frmMain, "llblNewFilled"));
 
             Assert.Equal(2, Source(frmMain).Columns.Count);
             Assert.Equal(6, Source(frmMain).Rows.Count);
@@ -242,7 +209,7 @@ namespace Tests.FileJobs
         [Fact]
         public void ClipboardTextBesideAnOpenReportBecomesANewWindow()
         {
-            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
             Clipboard.SetText("City\tCount\r\nOslo\t3");
 
             frmMain.CommandBroker.Execute(typeof(CmdNewReportClipboard));
@@ -255,12 +222,12 @@ namespace Tests.FileJobs
         [Fact]
         public void ImportMapsTheFileColumnsOntoTheReportByName()
         {
-            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
-            string strImport = MakeFile("more.csv", "Note,Other,name\r\nn1,o1,d\r\n");
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
+            string strImport = _tsSession.MakeFile("more.csv", "Note,Other,name\r\nn1,o1,d\r\n");
 
-            Ui.Answer(f => f is TextDataImportDialog, f =>
+            DialogAnswer.For<TextDataImportDialog>(f =>
             {
-                ((TextDataImportDialog)f).FileName = strImport;
+                f.FileName = strImport;
                 Ui.Find<Button>(f, "btnDone").PerformClick();
             });
             frmMain.CommandBroker.Execute(typeof(CmdImportFile));
@@ -272,19 +239,19 @@ namespace Tests.FileJobs
         [Fact]
         public void CloseAndExitAskToSaveACellBeingEditedAndCancelKeepsIt()
         {
-            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
             Ui.Key(Grid(frmMain), Keys.F2);
             Editor(Grid(frmMain)).Text = "edited";
 
-            Ui.AnswerMessage("Cancel");
+            DialogAnswer.Message("Cancel");
             frmMain.CommandBroker.Execute(typeof(CmdCloseReport));
             Assert.True(frmMain.HaveReport());
             Assert.Equal("edited", Source(frmMain)[0, 0]);
-            Ui.AnswerMessage("Cancel");
+            DialogAnswer.Message("Cancel");
             frmMain.CommandBroker.Execute(typeof(CmdExit));
             Assert.True(frmMain.Visible);
 
-            Ui.AnswerMessage("No");
+            DialogAnswer.Message("No");
             frmMain.CommandBroker.Execute(typeof(CmdExit));
             Assert.Empty(ExecutionContext.Current.Forms);
         }
@@ -292,7 +259,7 @@ namespace Tests.FileJobs
         [Fact]
         public void CloseWhileTheFocusIsInAnotherWindowGoesBackToTheStartPage()
         {
-            Form_Main frmMain = Window(MakeFile("data.csv", COMMA));
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
             frmMain.CommandBroker.Execute(typeof(CmdFind));
 
             frmMain.CommandBroker.Execute(typeof(CmdCloseReport));
@@ -303,13 +270,13 @@ namespace Tests.FileJobs
         [Fact]
         public void ChangeOnDiskIsOfferedAsARefreshOnActivation()
         {
-            string strFile = MakeFile("data.csv", COMMA);
-            Form_Main frmMain = Window(strFile);
+            string strFile = _tsSession.MakeFile("data.csv", COMMA);
+            Form_Main frmMain = _tsSession.Open(strFile);
             File.WriteAllText(strFile, "Name\r\nnew");
             File.SetLastWriteTime(strFile, DateTime.Now.AddMinutes(1));
 
-            Ui.AnswerMessage("Yes");
-            typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(frmMain, new object[] { EventArgs.Empty });
+            DialogAnswer.Message("Yes");
+            Ui.Call(frmMain, "OnActivated", EventArgs.Empty);
 
             Assert.Equal(new[] { new[] { "new" } }, Cells(Source(frmMain)));
         }
