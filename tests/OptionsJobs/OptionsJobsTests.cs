@@ -13,6 +13,7 @@ using GalroRo.Interior.Settings;
 using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsMain;
 using GalroRo.Products.TabularTextEditor.SettingsSpecialised;
+using Tests.Shared;
 using Xunit;
 using ExecutionContext = GalroRo.Products.TabularTextEditor.ExecutionContext;
 using Manager = GalroRo.Products.TabularTextEditorExtensions;
@@ -22,7 +23,7 @@ namespace Tests.OptionsJobs
     /// <summary>
     /// The editor's jobs around its main window: Options, About, the contribute link, the answers
     /// to the new-version prompt, the error dialog, and a file whose extension the extensions
-    /// manager set up. Modal windows are answered from a timer (see <see cref="DialogAnswer"/>);
+    /// manager set up. Modal windows are answered with <see cref="DialogAnswer"/>;
     /// the data folders and the opener's log go to a temporary folder.
     /// </summary>
     [Collection("ExecutionContext")]
@@ -31,33 +32,12 @@ namespace Tests.OptionsJobs
         const string PRODUCT_URL = "http://localhost/product/";
         const string CONTRIBUTE_URL = "http://localhost/contribute?item=1&x=2";
 
-        readonly string _strRoot = Path.Combine(Path.GetTempPath(), "options-" + Guid.NewGuid().ToString("N"));
-        readonly string[] _astrVariables = { "XDG_CONFIG_HOME", "XDG_DATA_HOME", "XDG_OPEN_LOG" };
-        readonly string[] _astrSaved;
-        readonly string _strOpenerLog;
+        readonly TestSession _tsSession = new TestSession(false);
         Form_Main _frmMain;
-
-        public OptionsJobsTests()
-        {
-            _astrSaved = _astrVariables.Select(Environment.GetEnvironmentVariable).ToArray();
-            _strOpenerLog = Path.Combine(_strRoot, "xdg-open.log");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Environment.SetEnvironmentVariable("XDG_OPEN_LOG", _strOpenerLog);
-            Directory.CreateDirectory(_strRoot);
-        }
 
         public void Dispose()
         {
-            foreach (Form frmOpen in Application.OpenForms.Cast<Form>().ToArray())
-            {
-                frmOpen.Dispose();
-            }
-            for (int i = 0; i < _astrVariables.Length; i++)
-            {
-                Environment.SetEnvironmentVariable(_astrVariables[i], _astrSaved[i]);
-            }
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         #region Helpers
@@ -69,36 +49,13 @@ namespace Tests.OptionsJobs
         Form_Main Editor_Open(string strName, string strText)
         {
             new ExecutionContext();
-            string strFile = Path.Combine(_strRoot, strName);
-            File.WriteAllText(strFile, strText);
-            _frmMain = new Form_Main();
-            _frmMain.Show();
-            _frmMain.DocumentPath = strFile;
+            _frmMain = _tsSession.Open(_tsSession.MakeFile(strName, strText));
             return _frmMain;
         }
 
         void Online_Set(string strKey, string strAddress)
         {
             ExecutionContext.Current.AppSettings.AddPath("Online")[strKey] = strAddress;
-        }
-
-        string OpenerLog_Wait(string strExpected)
-        {
-            for (int i = 0; i < 100 && !(File.Exists(_strOpenerLog) && File.ReadAllText(_strOpenerLog).Contains(strExpected)); i++)
-            {
-                System.Threading.Thread.Sleep(50);
-            }
-            return File.Exists(_strOpenerLog) ? File.ReadAllText(_strOpenerLog) : string.Empty;
-        }
-
-        static T Find<T>(Control ctlParent, string strName) where T : Control
-        {
-            return (T)DialogAnswer.Find(ctlParent, strName);
-        }
-
-        static DataGridView Grid(Control_View cvView)
-        {
-            return (DataGridView)typeof(Control_View).GetProperty("DisplayGrid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cvView);
         }
 
         #endregion
@@ -110,10 +67,10 @@ namespace Tests.OptionsJobs
             Control_ViewHost vhFilter = _frmMain.CreateNewFilterPage();
             Font fntReport = new Font(FontFamily.GenericSerif, 14f, FontStyle.Bold);
 
-            using (DialogAnswer daOptions = DialogAnswer.For<Form_Settings>(frm =>
+            DialogAnswer daOptions = DialogAnswer.For<Form_Settings>(frm =>
             {
-                Control_View cvPreview = Find<Control_View>(frm, "control_ViewReport");
-                ListBox lbStyle = Find<ListBox>(frm, "lbReportStyle");
+                Control_View cvPreview = Ui.Find<Control_View>(frm, "control_ViewReport");
+                ListBox lbStyle = Ui.Find<ListBox>(frm, "lbReportStyle");
                 // What the colour and font dialogs give back goes to the preview.
                 cvPreview.HeaderBackColor = Color.Aquamarine;
                 cvPreview.ReportFont = fntReport;
@@ -123,22 +80,20 @@ namespace Tests.OptionsJobs
                 lbStyle.SelectedIndex = 0;
                 Assert.Equal(Color.Aquamarine, cvPreview.HeaderBackColor);
 
-                Find<CheckBox>(frm, "cbShowLineNumbers").Checked = false;
-                Find<RadioButton>(frm, "rbMaxWidthYes").Checked = true;
-                Find<NumericUpDown>(frm, "nudMaxWidthWidth").Value = 50;
-                Find<Button>(frm, "btnDone").PerformClick();
-            }))
-            {
-                Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdOptions)));
-                daOptions.Done();
-            }
+                Ui.Find<CheckBox>(frm, "cbShowLineNumbers").Checked = false;
+                Ui.Find<RadioButton>(frm, "rbMaxWidthYes").Checked = true;
+                Ui.Find<NumericUpDown>(frm, "nudMaxWidthWidth").Value = 50;
+                Ui.Find<Button>(frm, "btnDone").PerformClick();
+            });
+            Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdOptions)));
+            daOptions.Done();
 
             Control_View cvMain = _frmMain.GetCurrentView();
             Assert.Equal(Color.Aquamarine, cvMain.HeaderBackColor);
             Assert.Equal(Color.Tomato, vhFilter.ReportView.HeaderBackColor);
             // The cells take the report font, not only the grid.
-            Assert.Equal(fntReport.Size, Grid(cvMain).DefaultCellStyle.Font.Size);
-            Assert.Equal(fntReport.FontFamily.Name, Grid(cvMain).DefaultCellStyle.Font.FontFamily.Name);
+            Assert.Equal(fntReport.Size, Ui.Grid(cvMain).DefaultCellStyle.Font.Size);
+            Assert.Equal(fntReport.FontFamily.Name, Ui.Grid(cvMain).DefaultCellStyle.Font.FontFamily.Name);
             Assert.All(new[] { cvMain, vhFilter.ReportView }, cv => Assert.False(cv.ShowLineNumbers));
             Assert.All(new[] { cvMain, vhFilter.ReportView }, cv => Assert.Equal(50, cv.MaxColumnWidth));
 
@@ -153,7 +108,7 @@ namespace Tests.OptionsJobs
         [Fact]
         public void StylesRoundTripAndMissingValuesGiveTheDefaultsOfEachView()
         {
-            Setting setRoot = new SettingStore(Path.Combine(_strRoot, "styles.settings"));
+            Setting setRoot = new SettingStore(Path.Combine(_tsSession.Root, "styles.settings"));
             using (Control_ViewReport cvSource = new Control_ViewReport())
             using (Control_ViewReport cvTarget = new Control_ViewReport())
             {
@@ -196,19 +151,18 @@ namespace Tests.OptionsJobs
             Editor_Open("data.csv", "Name\r\na");
             Online_Set("ProductURL", PRODUCT_URL);
 
-            using (DialogAnswer daAbout = DialogAnswer.For<AboutDialog>(dlg =>
+            DialogAnswer daAbout = DialogAnswer.For<AboutDialog>(dlg =>
             {
-                LinkLabel llMessage = Find<LinkLabel>(dlg, "llMessage");
-                LinkLabel llLinks = Find<LinkLabel>(dlg, "llLinks");
+                LinkLabel llMessage = Ui.Find<LinkLabel>(dlg, "llMessage");
+                LinkLabel llLinks = Ui.Find<LinkLabel>(dlg, "llLinks");
                 Assert.StartsWith("Thank you for using the " + dlg.AboutText.Name + " utility.", llMessage.Text);
                 Assert.Equal(new object[] { PRODUCT_URL, PRODUCT_URL }, llMessage.Links.Cast<LinkLabel.Link>().Select(l => l.LinkData));
                 Assert.Equal(new object[] { PRODUCT_URL, ExecutionContext.Current.UserDataPath }, llLinks.Links.Cast<LinkLabel.Link>().Select(l => l.LinkData));
                 Assert.NotNull(dlg.AboutLogo);
-            }))
-            {
-                Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdAbout)));
-                daAbout.Done();
-            }
+                dlg.Close();
+            });
+            Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdAbout)));
+            daAbout.Done();
         }
 
         [Fact]
@@ -220,8 +174,7 @@ namespace Tests.OptionsJobs
             Online_Set("ContributeURL", CONTRIBUTE_URL);
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdPayPal)));
 
-            string[] astrOpened = OpenerLog_Wait(CONTRIBUTE_URL).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-            Assert.Equal(new[] { CONTRIBUTE_URL }, astrOpened.Select(s => s.Split('\t')[1]));
+            Assert.Equal(new[] { CONTRIBUTE_URL }, _tsSession.Opened(1));
         }
 
         [Fact]
@@ -233,11 +186,9 @@ namespace Tests.OptionsJobs
 
             foreach (string strAnswer in new[] { "No", "Cancel", "Yes" })
             {
-                using (DialogAnswer daPrompt = new DialogAnswer(f => f.Text.EndsWith(" - New Version"), f => DialogAnswer.Click(f, strAnswer)))
-                {
-                    ExecutionContext.Current.NewVersionAvailable("1.1.0");
-                    daPrompt.Done();
-                }
+                DialogAnswer daPrompt = DialogAnswer.Message(strAnswer);
+                ExecutionContext.Current.NewVersionAvailable("1.1.0");
+                daPrompt.Done();
                 if (strAnswer == "No")
                 {
                     Assert.Equal(DateTime.Today.AddDays(7).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), setCheck.GetValue<string>("NextCheck", null));
@@ -247,7 +198,7 @@ namespace Tests.OptionsJobs
                     Assert.Equal(DateTime.Today.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), setCheck.GetValue<string>("NextCheck", null));
                 }
             }
-            Assert.Contains("\t" + PRODUCT_URL, OpenerLog_Wait(PRODUCT_URL));
+            Assert.Contains(PRODUCT_URL, _tsSession.Opened(1));
             Assert.Equal(DateTime.Today.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), setCheck.GetValue<string>("NextCheck", null));
         }
 
@@ -262,16 +213,14 @@ namespace Tests.OptionsJobs
             ecEditor.ErrorHandlers.Add(new EnvironmentCapture());
             ecEditor.ErrorHandlers.Add(new ScreenCapture());
             ecEditor.ErrorHandlers.Add(new ErrorDialog());
-            using (DialogAnswer daError = new DialogAnswer(f => f.Text == ecEditor.ProductName + " - Error", f =>
+            DialogAnswer daError = DialogAnswer.Titled(ecEditor.ProductName + " - Error", f =>
             {
-                strDetails = DialogAnswer.All(f).OfType<TextBox>().Single().Text;
-                imgCapture = DialogAnswer.All(f).OfType<PictureBox>().Single().Image;
-                DialogAnswer.Click(f, "Close");
-            }))
-            {
-                ecEditor.Error_Handle("Opening the options", new ArgumentOutOfRangeException("value", "out of range"), false);
-                daError.Done();
-            }
+                strDetails = Ui.All(f).OfType<TextBox>().Single().Text;
+                imgCapture = Ui.All(f).OfType<PictureBox>().Single().Image;
+                Ui.Click(f, "Close");
+            });
+            ecEditor.Error_Handle("Opening the options", new ArgumentOutOfRangeException("value", "out of range"), false);
+            daError.Done();
 
             string strCapture = Directory.GetFiles(ecEditor.UserDataPath, "ScreenCapture-*.png").Single();
             Assert.Contains("Opening the options", strDetails);
@@ -289,15 +238,15 @@ namespace Tests.OptionsJobs
             using (Manager.Form_Main frmManager = new Manager.Form_Main())
             {
                 frmManager.Show();
-                TextDelimeterControl tdcTokens = Find<TextDelimeterControl>(frmManager, "textDelimeterControl");
-                Find<ComboBox>(frmManager, "tbExtension").Text = ".Sc-V";
+                TextDelimeterControl tdcTokens = Ui.Find<TextDelimeterControl>(frmManager, "textDelimeterControl");
+                Ui.Find<ComboBox>(frmManager, "tbExtension").Text = ".Sc-V";
                 tdcTokens.RecordClose = @"\r\n";
                 tdcTokens.FieldOpen = "\"";
                 tdcTokens.FieldClose = "\"";
                 tdcTokens.FieldSeparate = ";";
                 tdcTokens.HasHeader = true;
-                Find<Button>(frmManager, "btnSet").PerformClick();
-                Find<Button>(frmManager, "btnDone").PerformClick();
+                Ui.Find<Button>(frmManager, "btnSet").PerformClick();
+                Ui.Find<Button>(frmManager, "btnDone").PerformClick();
             }
 
             Control_View cvOpened = Editor_Open("report.scv", "Name;Note\r\nalpha;\"x;y\"\r\nbeta;plain").GetCurrentView();
