@@ -1,14 +1,13 @@
 using System;
 using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
 using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using Tests.Shared;
 using Xunit;
 
 namespace Tests.ViewJobs
@@ -16,29 +15,23 @@ namespace Tests.ViewJobs
     /// <summary>
     /// The view and navigation jobs of the editor's main window, run through its broker (or its
     /// menu, where a menu item sets the command up) on a report opened from a file: go to, columns,
-    /// select, sort, zoom, column widths and row heights. Modal dialogs are answered from
-    /// Application.Idle by driving their own controls.
+    /// select, sort, zoom, column widths and row heights. Modal dialogs are answered by driving
+    /// their own controls.
     /// </summary>
     public class ViewJobsTests : IDisposable
     {
         private const int ROWS = 60;
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly TestSession _tsSession = new TestSession();
         private readonly Form_Main _frmMain;
-        private Exception _exDialog;
 
         public ViewJobsTests()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Directory.CreateDirectory(_strRoot);
-            new ExecutionContext();
             _frmMain = OpenReport("report.csv", ROWS);
         }
 
         public void Dispose()
         {
-            _frmMain.Dispose();
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         #region Helpers
@@ -54,67 +47,24 @@ namespace Tests.ViewJobs
             {
                 sbText.Append("\r\n").Append(i).Append(",n").Append(i % 3).Append(",c").Append(i % 2);
             }
-            string strFile = Path.Combine(_strRoot, strName);
-            File.WriteAllText(strFile, sbText.ToString());
-            Form_Main frmOpen = new Form_Main();
+            Form_Main frmOpen = _tsSession.Open(_tsSession.MakeFile(strName, sbText.ToString()));
             frmOpen.Size = new Size(900, 600);
-            frmOpen.Show();
-            frmOpen.DocumentPath = strFile;
             return frmOpen;
         }
 
-        private static DataGridView Grid(Control_View cvView)
-        {
-            return (DataGridView)typeof(Control_View).GetProperty("DisplayGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cvView);
-        }
-
-        private static T Field<T>(object objOwner, string strName)
-        {
-            return (T)objOwner.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objOwner);
-        }
-
         /// <summary>
-        /// Answers the next dialog of this type once it shows; an error in the answer closes it and
-        /// is thrown by RunWithDialog.
+        /// Runs the command with the answer to the dialog it opens; a fault in the answer is thrown.
         /// </summary>
         private void RunWithDialog<T>(Type typCommand, Action<T> actAnswer) where T : Form
         {
-            EventHandler ehIdle = null;
-            ehIdle = delegate
-            {
-                T frmOpen = Application.OpenForms.OfType<T>().FirstOrDefault(frm => frm.Visible);
-                if (frmOpen != null)
-                {
-                    Application.Idle -= ehIdle;
-                    try { actAnswer(frmOpen); }
-                    catch (Exception ex) { _exDialog = ex; frmOpen.Close(); }
-                }
-            };
-            Application.Idle += ehIdle;
+            DialogAnswer daAnswer = DialogAnswer.For(actAnswer);
             _frmMain.CommandBroker.Execute(typCommand);
-            if (_exDialog != null)
-            {
-                throw new InvalidOperationException("The dialog answer failed.", _exDialog);
-            }
-        }
-
-        private static void ClickMenu(Form_Main frmMain, params string[] astrPath)
-        {
-            ToolStripItemCollection tsicItems = frmMain.MainMenuStrip.Items;
-            ToolStripMenuItem tsmiItem = null;
-            foreach (string strText in astrPath)
-            {
-                tsmiItem = tsicItems.OfType<ToolStripMenuItem>().Single(tsmi => tsmi.Text == strText);
-                tsicItems = tsmiItem.DropDownItems;
-            }
-            tsmiItem.PerformClick();
+            daAnswer.Done();
         }
 
         private static void HeaderClick(Control_View cvView, int iColumn, MouseButtons mbButton)
         {
-            DataGridView dgvGrid = Grid(cvView);
-            MethodInfo miClick = typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
-            miClick.Invoke(dgvGrid, new object[] { new DataGridViewCellMouseEventArgs(iColumn, -1, 5, 5, new MouseEventArgs(mbButton, 1, 5, 5, 0)) });
+            Ui.Call(Ui.Grid(cvView), "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(iColumn, -1, 5, 5, new MouseEventArgs(mbButton, 1, 5, 5, 0)));
         }
 
         private string[] Column(int iColumn)
@@ -134,7 +84,7 @@ namespace Tests.ViewJobs
             });
 
             Assert.Equal(ROWS - 1, MainView.CurrentCell.Row);
-            Assert.Equal(new[] { ROWS - 1 }, Grid(MainView).SelectedRows.Cast<DataGridViewRow>().Select(dgvr => dgvr.Index));
+            Assert.Equal(new[] { ROWS - 1 }, Ui.Grid(MainView).SelectedRows.Cast<DataGridViewRow>().Select(dgvr => dgvr.Index));
         }
 
         [Fact]
@@ -142,11 +92,11 @@ namespace Tests.ViewJobs
         {
             RunWithDialog<Form_SelectColumns>(typeof(CmdColumns), frmColumns =>
             {
-                ListView lvColumns = Field<ListView>(frmColumns, "lvColumns");
+                ListView lvColumns = Ui.Field<ListView>(frmColumns, "lvColumns");
                 lvColumns.Items[0].Checked = false;
                 lvColumns.Items[2].Selected = true;
-                Field<ToolStripButton>(frmColumns, "tsbMoveUp").PerformClick();
-                Field<Button>(frmColumns, "btnGoto").PerformClick();
+                Ui.Field<ToolStripButton>(frmColumns, "tsbMoveUp").PerformClick();
+                Ui.Field<Button>(frmColumns, "btnGoto").PerformClick();
             });
 
             // Id is hidden and City moved before Name: City is the first column shown.
@@ -157,7 +107,7 @@ namespace Tests.ViewJobs
         [Fact]
         public void SelectColumnByMenuAndByHeaderClickWhenHeaderSortIsOff()
         {
-            DataGridView dgvGrid = Grid(MainView);
+            DataGridView dgvGrid = Ui.Grid(MainView);
             // A column is added to the selection, so the current cell's selection goes first.
             _frmMain.CommandBroker.Execute(typeof(CmdSelect));
             _frmMain.CommandBroker.Execute(typeof(CmdSelectColumn), 2);
@@ -176,10 +126,10 @@ namespace Tests.ViewJobs
         public void SelectAllThenSelectNone()
         {
             _frmMain.CommandBroker.Execute(typeof(CmdSelectAll));
-            Assert.Equal(ROWS * 3, Grid(MainView).SelectedCells.Count);
+            Assert.Equal(ROWS * 3, Ui.Grid(MainView).SelectedCells.Count);
 
             _frmMain.CommandBroker.Execute(typeof(CmdSelect));
-            Assert.Equal(0, Grid(MainView).SelectedCells.Count);
+            Assert.Equal(0, Ui.Grid(MainView).SelectedCells.Count);
         }
 
         [Fact]
@@ -187,19 +137,19 @@ namespace Tests.ViewJobs
         {
             RunWithDialog<Form_EditSort>(typeof(CmdEditSort), frmSort =>
             {
-                ListView lvColumns = Field<ListView>(frmSort, "lvColumns");
-                ListView lvSort = Field<ListView>(frmSort, "lvSort");
+                ListView lvColumns = Ui.Field<ListView>(frmSort, "lvColumns");
+                ListView lvSort = Ui.Field<ListView>(frmSort, "lvSort");
                 lvColumns.Items[1].Selected = true;
                 lvColumns.Items[2].Selected = true;
-                Field<Button>(frmSort, "btnAdd").PerformClick();
+                Ui.Field<Button>(frmSort, "btnAdd").PerformClick();
                 Assert.Equal(new[] { "Name", "City" }, lvSort.Items.Cast<ListViewItem>().Select(lvi => lvi.Text));
 
                 lvSort.Items[1].Selected = true;
-                Field<ToolStripButton>(frmSort, "tsbMoveUp").PerformClick();
-                Field<ToolStripButton>(frmSort, "tsbDescending").PerformClick();
+                Ui.Field<ToolStripButton>(frmSort, "tsbMoveUp").PerformClick();
+                Ui.Field<ToolStripButton>(frmSort, "tsbDescending").PerformClick();
                 Assert.Equal("Descending", lvSort.Items[0].SubItems[1].Text);
-                Field<ToolStripButton>(frmSort, "tsbMoveDown").PerformClick();
-                Field<Button>(frmSort, "btnDone").PerformClick();
+                Ui.Field<ToolStripButton>(frmSort, "tsbMoveDown").PerformClick();
+                Ui.Field<Button>(frmSort, "btnDone").PerformClick();
             });
 
             RowSort rsView = MainView.CurrentSource.Rows.Sort;
@@ -214,7 +164,7 @@ namespace Tests.ViewJobs
             Assert.Equal("n0", Column(1).First());
             HeaderClick(MainView, 1, MouseButtons.Left);
             Assert.Equal("n2", Column(1).First());
-            Assert.Equal(SortOrder.Descending, Grid(MainView).Columns[1].HeaderCell.SortGlyphDirection);
+            Assert.Equal(SortOrder.Descending, Ui.Grid(MainView).Columns[1].HeaderCell.SortGlyphDirection);
 
             HeaderClick(MainView, 2, MouseButtons.Right);
             Assert.Equal(1, MainView.CurrentSource.Rows.Sort.Count);
@@ -254,7 +204,7 @@ namespace Tests.ViewJobs
             _frmMain.CommandBroker.Execute(typeof(CmdZoomIn));
             Assert.Equal(10f, MainView.ReportFont.Size);
             // The cells follow the grid's font, and the window's own font is left whole.
-            Assert.Equal(10f, Grid(MainView).DefaultCellStyle.Font.Size);
+            Assert.Equal(10f, Ui.Grid(MainView).DefaultCellStyle.Font.Size);
             Assert.True(_frmMain.Font.GetHeight() > 0);
 
             for (int i = 0; i < 12; i++)
@@ -273,7 +223,7 @@ namespace Tests.ViewJobs
         [Fact]
         public void FitWidthsWidensANarrowColumn()
         {
-            DataGridViewColumn dgvcName = Grid(MainView).Columns[1];
+            DataGridViewColumn dgvcName = Ui.Grid(MainView).Columns[1];
             dgvcName.Width = 5;
             _frmMain.CommandBroker.Execute(typeof(CmdAutoWidth));
             Assert.True(dgvcName.Width > 5);
@@ -282,14 +232,14 @@ namespace Tests.ViewJobs
         [Fact]
         public void RowHeightModeComesFromTheMenuAndIsRefusedAt30000Rows()
         {
-            ClickMenu(_frmMain, "&View", "Row &Heights", "&Single Line");
+            Ui.MenuItem(_frmMain, "&View", "Row &Heights", "&Single Line").PerformClick();
             Assert.Equal(Control_View.AutoHeightMode.SingleLine, MainView.AutoHeightColumns);
-            ClickMenu(_frmMain, "&View", "Row &Heights", "&Fixed");
+            Ui.MenuItem(_frmMain, "&View", "Row &Heights", "&Fixed").PerformClick();
             Assert.Equal(Control_View.AutoHeightMode.None, MainView.AutoHeightColumns);
 
             using (Form_Main frmLarge = OpenReport("large.csv", 30000))
             {
-                ClickMenu(frmLarge, "&View", "Row &Heights", "&Measured");
+                Ui.MenuItem(frmLarge, "&View", "Row &Heights", "&Measured").PerformClick();
                 Assert.Equal(Control_View.AutoHeightMode.None, frmLarge.GetCurrentView().AutoHeightColumns);
             }
         }
