@@ -1,22 +1,21 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewFilter;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using Tests.Shared;
 using Xunit;
 
 namespace Tests.FilterJobs
 {
     /// <summary>
     /// Filter pages, quick find and the summary panel, run through the window's broker on a typed
-    /// report opened from a file. The filter dialog is answered from Application.Idle while it
-    /// shows; grid mouse events are raised on the grid itself.
+    /// report opened from a file. The filter dialog is answered while it shows; grid mouse events
+    /// are raised on the grid itself.
     /// </summary>
     public class FilterJobsTests : IDisposable
     {
@@ -34,77 +33,26 @@ namespace Tests.FilterJobs
             "Frank,Lisbon,52,1500.00,80.00,0.50,,12:00,2023-01-01 12:00,false";
         private static readonly string[] TYPES = { "Text", "Text", "Number", "Decimal", "Currency", "Percent", "Date", "Time", "DateTime", "Boolean" };
 
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly TestSession _tsSession = new TestSession();
         private readonly Form_Main _frmMain;
-        private EventHandler _ehAnswer;
 
         public FilterJobsTests()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Directory.CreateDirectory(_strRoot);
-            new ExecutionContext();
-            string strFile = Path.Combine(_strRoot, "data.csv");
-            File.WriteAllText(strFile, CSV_TEXT);
             string[] astrNames = CSV_TEXT.Substring(0, CSV_TEXT.IndexOf('\n')).Split(',');
-            File.WriteAllText(strFile + ".columns", "<columns>" + string.Concat(astrNames.Select((n, i) =>
+            _tsSession.MakeFile("data.csv.columns", "<columns>" + string.Concat(astrNames.Select((n, i) =>
                 "<column name=\"" + n + "\" type=\"" + TYPES[i] + "\" />")) + "</columns>");
-            _frmMain = new Form_Main();
-            _frmMain.Show();
-            _frmMain.DocumentPath = strFile;
+            _frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", CSV_TEXT));
         }
 
         public void Dispose()
         {
-            Application.Idle -= _ehAnswer;
-            _frmMain.Dispose();
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         #region Helpers
         private Control_View MainView { get { return _frmMain.GetCurrentView(); } }
 
         private Control_ViewFilter FilterView { get { return (Control_ViewFilter)_frmMain.GetCurrentHost().ReportView; } }
-
-        private static T Find<T>(Control cntIn, string strName) where T : Control
-        {
-            return (T)cntIn.Controls.Find(strName, true).Single();
-        }
-
-        private static object Call(object objOn, string strMethod, params object[] aobjArgs)
-        {
-            for (Type t = objOn.GetType(); t != null; t = t.BaseType)
-            {
-                MethodInfo miCall = t.GetMethod(strMethod, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (miCall != null)
-                {
-                    return miCall.Invoke(objOn, aobjArgs);
-                }
-            }
-            throw new MissingMethodException(strMethod);
-        }
-
-        private static DataGridView Grid(Control_View cvView)
-        {
-            return Find<DataGridView>(cvView, "dgReport");
-        }
-
-        /// <summary>
-        /// A mouse press on a cell (column -1: its row header), as the grid gets it.
-        /// </summary>
-        private static void Mouse(Control_View cvView, int iRow, int iColumn, MouseButtons mbButton, string strEvent)
-        {
-            DataGridView dgvGrid = Grid(cvView);
-            System.Drawing.Rectangle rctCell = iColumn < 0
-                ? new System.Drawing.Rectangle(0, dgvGrid.GetRowDisplayRectangle(iRow, false).Top, dgvGrid.RowHeadersWidth, dgvGrid.Rows[iRow].Height)
-                : dgvGrid.GetCellDisplayRectangle(iColumn, iRow, false);
-            MouseEventArgs meaPress = new MouseEventArgs(mbButton, strEvent == "OnMouseDoubleClick" ? 2 : 1, rctCell.Left + rctCell.Width / 2, rctCell.Top + rctCell.Height / 2, 0);
-            Call(dgvGrid, strEvent, meaPress);
-            if (strEvent == "OnMouseDown")
-            {
-                Call(dgvGrid, "OnMouseUp", meaPress);
-            }
-        }
 
         private static string Names(Control_View cvView)
         {
@@ -118,46 +66,27 @@ namespace Tests.FilterJobs
         }
 
         /// <summary>
-        /// Answers the next filter dialog that shows, while the command waits on it.
-        /// </summary>
-        private void Answer(Action<Form_Filter> actAnswer)
-        {
-            Application.Idle -= _ehAnswer;
-            _ehAnswer = delegate
-            {
-                Form_Filter frmShown = Application.OpenForms.OfType<Form_Filter>().FirstOrDefault(f => f.Visible);
-                if (frmShown != null)
-                {
-                    Application.Idle -= _ehAnswer;
-                    actAnswer(frmShown);
-                }
-            };
-            Application.Idle += _ehAnswer;
-        }
-
-        /// <summary>
         /// Picks a field, comparison and polarity, types the values and presses a button.
         /// </summary>
         private static void Fill(Form_Filter frmFilter, Column colField, object objComparison, bool? bNot, string strButton, params string[] astrValues)
         {
             if (colField != null)
             {
-                Find<ComboBox>(frmFilter, "cbField").SelectedValue = colField;
+                Ui.Find<ComboBox>(frmFilter, "cbField").SelectedValue = colField;
             }
             if (objComparison != null)
             {
-                Find<ComboBox>(frmFilter, "cbComparison").SelectedValue = objComparison;
+                Ui.Find<ComboBox>(frmFilter, "cbComparison").SelectedValue = objComparison;
             }
             if (bNot.HasValue)
             {
-                Find<ComboBox>(frmFilter, "cbPolarity").SelectedValue = bNot.Value;
+                Ui.Find<ComboBox>(frmFilter, "cbPolarity").SelectedValue = bNot.Value;
             }
             for (int i = 0; i < astrValues.Length; i++)
             {
-                FieldInfo fiValue = typeof(Form_Filter).GetField(i == 0 ? "cntlValueLower" : "cntlValueUpper", BindingFlags.Instance | BindingFlags.NonPublic);
-                ((Control)fiValue.GetValue(frmFilter)).Text = astrValues[i];
+                Ui.Field<Control>(frmFilter, i == 0 ? "cntlValueLower" : "cntlValueUpper").Text = astrValues[i];
             }
-            Find<Button>(frmFilter, strButton).PerformClick();
+            Ui.Find<Button>(frmFilter, strButton).PerformClick();
         }
 
         private Control_ViewHost FilterPage(params Tuple<string, Filter>[] atplFilters)
@@ -177,16 +106,16 @@ namespace Tests.FilterJobs
         public void FilterAddFromTheGridOpensAPageAndTheHeaderMenuExtendsIt()
         {
             // Alice's City, right-clicked; the dialog comes preset with "Equal London".
-            Mouse(MainView, 0, 1, MouseButtons.Right, "OnMouseDown");
-            Answer(f => Fill(f, null, null, null, "btnUpdate"));
+            Ui.Mouse(MainView, 0, 1, MouseButtons.Right);
+            DialogAnswer.For<Form_Filter>(f => Fill(f, null, null, null, "btnUpdate"));
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdFilterAdd), NEW_PAGE, 1));
             Control_ViewHost vhPage = _frmMain.GetCurrentHost();
             Assert.Equal("Alice,Carol", Names(FilterView));
 
             // From the page's header menu the user picks the field.
-            Answer(f => Fill(f, Col(FilterView, "City"), null, null, "btnUpdate", "Paris"));
+            DialogAnswer.For<Form_Filter>(f => Fill(f, Col(FilterView, "City"), null, null, "btnUpdate", "Paris"));
             _frmMain.CommandBroker.Execute(typeof(CmdFilterAdd), string.Empty, -1);
-            Answer(f => Fill(f, Col(FilterView, "Age"), Filter.Comparison.Greater_than, null, "btnUpdate", "30"));
+            DialogAnswer.For<Form_Filter>(f => Fill(f, Col(FilterView, "Age"), Filter.Comparison.Greater_than, null, "btnUpdate", "30"));
             _frmMain.CommandBroker.Execute(typeof(CmdFilterAdd), string.Empty, -1);
 
             Assert.Same(vhPage, _frmMain.GetCurrentHost());
@@ -198,23 +127,23 @@ namespace Tests.FilterJobs
         [Fact]
         public void FilterValuesFromTheDialogHaveTheColumnsType()
         {
-            Answer(f =>
+            DialogAnswer.For<Form_Filter>(f =>
             {
-                Find<ComboBox>(f, "cbField").SelectedValue = Col(MainView, "Active");
-                ((ComboBox)typeof(Form_Filter).GetField("cntlValueLower", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f)).SelectedIndex = 2;
-                Find<Button>(f, "btnUpdate").PerformClick();
+                Ui.Find<ComboBox>(f, "cbField").SelectedValue = Col(MainView, "Active");
+                Ui.Field<ComboBox>(f, "cntlValueLower").SelectedIndex = 2;
+                Ui.Find<Button>(f, "btnUpdate").PerformClick();
             });
             _frmMain.CommandBroker.Execute(typeof(CmdFilterAdd), NEW_PAGE, -1);
             Assert.Equal("Alice,Carol,Dave,Eve", Names(FilterView));
 
             // A date typed into the picker carries the time of day it showed.
-            Answer(f =>
+            DialogAnswer.For<Form_Filter>(f =>
             {
-                Find<ComboBox>(f, "cbField").SelectedValue = Col(FilterView, "Joined");
-                DateTimePicker dtpDate = (DateTimePicker)typeof(Form_Filter).GetField("cntlValueLower", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                Ui.Find<ComboBox>(f, "cbField").SelectedValue = Col(FilterView, "Joined");
+                DateTimePicker dtpDate = Ui.Field<DateTimePicker>(f, "cntlValueLower");
                 dtpDate.Value = new DateTime(2020, 1, 15, 22, 3, 0);
                 dtpDate.Checked = true;
-                Find<Button>(f, "btnUpdate").PerformClick();
+                Ui.Find<Button>(f, "btnUpdate").PerformClick();
             });
             _frmMain.CommandBroker.Execute(typeof(CmdFilterAdd), string.Empty, -1);
             Assert.Equal("Alice", Names(FilterView));
@@ -224,12 +153,12 @@ namespace Tests.FilterJobs
         public void BetweenWithOneValueMissingIsRefusedAndThePageKeepsInStep()
         {
             FilterPage(Tuple.Create("City", new Filter(Filter.Comparison.Equal, "London")));
-            Assert.Equal(2, Grid(FilterView).RowCount);
-            Mouse(FilterView, 0, 2, MouseButtons.Right, "OnMouseDown");
-            Answer(f => Fill(f, null, Filter.Comparison.Between, null, "btnUpdate", "30"));
+            Assert.Equal(2, Ui.Grid(FilterView).RowCount);
+            Ui.Mouse(FilterView, 0, 2, MouseButtons.Right);
+            DialogAnswer.For<Form_Filter>(f => Fill(f, null, Filter.Comparison.Between, null, "btnUpdate", "30"));
 
             Assert.Throws<InvalidCastException>(() => _frmMain.CommandBroker.Execute(typeof(CmdFilterAdd), string.Empty, 2));
-            int iGridRows = Grid(FilterView).RowCount;
+            int iGridRows = Ui.Grid(FilterView).RowCount;
             Assert.Equal(0, FilterView.CurrentSource.Rows.Count);
             Assert.Equal(0, iGridRows);
         }
@@ -238,19 +167,19 @@ namespace Tests.FilterJobs
         public void FilterEditFromTheHeaderLinkCancelsUpdatesAndDeletes()
         {
             FilterPage(Tuple.Create("City", new Filter(Filter.Comparison.Equal, "London")));
-            LinkLabel llFilter = Find<LinkLabel>(FilterView, "llblFilter");
+            LinkLabel llFilter = Ui.Find<LinkLabel>(FilterView, "llblFilter");
 
-            Answer(f => Fill(f, null, null, true, "btnCancel"));
-            Call(llFilter, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(llFilter.Links[0]));
+            DialogAnswer.For<Form_Filter>(f => Fill(f, null, null, true, "btnCancel"));
+            Ui.ClickLink(llFilter);
             Assert.Equal("Alice,Carol", Names(FilterView));
 
-            Answer(f => Fill(f, null, null, true, "btnUpdate"));
-            Call(llFilter, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(llFilter.Links[0]));
+            DialogAnswer.For<Form_Filter>(f => Fill(f, null, null, true, "btnUpdate"));
+            Ui.ClickLink(llFilter);
             Assert.Equal("Bob,Dave,Eve,Frank", Names(FilterView));
             Assert.Equal("( 'City' Not Equal 'London' )", llFilter.Text);
 
-            Answer(f => Fill(f, null, null, null, "btnDelete"));
-            Call(llFilter, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(llFilter.Links[0]));
+            DialogAnswer.For<Form_Filter>(f => Fill(f, null, null, null, "btnDelete"));
+            Ui.ClickLink(llFilter);
             Assert.Equal(0, FilterView.CurrentFilter.Count);
             Assert.Equal(6, FilterView.CurrentSource.Rows.Count);
         }
@@ -285,7 +214,7 @@ namespace Tests.FilterJobs
             Assert.Equal("Alice,Bob,Carol,Dave,Eve", Names(FilterView));
             _frmMain.CommandBroker.Execute(typeof(CmdFilterColAnd));
             Assert.Equal("Alice,Carol,Eve", Names(FilterView));
-            Assert.Equal("( 'City' Equal 'London' Or 'City' Equal 'Paris' ) And ( 'Active' Equal 'Yes' )", Find<LinkLabel>(FilterView, "llblFilter").Text);
+            Assert.Equal("( 'City' Equal 'London' Or 'City' Equal 'Paris' ) And ( 'Active' Equal 'Yes' )", Ui.Find<LinkLabel>(FilterView, "llblFilter").Text);
         }
 
         [Fact]
@@ -293,12 +222,12 @@ namespace Tests.FilterJobs
         {
             Control_ViewHost vhPage = FilterPage(Tuple.Create("City", new Filter(Filter.Comparison.Equal, "Paris")));
 
-            Mouse(FilterView, 1, -1, MouseButtons.Left, "OnMouseDoubleClick");
+            Ui.Mouse(FilterView, 1, -1, MouseButtons.Left, true);
             Assert.Same(MainView, _frmMain.GetCurrentHost().ReportView);
             Assert.Equal(4, MainView.CurrentCell.Row);
 
             _frmMain.ShowViewHost(vhPage);
-            Mouse(FilterView, 0, 0, MouseButtons.Left, "OnMouseDoubleClick");
+            Ui.Mouse(FilterView, 0, 0, MouseButtons.Left, true);
             Assert.Same(MainView, _frmMain.GetCurrentHost().ReportView);
             Assert.Equal(1, MainView.CurrentCell.Row);
         }
@@ -312,17 +241,13 @@ namespace Tests.FilterJobs
             {
                 sbLarge.Append("Item " + i + "," + (i % 5) + "\n");
             }
-            string strLarge = Path.Combine(_strRoot, "large.csv");
-            File.WriteAllText(strLarge, sbLarge.ToString());
-            using (Form_Main frmLarge = new Form_Main())
+            using (Form_Main frmLarge = _tsSession.Open(_tsSession.MakeFile("large.csv", sbLarge.ToString())))
             {
-                frmLarge.Show();
-                frmLarge.DocumentPath = strLarge;
                 frmLarge.CommandBroker.Execute(typeof(CmdQuickFind));
                 Control_View cvFind = frmLarge.GetCurrentHost().ReportView;
-                ProgressBar pbProgress = Find<ProgressBar>(cvFind, "pbFilter");
+                ProgressBar pbProgress = Ui.Find<ProgressBar>(cvFind, "pbFilter");
 
-                Find<TextBox>(cvFind, "tbFind").Text = "77";
+                Ui.Find<TextBox>(cvFind, "tbFind").Text = "77";
                 Assert.Equal(0, pbProgress.Value);
                 Assert.Equal(10500, pbProgress.Maximum);
                 DateTime dtEnd = DateTime.Now.AddSeconds(20);
@@ -355,9 +280,9 @@ namespace Tests.FilterJobs
         {
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdSummary)));
             Control_ViewSummary cvsSummary = _frmMain.GetCurrentHost().SummaryView;
-            Find<ComboBox>(cvsSummary, "cbChangeField").SelectedValue = Col(MainView, "City");
-            Find<ComboBox>(cvsSummary, "cbSummaryField").SelectedValue = Col(MainView, strColumn);
-            Find<Button>(cvsSummary, "btnUpdate").PerformClick();
+            Ui.Find<ComboBox>(cvsSummary, "cbChangeField").SelectedValue = Col(MainView, "City");
+            Ui.Find<ComboBox>(cvsSummary, "cbSummaryField").SelectedValue = Col(MainView, strColumn);
+            Ui.Find<Button>(cvsSummary, "btnUpdate").PerformClick();
 
             var vwResult = cvsSummary.CurrentSource;
             Assert.Equal("Berlin,Lisbon,London,Paris", string.Join(",", Enumerable.Range(0, vwResult.Rows.Count).Select(i => vwResult[i, 0])));
