@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -9,40 +8,31 @@ using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport;
 using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using Tests.Shared;
 using Xunit;
 
 namespace Tests.EditJobs
 {
     /// <summary>
     /// The editing commands of the main report, run through the window's broker on a typed report
-    /// (Text, Number, Decimal, Date, Boolean). Dialogs are answered from Application.Idle by
-    /// working their controls.
+    /// (Text, Number, Decimal, Date, Boolean). Dialogs are answered by working their controls.
     /// </summary>
     public class EditJobsTests : IDisposable
     {
         private const string CSV_TEXT = "Name,Qty,Price,When,Done\r\nApple,3,1.50,2020-01-02,true\r\nBanana,12,0.25,2021-05-06,false\r\nCherry,x7,2.00,2022-03-04,true\r\n,4,3.10,2023-07-08,false";
         private const string COLUMNS = "<columns><column name=\"Name\" type=\"Text\" /><column name=\"Qty\" type=\"Number\" /><column name=\"Price\" type=\"Decimal\" format=\"0.00\" /><column name=\"When\" type=\"Date\" /><column name=\"Done\" type=\"Boolean\" /></columns>";
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly TestSession _tsSession = new TestSession();
         private readonly Form_Main _frmMain;
 
         public EditJobsTests()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Directory.CreateDirectory(_strRoot);
-            new ExecutionContext();
-            string strFile = Path.Combine(_strRoot, "fruit.csv");
-            File.WriteAllText(strFile, CSV_TEXT);
-            File.WriteAllText(strFile + ".columns", COLUMNS);
-            _frmMain = new Form_Main();
-            _frmMain.Show();
-            _frmMain.DocumentPath = strFile;
+            _tsSession.MakeFile("fruit.csv.columns", COLUMNS);
+            _frmMain = _tsSession.Open(_tsSession.MakeFile("fruit.csv", CSV_TEXT));
         }
 
         public void Dispose()
         {
-            _frmMain.Dispose();
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         #region Helpers
@@ -66,39 +56,6 @@ namespace Tests.EditJobs
             MainView.SelectCells(crBlock);
         }
 
-        private static T Field<T>(object objOwner, string strName)
-        {
-            Type tOwner = objOwner.GetType();
-            while (tOwner.GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance) == null) tOwner = tOwner.BaseType;
-            return (T)tOwner.GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objOwner);
-        }
-
-        /// <summary>
-        /// Answers the next dialog of this type once it shows, inside its modal loop.
-        /// </summary>
-        private static void WhenShown<T>(Action<T> actAnswer) where T : Form
-        {
-            EventHandler ehIdle = null;
-            ehIdle = delegate
-            {
-                T frmShown = Application.OpenForms.OfType<T>().FirstOrDefault(frm => frm.Visible);
-                if (frmShown == null) return;
-                Application.Idle -= ehIdle;
-                actAnswer(frmShown);
-            };
-            Application.Idle += ehIdle;
-        }
-
-        /// <summary>
-        /// A right mouse press on a grid cell (column -1: the row header).
-        /// </summary>
-        private void Press(int iColumn, int iRow)
-        {
-            DataGridView dgvGrid = Field<DataGridView>(MainView, "dgReport");
-            System.Drawing.Rectangle rcCell = dgvGrid.GetCellDisplayRectangle(iColumn, iRow, false);
-            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(dgvGrid, new object[] { new MouseEventArgs(MouseButtons.Right, 1, rcCell.X + 2, rcCell.Y + 2, 0) });
-        }
 
         private static TextBoxBase PanelEditor(Control_EditPanel cepPanel)
         {
@@ -127,7 +84,7 @@ namespace Tests.EditJobs
             Assert.True(Run(typeof(CmdAddRowEnd)));
             Assert.Equal(new Cell(5, 0), MainView.CurrentCell);
             // A value typed into the new row and not yet written is kept when the next row comes.
-            DataGridView dgvGrid = Field<DataGridView>(MainView, "dgReport");
+            DataGridView dgvGrid = Ui.Grid(MainView);
             ((IDataGridViewEditingControl)dgvGrid.EditingControl).EditingControlFormattedValue = "Kiwi";
             dgvGrid.NotifyCurrentCellDirty(true);
             Assert.True(Run(typeof(CmdAddRow)));
@@ -171,10 +128,10 @@ namespace Tests.EditJobs
             Assert.False(Run(typeof(CmdPaste)));
             // Merge without a column chosen: Done stays off, so only Cancel ends the dialog.
             bool bDoneEnabled = true;
-            WhenShown<Form_ColumnMerge>(frm =>
+            DialogAnswer.For<Form_ColumnMerge>(frm =>
             {
-                bDoneEnabled = Field<Button>(frm, "btnDone").Enabled;
-                Field<Button>(frm, "btnCancel").PerformClick();
+                bDoneEnabled = Ui.Field<Button>(frm, "btnDone").Enabled;
+                Ui.Field<Button>(frm, "btnCancel").PerformClick();
             });
             Assert.False(Run(typeof(CmdColumnMerge)));
             Assert.False(bDoneEnabled);
@@ -282,7 +239,7 @@ namespace Tests.EditJobs
         {
             MainView.CurrentSource[3, 1] = "Done";
             // From the context menu: the row of the cell pressed.
-            Press(2, 3);
+            Ui.Mouse(MainView, 3, 2, MouseButtons.Right);
             Assert.True(Run(typeof(CmdMakeRowHeader), false));
             Assert.Equal(new[] { "Empty 01", "Duplicate 02", "3.10" }, Names().Take(3));
             Assert.Equal(3, MainView.CurrentSource.Rows.Count);
@@ -295,7 +252,7 @@ namespace Tests.EditJobs
             Assert.True(Run(typeof(CmdMakeRowHeader), true));
             Assert.Equal("Banana", Names()[0]);
             Run(typeof(CmdUndo));
-            Press(-1, 1);
+            Ui.Mouse(MainView, 1, -1, MouseButtons.Right);
             MainView.SelectAll(false);
             Assert.False(Run(typeof(CmdMakeRowHeader), true));
 
@@ -310,23 +267,23 @@ namespace Tests.EditJobs
         [Fact]
         public void EditSchemaAddsCopiesRemovesAndReordersColumns()
         {
-            WhenShown<Form_EditSchema>(frm =>
+            DialogAnswer.For<Form_EditSchema>(frm =>
             {
-                ListView lvFields = Field<ListView>(frm, "lvFields");
-                Field<ToolStripButton>(frm, "tbbAdd").PerformClick();
+                ListView lvFields = Ui.Field<ListView>(frm, "lvFields");
+                Ui.Field<ToolStripButton>(frm, "tbbAdd").PerformClick();
                 Pick(lvFields, "Qty");
-                Field<ToolStripButton>(frm, "tbbCopy").PerformClick();
+                Ui.Field<ToolStripButton>(frm, "tbbCopy").PerformClick();
                 Pick(lvFields, "When");
-                Field<ToolStripButton>(frm, "tbbRemove").PerformClick();
+                Ui.Field<ToolStripButton>(frm, "tbbRemove").PerformClick();
                 Pick(lvFields, "Done");
-                Field<ToolStripButton>(frm, "tbbUp").PerformClick();
+                Ui.Field<ToolStripButton>(frm, "tbbUp").PerformClick();
                 // The property grid writes into the dialog's copy of the columns.
                 frm.Schema["Qty"].Name = "Count";
                 frm.Schema["New Column 1"].UpdateType(Column.ColumnType.Decimal, true);
                 frm.Schema["New Column 1"].Format = "0.000";
                 frm.Schema["New Column 1"].Alignment = Column.HAlignment.Center;
                 frm.Schema["Qty 2"].Width = 80;
-                Field<Button>(frm, "btnDone").PerformClick();
+                Ui.Field<Button>(frm, "btnDone").PerformClick();
             });
             Assert.True(Run(typeof(CmdEditSchema)));
 
@@ -350,13 +307,13 @@ namespace Tests.EditJobs
         public void SplitSendsTheOverflowToTheLastColumn()
         {
             MainView.CurrentSource[0, 0] = "a-b-c-d";
-            WhenShown<Form_ColumnSplit>(frm =>
+            DialogAnswer.For<Form_ColumnSplit>(frm =>
             {
-                Field<TextBox>(frm, "tbSplitOn").Text = "-";
-                Field<ComboBox>(frm, "cbFinalColumn").SelectedIndex = 4;   // "When"
-                Pick(Field<ListView>(frm, "lvSourceColumns"), "<New Column>");
-                Field<Button>(frm, "btnAdd").PerformClick();
-                Field<Button>(frm, "btnDone").PerformClick();
+                Ui.Field<TextBox>(frm, "tbSplitOn").Text = "-";
+                Ui.Field<ComboBox>(frm, "cbFinalColumn").SelectedIndex = 4;   // "When"
+                Pick(Ui.Field<ListView>(frm, "lvSourceColumns"), "<New Column>");
+                Ui.Field<Button>(frm, "btnAdd").PerformClick();
+                Ui.Field<Button>(frm, "btnDone").PerformClick();
             });
             Assert.True(Run(typeof(CmdColumnSplit)));
 
@@ -373,16 +330,16 @@ namespace Tests.EditJobs
         [Fact]
         public void MergeJoinsChosenColumnsIntoANewColumn()
         {
-            WhenShown<Form_ColumnMerge>(frm =>
+            DialogAnswer.For<Form_ColumnMerge>(frm =>
             {
-                ListView lvAvailable = Field<ListView>(frm, "lvAvailableColumns");
+                ListView lvAvailable = Ui.Field<ListView>(frm, "lvAvailableColumns");
                 Pick(lvAvailable, "Qty");
-                Field<Button>(frm, "btnAdd").PerformClick();
+                Ui.Field<Button>(frm, "btnAdd").PerformClick();
                 Pick(lvAvailable, "Name");
-                Field<Button>(frm, "btnAdd").PerformClick();
-                Field<TextBox>(frm, "tbSeperator").Text = " x ";
-                Field<CheckBox>(frm, "chkDeleteSource").Checked = true;
-                Field<Button>(frm, "btnDone").PerformClick();
+                Ui.Field<Button>(frm, "btnAdd").PerformClick();
+                Ui.Field<TextBox>(frm, "tbSeperator").Text = " x ";
+                Ui.Field<CheckBox>(frm, "chkDeleteSource").Checked = true;
+                Ui.Field<Button>(frm, "btnDone").PerformClick();
             });
             Assert.True(Run(typeof(CmdColumnMerge)));
 
