@@ -1,15 +1,13 @@
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
-using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using GalroRo.Interior.Settings;
 using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
 using GalroRo.Products.TabularTextEditor.GUI.ReportOutput;
+using Tests.Shared;
 using Xunit;
 using ExecutionContext = GalroRo.Products.TabularTextEditor.ExecutionContext;
 
@@ -22,31 +20,22 @@ namespace Tests.PrintJobs
     /// </summary>
     public class PrintJobsTests : IDisposable
     {
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly TestSession _tsSession = new TestSession();
         private readonly Form_Main _frmMain;
 
         public PrintJobsTests()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-            Directory.CreateDirectory(_strRoot);
-            new ExecutionContext();
             StringBuilder sbText = new StringBuilder("Id,City,Price\r\n");
             for (int iRow = 1; iRow <= 150; iRow++)
             {
                 sbText.AppendFormat("{0},City {0},{1}.25\r\n", iRow, iRow * 3);
             }
-            string strFile = Path.Combine(_strRoot, "data.csv");
-            File.WriteAllText(strFile, sbText.ToString());
-            _frmMain = new Form_Main();
-            _frmMain.Show();
-            _frmMain.DocumentPath = strFile;
+            _frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", sbText.ToString()));
         }
 
         public void Dispose()
         {
-            _frmMain.Dispose();
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         private static Setting Printing
@@ -55,75 +44,26 @@ namespace Tests.PrintJobs
         }
 
         /// <summary>
-        /// Runs the answer on the next visible dialog with this title (or of this type) once it is
-        /// shown (a timer of the user-interface thread ticks inside the dialog's loop); a failed
-        /// answer closes the dialog and is thrown by the returned check.
-        /// </summary>
-        private static Action Answer(string strTitle, Action<Form> actAnswer)
-        {
-            return Answer(frm => frm.Text == strTitle, strTitle, actAnswer);
-        }
-
-        private static Action Answer(Func<Form, bool> fnMatch, string strTitle, Action<Form> actAnswer)
-        {
-            Exception exFault = null;
-            bool bAnswered = false;
-            Timer tmrAnswer = new Timer { Interval = 50 };
-            tmrAnswer.Tick += delegate
-            {
-                Form frmDialog = Application.OpenForms.Cast<Form>().FirstOrDefault(frm => frm.Visible && fnMatch(frm));
-                if (frmDialog == null) return;
-                tmrAnswer.Dispose();
-                bAnswered = true;
-                try { actAnswer(frmDialog); }
-                catch (Exception ex) { exFault = ex; }
-                if (!frmDialog.IsDisposed && frmDialog.Visible) frmDialog.Close();
-            };
-            tmrAnswer.Start();
-            return delegate
-            {
-                Assert.True(bAnswered, strTitle + " was not shown");
-                if (exFault != null) throw new Exception("Answering " + strTitle + " failed", exFault);
-            };
-        }
-
-        private static T Find<T>(Control ctlParent, Func<T, bool> fnMatch) where T : Control
-        {
-            foreach (Control ctlChild in ctlParent.Controls)
-            {
-                T tFound = (ctlChild as T != null && fnMatch((T)ctlChild)) ? (T)ctlChild : Find(ctlChild, fnMatch);
-                if (tFound != null) return tFound;
-            }
-            return null;
-        }
-
-        private static void Click(Form frmDialog, string strText)
-        {
-            Find<Button>(frmDialog, btn => btn.Text.Replace("&", string.Empty) == strText).PerformClick();
-        }
-
-        /// <summary>
         /// The document of a common dialog's form (Mono keeps the dialog as the form's owner).
         /// </summary>
         private static PrintDocument DialogDocument(Form frmDialog)
         {
-            FieldInfo fiOwner = frmDialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic);
-            object objDialog = fiOwner.GetValue(frmDialog);
+            object objDialog = Ui.Field<object>(frmDialog, "owner");
             return (PrintDocument)objDialog.GetType().GetProperty("Document").GetValue(objDialog);
         }
 
         [Fact]
         public void PageSetupIsSavedUnderPrintingOnlyWhenConfirmed()
         {
-            Action actDone = Answer("Page Setup", frmSetup =>
+            DialogAnswer daSetup = DialogAnswer.Titled("Page Setup", frmSetup =>
             {
-                Find<RadioButton>(frmSetup, rb => rb.Name == "radio_portrait").Checked = true;
-                Find<TextBox>(frmSetup, tb => tb.Name == "textbox_left").Text = "10";
-                Find<TextBox>(frmSetup, tb => tb.Name == "textbox_top").Text = "30";
-                Click(frmSetup, "OK");
+                Ui.Find<RadioButton>(frmSetup, rb => rb.Name == "radio_portrait").Checked = true;
+                Ui.Find<TextBox>(frmSetup, tb => tb.Name == "textbox_left").Text = "10";
+                Ui.Find<TextBox>(frmSetup, tb => tb.Name == "textbox_top").Text = "30";
+                Ui.Click(frmSetup, "OK");
             });
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdPrintSetup)));
-            actDone();
+            daSetup.Done();
 
             // The dialog hands back hundredths of an inch (10 mm is 39, 30 mm 118), which the
             // command stores converted as from thousandths of an inch to hundredths of a millimetre.
@@ -131,13 +71,13 @@ namespace Tests.PrintJobs
             Assert.Equal(99, Printing.GetValue<int>("MarginLeft", 0));
             Assert.Equal(300, Printing.GetValue<int>("MarginTop", 0));
 
-            actDone = Answer("Page Setup", frmSetup =>
+            daSetup = DialogAnswer.Titled("Page Setup", frmSetup =>
             {
-                Find<RadioButton>(frmSetup, rb => rb.Name == "radio_landscape").Checked = true;
-                Click(frmSetup, "Cancel");
+                Ui.Find<RadioButton>(frmSetup, rb => rb.Name == "radio_landscape").Checked = true;
+                Ui.Click(frmSetup, "Cancel");
             });
             _frmMain.CommandBroker.Execute(typeof(CmdPrintSetup));
-            actDone();
+            daSetup.Done();
             Assert.False(Printing.GetValue<bool>("Landscape", true));
         }
 
@@ -149,13 +89,13 @@ namespace Tests.PrintJobs
             setPrinting["MarginLeft"] = 508;
             PrintDocument pdShown = null;
 
-            Action actDone = Answer("Print", frmPrint =>
+            DialogAnswer daPrint = DialogAnswer.Titled("Print", frmPrint =>
             {
                 pdShown = DialogDocument(frmPrint);
-                Click(frmPrint, "Cancel");
+                Ui.Click(frmPrint, "Cancel");
             });
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdPrint)));
-            actDone();
+            daPrint.Done();
 
             Assert.IsType<Printer>(pdShown);
             Assert.Equal("Tabular Data Table - data.csv", pdShown.DocumentName);
@@ -172,18 +112,18 @@ namespace Tests.PrintJobs
             Printer prnShown = null;
             int iPages = 0;
 
-            Action actDone = Answer(frm => frm is PrintPreviewDialog, "Print preview", frmPreview =>
+            DialogAnswer daPreview = DialogAnswer.For<PrintPreviewDialog>(dlgPreview =>
             {
-                PrintPreviewDialog dlgPreview = (PrintPreviewDialog)frmPreview;
                 prnShown = (Printer)dlgPreview.Document;
                 // The pages the dialog shows, printed again from its document.
                 PreviewPrintController ppcPages = new PreviewPrintController();
                 prnShown.PrintController = ppcPages;
                 prnShown.Print();
                 iPages = ppcPages.GetPreviewPageInfo().Length;
+                dlgPreview.Close();
             });
             Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdPrintPreview)));
-            actDone();
+            daPreview.Done();
 
             Assert.Equal("DejaVu Serif", prnShown.HeaderFontName);
             Assert.Equal("DejaVu Sans Mono", prnShown.BodyFontName);
