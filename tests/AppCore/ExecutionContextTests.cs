@@ -6,6 +6,7 @@ using GalroRo.ApplicationCore.Common;
 using GalroRo.ApplicationCore.Common.ErrorHandling;
 using GalroRo.ApplicationCore.Forms;
 using GalroRo.Interior.Logging;
+using Tests.Shared;
 using Xunit;
 
 namespace Tests.AppCore
@@ -17,7 +18,7 @@ namespace Tests.AppCore
     /// </summary>
     public class ExecutionContextTests : IDisposable
     {
-        private readonly string _strRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        private readonly TestSession _tsSession = new TestSession(false);
 
         private class TestContext : ExecutionContextCommon
         {
@@ -77,21 +78,15 @@ namespace Tests.AppCore
             }
         }
 
-        public ExecutionContextTests()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
-        }
-
         public void Dispose()
         {
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         private TestContext Context_WithVersionDocument(string strDocument)
         {
             TestContext tcContext = new TestContext();
-            string strFile = Path.Combine(_strRoot, "latest.txt");
+            string strFile = Path.Combine(_tsSession.Root, "latest.txt");
 
             File.WriteAllText(strFile, "# version stand-in\n" + strDocument);
             tcContext.AppSettings.AddPath("Online")["VersionURL"] = strFile;
@@ -103,8 +98,8 @@ namespace Tests.AppCore
         {
             TestContext tcFirst = new TestContext();
 
-            Assert.Equal(Path.Combine(_strRoot, "config", "GalroRo", "Tabular Text Editor"), tcFirst.AppDataPath);
-            Assert.Equal(Path.Combine(_strRoot, "data", "GalroRo", "Tabular Text Editor"), tcFirst.UserDataPath);
+            Assert.Equal(Path.Combine(_tsSession.Root, "config", "GalroRo", "Tabular Text Editor"), tcFirst.AppDataPath);
+            Assert.Equal(Path.Combine(_tsSession.Root, "data", "GalroRo", "Tabular Text Editor"), tcFirst.UserDataPath);
 
             // A read through AddPath (as the editor's associations list does) is no change.
             tcFirst.AppSettings.AddPath("Associations");
@@ -151,7 +146,7 @@ namespace Tests.AppCore
         {
             TestContext tcContext = new TestContext();
 
-            tcContext.AppSettings.AddPath("Online")["VersionURL"] = Path.Combine(_strRoot, "missing.txt");
+            tcContext.AppSettings.AddPath("Online")["VersionURL"] = Path.Combine(_tsSession.Root, "missing.txt");
             tcContext.Initialise();
 
             Assert.Empty(tcContext.Versions);
@@ -200,7 +195,7 @@ namespace Tests.AppCore
         [Fact]
         public void LaterLaunchHandsItsAbsolutePathsToTheRunningInstance()
         {
-            string strFolder = Path.Combine(_strRoot, "instance");
+            string strFolder = Path.Combine(_tsSession.Root, "instance");
             string[] astrReceived = null;
 
             using (System.Threading.ManualResetEvent mreReceived = new System.Threading.ManualResetEvent(false))

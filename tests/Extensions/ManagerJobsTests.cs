@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using GalroRo.Interior.Data.Gui;
 using GalroRo.Interior.Settings;
@@ -9,6 +8,7 @@ using GalroRo.Interior.Text.Parser;
 using GalroRo.Products.TabularTextEditor.SettingsSpecialised;
 using GalroRo.Products.TabularTextEditorExtensions;
 using Microsoft.Win32;
+using Tests.Shared;
 using Xunit;
 
 namespace Tests.Extensions
@@ -22,17 +22,13 @@ namespace Tests.Extensions
     {
         const string CLASS = "GalroRo.TabularTextEditor";
 
-        readonly string _strRoot = Path.Combine(Path.GetTempPath(), "manager-" + Guid.NewGuid().ToString("N"));
-        readonly string _strConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-        readonly string _strData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        readonly TestSession _tsSession = new TestSession(false);
         readonly string _strSettings;
         Form_Main _frm;
 
         public ManagerJobsTests()
         {
             TestRegistry.Isolate();
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(_strRoot, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(_strRoot, "data"));
             new ExecutionContext();
             _strSettings = Path.Combine(ExecutionContext.Current.AppDataPath, "TabularTextEditor.settings");
 
@@ -61,16 +57,14 @@ namespace Tests.Extensions
                 }
             }
             Registry.ClassesRoot.DeleteSubKeyTree(CLASS, false);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", _strConfig);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _strData);
-            Directory.Delete(_strRoot, true);
+            _tsSession.Dispose();
         }
 
         #region Driving the form
 
         T Get<T>(string strField)
         {
-            return (T)typeof(Form_Main).GetField(strField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_frm);
+            return Ui.Field<T>(_frm, strField);
         }
 
         ListBox List { get { return Get<ListBox>("lbExtensions"); } }
