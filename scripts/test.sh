@@ -8,8 +8,11 @@ root=$(pwd)
 dotnet build tests/Tests.csproj -nologo -v q -clp:ErrorsOnly || { echo "0 passed, 1 failed"; exit 1; }
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 rm -f out/test-results.xml
-xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" out/Tests/Tests.dll -noshadow -xml out/test-results.xml
+# A home of its own, so that no state of a person's own runs (such as the file dialogs' last folder) reaches the tests.
+home=$(mktemp -d)
+HOME="$home" timeout 1800 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" out/Tests/Tests.dll -noshadow -xml out/test-results.xml
 rc=$?
+rm -rf "$home"
 python3 - <<'PY'
 import xml.etree.ElementTree as ET, sys
 try:
