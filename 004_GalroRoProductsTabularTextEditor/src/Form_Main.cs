@@ -19,6 +19,7 @@ using GalroRo.Products.TabularTextEditor.Reporting.DataOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.DataSource;
 using GalroRo.Products.TabularTextEditor.Reporting.Interfaces;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
+using GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views;
 using GalroRo.Products.TabularTextEditor.SettingsSpecialised;
 
 namespace GalroRo.Products.TabularTextEditor
@@ -234,8 +235,8 @@ namespace GalroRo.Products.TabularTextEditor
         }
 
         /// <summary>
-        /// Writes the report with the tokens of the file's extension, and makes that file the
-        /// document.
+        /// Writes the main page's rows, in the order it shows them, with every column of the report
+        /// and the tokens of the file's extension, and makes that file the document.
         /// </summary>
         public void Report_Save(string strPath)
         {
@@ -245,7 +246,7 @@ namespace GalroRo.Products.TabularTextEditor
             this._dftDocument.HoldChangeCheck = true;
             try
             {
-                bSaved = this.RunBackgroundTask("Saving " + Path.GetFileName(strPath), new ExportFile(this._tblReport, strPath, taTokens));
+                bSaved = this.RunBackgroundTask("Saving " + Path.GetFileName(strPath), new ExportFile(new ViewOriginalColumns(this._vhMain.ReportView.CurrentSource), strPath, taTokens));
             }
             finally
             {

@@ -10,6 +10,7 @@ using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport;
 using GalroRo.Products.TabularTextEditor.GUI.DataGrid;
 using GalroRo.Products.TabularTextEditor.GUI.Editors;
+using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
 using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 using Tests.Shared;
@@ -137,15 +138,19 @@ namespace Tests.FileJobs
         }
 
         [Fact]
-        public void SaveRewritesTheFileWithItsRaggedRowFilledAndReopensEqual()
+        public void SaveRewritesTheFileInTheGridsRowOrderWithItsRaggedRowFilledAndReopensEqual()
         {
             string strFile = _tsSession.MakeFile("ragged.csv", "A,B,C\r\n1,\"x,\"\"y\"\"\",3\r\n4,5\r\n");
             Form_Main frmMain = _tsSession.Open(strFile);
             Source(frmMain).SetValue(1, 0, "four");
+            frmMain.GetCurrentView().CurrentCell = new Cell(1, 0);
+            frmMain.CommandBroker.Execute(typeof(CmdAddRow));
+            Editor(Grid(frmMain)).Text = "new";
+            Ui.Key(Editor(Grid(frmMain)), Keys.Return);
 
             Assert.True(frmMain.CommandBroker.Execute(typeof(CmdSaveReport)));
 
-            Assert.Equal("A,B,C\r\n1,\"x,\"\"y\"\"\",3\r\nfour,5,", File.ReadAllText(strFile));
+            Assert.Equal("A,B,C\r\n1,\"x,\"\"y\"\"\",3\r\nnew,,\r\nfour,5,", File.ReadAllText(strFile));
             Assert.Equal(DialogResult.No, frmMain.Action_CheckSave());
             Assert.False(File.Exists(strFile + ".columns"));
             Form_Main frmAgain = _tsSession.Open(null);
