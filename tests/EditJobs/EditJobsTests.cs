@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Drawing;
 using System.Windows.Forms;
 using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsEditPanel;
@@ -201,8 +202,13 @@ namespace Tests.EditJobs
             Assert.True(Run(typeof(CmdFillDown)));
             Assert.Equal(new[] { "3", "3", "3", "4" }, ColumnText(1));
             Assert.Equal(new[] { "1.50", "1.50", "1.50", "3.10" }, ColumnText(2).Select(s => decimal.Parse(s).ToString("0.00")).ToArray());
+            // The undo redraws the cells it puts back.
+            DataGridView dgvGrid = Ui.Grid(MainView);
+            Rectangle rctRedrawn = Rectangle.Empty;
+            dgvGrid.Invalidated += (s, e) => rctRedrawn = Rectangle.Union(rctRedrawn, e.InvalidRect);
             Run(typeof(CmdUndo));
             Assert.Equal(new[] { "3", "12", "x7", "4" }, ColumnText(1));
+            Assert.True(rctRedrawn.Contains(dgvGrid.GetCellDisplayRectangle(1, 1, false)));
 
             SelectBlock(1, 1, 3, 1);
             Assert.True(Run(typeof(CmdFillUp)));
@@ -262,6 +268,19 @@ namespace Tests.EditJobs
             Run(typeof(CmdUndo));
             Assert.Equal("Name", Names()[0]);
             Assert.Equal("Apple", Value(0, 0));
+        }
+
+        [Fact]
+        public void RowToHeaderTakesTheNamesFromTheRowTheSortedGridShows()
+        {
+            MainView.CurrentSource.Rows.Sort.ToggleTop(MainView.CurrentSource.Columns[0]);
+            MainView.CurrentSource.Rows.Sort.ToggleTop(MainView.CurrentSource.Columns[0]);
+            Assert.Equal(new[] { "Cherry", "Banana", "Apple", "" }, ColumnText(0));
+            MainView.SelectRow(2);
+
+            Assert.True(Run(typeof(CmdMakeRowHeader), true));
+            Assert.Equal(new[] { "Apple", "3", "1.50" }, Names().Take(3));
+            Assert.Equal(new[] { "Cherry", "Banana", "" }, ColumnText(0));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.Extensions
       for (int intColumn = 0; intColumn < rsTarget.Source.Columns.Count; intColumn++)
       {
         Column col = rsTarget.Source.Columns[intColumn];
-        string strValue = col.FormatValue(rsTarget.Source[intRow, intColumn]);
+        string strValue = col.FormatValue(rsTarget.Rows[intRow][col]);
 
         // Blank values get a numbered name such as "Empty 03" for the third column.
         if (string.IsNullOrEmpty(strValue))

@@ -36,6 +36,11 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 		
 		// For Undo/Redo.
 		/// <summary>
+		/// Kept from Execute so that Undo and Redo, which get no target, can wrap their changes in
+		/// a large update that redraws the views.
+		/// </summary>
+		private Form_Main _frmMain;
+		/// <summary>
 		/// Captures the change for an undo.
 		/// </summary>
 		private EditCapture _ecUndo;
@@ -66,6 +71,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 			
 			// Setup variables.
 			Control_ViewReport Vr = (Control_ViewReport)target.Control;
+			_frmMain = (Form_Main)Vr.FindForm();
 
 			// This command only works on Blocks...
 			if (Vr.Selection.BlockShape != CellBlock.Shape.Block)
@@ -112,10 +118,12 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 			// Null until a block fill has run, or after an Undo, so an unpaired Undo does nothing.
 			if (_ecUndo != null)
 			{
+				_frmMain.BeginLargeUpdate();
 				// Reversing the undo capture gives the redo capture; clearing _ecUndo allows only
 				// one Undo per Execute or Redo.
 				_ecRedo = _ecUndo.ReverseChanges();
 				_ecUndo = null;
+				_frmMain.EndLargeUpdate();
 			}
 
 		}
@@ -127,8 +135,10 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 		{
 			if (_ecRedo != null)
 			{
+				_frmMain.BeginLargeUpdate();
 				_ecUndo = _ecRedo.ReverseChanges();
 				_ecRedo = null;
+				_frmMain.EndLargeUpdate();
 			}
 		}
 
