@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
+using GalroRo.Interior.Forms.CommandStructure;
+using GalroRo.Interior.Forms.CommandStructure.Interfaces;
 using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewFilter;
@@ -120,6 +123,57 @@ namespace Tests.Forms
             MainView.CurrentCell = new Cell(1, 0);
             _frmMain.CommandBroker.Execute(typeof(CmdDelete));
             Assert.False(_frmMain.CommandBroker.UndoStack.CanRedo());
+        }
+
+        [Fact]
+        public void IdleWindowStopsAskingACommandThatReadsTheClipboard()
+        {
+            _frmMain.CommandBroker.Targets.AddTarget(new TargetReadsClipboard(_frmMain));
+            ToolStripButton tsbRead = new ToolStripButton();
+            _frmMain.CommandBroker.Sources.Add(tsbRead, typeof(CmdReadsClipboard));
+            Process prcOwner = Ui.ClipboardOwner("a\tb");
+            try
+            {
+                CmdReadsClipboard.Asked = 0;
+                // Half a second of a message loop in which nobody uses the window.
+                using (Form frmWait = new Form())
+                using (Timer tmrClose = new Timer { Interval = 500 })
+                {
+                    tmrClose.Tick += delegate { frmWait.Close(); };
+                    tmrClose.Start();
+                    frmWait.ShowDialog();
+                }
+            }
+            finally
+            {
+                if (!prcOwner.HasExited) prcOwner.Kill();
+            }
+            Assert.InRange(CmdReadsClipboard.Asked, 1, 3);
+            Assert.True(tsbRead.Enabled);
+        }
+
+        /// <summary>
+        /// Judges from the clipboard whether it can run, as Paste does, and counts how often it is
+        /// asked.
+        /// </summary>
+        private class CmdReadsClipboard : ICommand
+        {
+            public static int Asked;
+
+            private CmdReadsClipboard() { }
+
+            public bool Execute(Target target, object[] aobjParams) { return true; }
+
+            public static bool CanExecute(Target target)
+            {
+                Asked++;
+                return Clipboard.ContainsText();
+            }
+        }
+
+        private class TargetReadsClipboard : Target
+        {
+            public TargetReadsClipboard(Control cntTarget) : base(cntTarget) { Add(typeof(CmdReadsClipboard)); }
         }
 
         private static Control_ViewHost FindHost(Control cntView)

@@ -11,10 +11,10 @@ namespace GalroRo.Interior.Forms.CommandStructure
     /// <summary>
     /// Runs commands for one main window. Sources (controls, menu items) start commands, targets
     /// say which command types may run on which control, and executed undoable commands are kept
-    /// on the undo stack. While sources are registered, their Enabled state is refreshed whenever
-    /// the application goes idle.
+    /// on the undo stack. While sources are registered, their Enabled state is refreshed when the
+    /// application goes idle after a command ran or the user pressed a key or used the mouse.
     /// </summary>
-    public class CommandBroker
+    public class CommandBroker : IMessageFilter
     {
         #region Fields
 
@@ -22,6 +22,7 @@ namespace GalroRo.Interior.Forms.CommandStructure
         private CommandTargetCollection _ctcTargets = new CommandTargetCollection();
         private CommandUndoStack _cusUndoStack = new CommandUndoStack();
         private bool _bIdleHooked;
+        private bool _bStatesStale = true;
 
         #endregion
 
@@ -91,19 +92,22 @@ namespace GalroRo.Interior.Forms.CommandStructure
         }
 
         /// <summary>
-        /// Hooks Application.Idle while any source is registered, and unhooks it when the last one
-        /// is gone, so a closed window's broker is not kept alive.
+        /// Hooks Application.Idle and the input messages while any source is registered, and
+        /// unhooks them when the last one is gone, so a closed window's broker is not kept alive.
         /// </summary>
         internal void SourcesChanged()
         {
+            _bStatesStale = true;
             if (_cscSources.Count > 0 && !_bIdleHooked)
             {
                 Application.Idle += Application_Idle;
+                Application.AddMessageFilter(this);
                 _bIdleHooked = true;
             }
             else if (_cscSources.Count == 0 && _bIdleHooked)
             {
                 Application.Idle -= Application_Idle;
+                Application.RemoveMessageFilter(this);
                 _bIdleHooked = false;
             }
         }
@@ -111,6 +115,7 @@ namespace GalroRo.Interior.Forms.CommandStructure
         private bool Run(ICommand cmdRun, Target tgtActive, object[] aobjParams)
         {
             bool bDone = cmdRun.Execute(tgtActive, aobjParams ?? new object[0]);
+            _bStatesStale = true;
             ICommandUndo cmdUndo = cmdRun as ICommandUndo;
             if (bDone && cmdUndo != null)
             {
@@ -119,9 +124,32 @@ namespace GalroRo.Interior.Forms.CommandStructure
             return bDone;
         }
 
+        /// <summary>
+        /// Refreshes the states only when something may have changed them. A refresh on every idle
+        /// pass would loop: a CanExecute that reads the clipboard makes X events under Mono, which
+        /// raise Idle again, and a window that nobody uses would keep asking the clipboard's owner.
+        /// </summary>
         private void Application_Idle(object sender, EventArgs e)
         {
-            _cscSources.UpdateStates();
+            if (_bStatesStale)
+            {
+                _bStatesStale = false;
+                _cscSources.UpdateStates();
+            }
+        }
+
+        /// <summary>
+        /// Keys and mouse messages (WM_KEYFIRST to WM_KEYLAST, WM_MOUSEFIRST to WM_MOUSELAST) mark
+        /// the states for the next idle refresh, so a menu or button is right when the user turns to
+        /// it; the message goes on as usual.
+        /// </summary>
+        bool IMessageFilter.PreFilterMessage(ref Message m)
+        {
+            if ((m.Msg >= 0x0100 && m.Msg <= 0x0109) || (m.Msg >= 0x0200 && m.Msg <= 0x020E))
+            {
+                _bStatesStale = true;
+            }
+            return false;
         }
 
         #endregion
