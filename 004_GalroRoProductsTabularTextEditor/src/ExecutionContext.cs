@@ -149,6 +149,12 @@ namespace GalroRo.Products.TabularTextEditor
             // ProcessFileList.
             base.Forms.Add(frmNew);
             frmNew.OpenNewReport(ccNew);
+            // A window that got no report (nothing on the clipboard to make one from) goes again.
+            if (!frmNew.HaveReport())
+            {
+                frmNew.Close();
+                return null;
+            }
             frmNew.Activate();
             return frmNew;
         }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using GalroRo.Interior.Forms.CommandStructure;
@@ -157,22 +159,32 @@ namespace GalroRo.Products.TabularTextEditor
         }
 
         /// <summary>
-        /// Makes a report of the editor's own cells on the clipboard, or of tab separated text.
+        /// Makes a report of the editor's own cells on the clipboard, or of tab separated text, read
+        /// as the paste reads them.
         /// </summary>
         public void Report_NewClipboard()
         {
             CellBlock cbData = null;
-            IDataObject dioClip = Clipboard.GetDataObject();
-            if (dioClip != null && dioClip.GetDataPresent(typeof(CellBlock)))
+            string strText = null;
+            try
             {
-                // The block is copied, because moving its cells into the table would empty the
-                // block that stays on the clipboard.
-                cbData = ((CellBlock)dioClip.GetData(typeof(CellBlock))).Clone();
+                IDataObject dioClip = Clipboard.GetDataObject();
+                if (dioClip != null)
+                {
+                    cbData = (CellBlock)dioClip.GetData(typeof(CellBlock));
+                    strText = (string)dioClip.GetData(typeof(string));
+                }
             }
-            else if (Clipboard.ContainsText())
+            catch (SerializationException)
             {
-                cbData = CellBlock.FromTabbedText(Clipboard.GetText());
+                // Mono needs this: it asks the clipboard's owner for every format this program has
+                // registered (a copy registers the cells' own), and an owner that answers each of
+                // them with its text (xclip) makes the whole read fail; the text alone is read then.
+                strText = ClipboardText();
             }
+            // The block is copied, because moving its cells into the table would empty the block
+            // that stays on the clipboard.
+            cbData = cbData != null ? cbData.Clone() : strText != null ? CellBlock.FromTabbedText(strText) : null;
             if (cbData == null || cbData.Columns.Count == 0)
             {
                 MessageBox.Show(this, "The clipboard holds no cells or text to make a report from.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -183,6 +195,19 @@ namespace GalroRo.Products.TabularTextEditor
             tblNew.Name = "Clipboard";
             this._taTokens = null;
             this.Report_Show(tblNew);
+        }
+
+        /// <summary>
+        /// The clipboard's text through Mono's own clipboard calls, which Clipboard.GetText reaches
+        /// only through a read of every format.
+        /// </summary>
+        private static string ClipboardText()
+        {
+            BindingFlags bfStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            Type tXplatUI = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+            object objHandle = tXplatUI.GetMethod("ClipboardOpen", bfStatic).Invoke(null, new object[] { false });
+            Delegate dlgConvert = Delegate.CreateDelegate(tXplatUI.GetNestedType("ClipboardToObject", bfStatic), typeof(Clipboard).GetMethod("ConvertFromClipboardData", bfStatic));
+            return tXplatUI.GetMethod("ClipboardRetrieve", bfStatic).Invoke(null, new object[] { objHandle, DataFormats.GetFormat(DataFormats.UnicodeText).Id, dlgConvert }) as string;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -212,12 +213,27 @@ namespace Tests.FileJobs
         }
 
         [Fact]
-        public void ClipboardTextBesideAnOpenReportBecomesANewWindow()
+        public void ClipboardTextOfAnotherProgramBesideAnOpenReportBecomesANewWindowAndNoneLeavesNoWindow()
         {
             Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
-            Clipboard.SetText("City\tCount\r\nOslo\t3");
-
+            Clipboard.Clear();
+            DialogAnswer.Message("OK");
             frmMain.CommandBroker.Execute(typeof(CmdNewReportClipboard));
+            Assert.Single(ExecutionContext.Current.Forms);
+
+            // A copy first registers the editor's own clipboard formats.
+            frmMain.GetCurrentView().CurrentCell = new Cell(0, 0);
+            frmMain.CommandBroker.Execute(typeof(CmdCopy));
+            Application.DoEvents();
+            Process prcOwner = Ui.ClipboardOwner("City\tCount\nOslo\t3\n");
+            try
+            {
+                frmMain.CommandBroker.Execute(typeof(CmdNewReportClipboard));
+            }
+            finally
+            {
+                if (!prcOwner.HasExited) prcOwner.Kill();
+            }
 
             Form_Main frmNew = (Form_Main)ExecutionContext.Current.Forms[1];
             Assert.Equal(new[] { new[] { "City", "Count" }, new[] { "Oslo", "3" } }, Cells(Source(frmNew)));

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.GUI.DataGrid;
@@ -152,6 +154,27 @@ namespace Tests.Shared
             }
             Call(dgvGrid, "OnMouseDown", meaPress);
             Call(dgvGrid, "OnMouseUp", meaPress);
+        }
+
+        #endregion
+
+        #region Another program
+
+        /// <summary>
+        /// Another program (xclip) that owns the clipboard with this text from now until it is
+        /// killed; like xclip itself, it answers every format asked of it with the text.
+        /// </summary>
+        public static Process ClipboardOwner(string strText)
+        {
+            Process prcOwner = new Process { StartInfo = new ProcessStartInfo("xclip", "-selection clipboard -verbose") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true } };
+            ManualResetEvent mreOwns = new ManualResetEvent(false);
+            prcOwner.ErrorDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("request number")) mreOwns.Set(); };
+            prcOwner.Start();
+            prcOwner.BeginErrorReadLine();
+            prcOwner.StandardInput.Write(strText);
+            prcOwner.StandardInput.Close();
+            mreOwns.WaitOne(5000);
+            return prcOwner;
         }
 
         #endregion
