@@ -24,6 +24,7 @@ namespace GalroRo.Interior.Data.Gui
 		public TextDataImportDialog()
 		{
 			InitializeComponent();
+			dgvcMappedSource.CellTemplate = new MappedSourceCell();
 		}
 
 		public MappingCollection Mappings
@@ -432,6 +433,32 @@ namespace GalroRo.Interior.Data.Gui
 			if (mapping != null)
 				return mapping.Ordinal;
 			return intDefault;
+		}
+
+		/// <summary>
+		/// The mapping column's cell. Mono needs it: its combo cell shows and parses the Ordinal itself,
+		/// not through DisplayMember, so a chosen name never commits and the edit never ends, and its
+		/// editor starts on the list's last position, not on the cell's value.
+		/// </summary>
+		private class MappedSourceCell : DataGridViewComboBoxCell
+		{
+			protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+			{
+				Field fldShown = ((List<Field>)DataSource).Find(fld => fld.Ordinal.Equals(value));
+				return (fldShown != null ? fldShown.Name : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context));
+			}
+
+			public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+			{
+				Field fldChosen = ((List<Field>)DataSource).Find(fld => fld.Name.Equals(formattedValue));
+				return (fldChosen != null ? fldChosen.Ordinal : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter));
+			}
+
+			public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+			{
+				base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+				((ComboBox)DataGridView.EditingControl).SelectedValue = GetValue(rowIndex);
+			}
 		}
 	}
 }

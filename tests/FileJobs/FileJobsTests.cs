@@ -237,6 +237,31 @@ namespace Tests.FileJobs
         }
 
         [Fact]
+        public void ImportTakesTheSourceChosenInTheMappingDropDown()
+        {
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
+            string strImport = _tsSession.MakeFile("towns.csv", "Town,Pop\r\nParis,2\r\n");
+
+            DialogAnswer.For<TextDataImportDialog>(f =>
+            {
+                f.FileName = strImport;
+                DataGridView dgvMappings = Ui.Find<DataGridView>(f, "dgMappings");
+                dgvMappings.CurrentCell = dgvMappings[2, 0];
+                dgvMappings.BeginEdit(false);
+                ((ComboBox)dgvMappings.EditingControl).SelectedIndex = 1;
+                dgvMappings.CurrentCell = dgvMappings[2, 1];
+                // The next row's drop-down opens on its own value, and leaving it keeps that.
+                dgvMappings.BeginEdit(false);
+                dgvMappings.CurrentCell = dgvMappings[2, 2];
+                Assert.Equal("Town", dgvMappings[2, 0].FormattedValue);
+                Ui.Find<Button>(f, "btnDone").PerformClick();
+            });
+            frmMain.CommandBroker.Execute(typeof(CmdImportFile));
+
+            Assert.Equal(new[] { "Paris", "", "" }, Cells(Source(frmMain))[3]);
+        }
+
+        [Fact]
         public void CloseAndExitAskToSaveACellBeingEditedAndCancelKeepsIt()
         {
             Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
