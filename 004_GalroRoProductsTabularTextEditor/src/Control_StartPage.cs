@@ -175,9 +175,9 @@ namespace GalroRo.Products.TabularTextEditor
                 // Columns range from 1 to 100 and rows from 0 to 100000, so both casts to int keep
                 // the value.
                 cmdNew.Columns =
-                    (int)nudColumns.Value;
+                    BoxValue(nudColumns);
                 cmdNew.Rows =
-                    (int)nudRows.Value;
+                    BoxValue(nudRows);
             }
         }
 
@@ -193,10 +193,26 @@ namespace GalroRo.Products.TabularTextEditor
             if (cmdNew != null)
             {
                 cmdNew.Columns =
-                    (int)nudColumns.Value;
+                    BoxValue(nudColumns);
                 cmdNew.Rows =
-                    (int)nudRows.Value;
+                    BoxValue(nudRows);
             }
+        }
+
+
+        /// <summary>
+        /// The number the box shows, within its bounds. Mono needs it: its NumericUpDown leaves a
+        /// typed change out of Value when the box had set its own text last (as at start and after
+        /// each commit), so a typed number was read as the one before it.
+        /// </summary>
+        private static int BoxValue(NumericUpDown nudBox)
+        {
+            decimal decShown;
+            if (decimal.TryParse(nudBox.Text, out decShown))
+            {
+                nudBox.Value = Math.Max(nudBox.Minimum, Math.Min(nudBox.Maximum, decShown));
+            }
+            return (int)nudBox.Value;
         }
 
 

@@ -207,6 +207,20 @@ namespace Tests.FileJobs
         }
 
         [Fact]
+        public void StartPageShownAgainAfterCloseTakesTheTypedRowsAndColumns()
+        {
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
+            frmMain.CommandBroker.Execute(typeof(CmdCloseReport));
+
+            Ui.Find<TextBox>(Ui.Find<NumericUpDown>(frmMain, "nudRows")).Text = "4";
+            Ui.Find<TextBox>(Ui.Find<NumericUpDown>(frmMain, "nudColumns")).Text = "3";
+            Ui.ClickLink(Ui.Find<LinkLabel>(frmMain, "llblNewFilled"));
+
+            Assert.Equal(3, Source(frmMain).Columns.Count);
+            Assert.Equal(4, Source(frmMain).Rows.Count);
+        }
+
+        [Fact]
         public void ClipboardTextBesideAnOpenReportBecomesANewWindow()
         {
             Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
