@@ -1501,6 +1501,12 @@ namespace GalroRo.Products.TabularTextEditor
                         ColumnStyles_ReReferenceColumns();
                         break;
                     case ColumnChangeType.Removing:
+                        // Mono needs this: it moves the current cell off a removed column through
+                        // the binding, which throws while the rows are muted (the list shows none).
+                        if (_vblWrapper.MuteRowUpdates && dgReport.CurrentCellAddress.X == e.Index)
+                        {
+                            dgReport.CurrentCell = null;
+                        }
                         dgReport.Columns.RemoveAt(e.Index);
                         ColumnStyles_ReReferenceColumns();
                         break;

@@ -105,6 +105,28 @@ namespace Tests.ViewJobs
         }
 
         [Fact]
+        public void ColumnsResetPutsBackTheColumnOfTheCurrentCell()
+        {
+            RunWithDialog<Form_SelectColumns>(typeof(CmdColumns), frmColumns =>
+            {
+                Ui.Field<ListView>(frmColumns, "lvColumns").Items[2].Selected = true;
+                Ui.Field<ToolStripButton>(frmColumns, "tsbMoveUp").PerformClick();
+                Ui.Field<Button>(frmColumns, "btnDone").PerformClick();
+            });
+            // Name, now last, holds the current cell; Reset moves it back before City.
+            Ui.Mouse(MainView, 5, 2, MouseButtons.Left);
+            RunWithDialog<Form_SelectColumns>(typeof(CmdColumns), frmColumns =>
+            {
+                Ui.Field<ToolStripButton>(frmColumns, "tsbReset").PerformClick();
+                Ui.Field<Button>(frmColumns, "btnDone").PerformClick();
+            });
+
+            Assert.Equal(new[] { "Id", "Name", "City" }, MainView.CurrentSource.Columns.Cast<Column>().Select(col => col.Name));
+            Ui.Mouse(MainView, 7, 1, MouseButtons.Left);
+            Assert.Equal(7, MainView.CurrentCell.Row);
+        }
+
+        [Fact]
         public void SelectColumnByMenuAndByHeaderClickWhenHeaderSortIsOff()
         {
             DataGridView dgvGrid = Ui.Grid(MainView);
