@@ -213,6 +213,20 @@ namespace Tests.FileJobs
         }
 
         [Fact]
+        public void StartPageShownAgainAfterCloseTakesTheTypedRowsAndColumns()
+        {
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
+            frmMain.CommandBroker.Execute(typeof(CmdCloseReport));
+
+            Ui.Find<TextBox>(Ui.Find<NumericUpDown>(frmMain, "nudRows")).Text = "4";
+            Ui.Find<TextBox>(Ui.Find<NumericUpDown>(frmMain, "nudColumns")).Text = "3";
+            Ui.ClickLink(Ui.Find<LinkLabel>(frmMain, "llblNewFilled"));
+
+            Assert.Equal(3, Source(frmMain).Columns.Count);
+            Assert.Equal(4, Source(frmMain).Rows.Count);
+        }
+
+        [Fact]
         public void ClipboardTextOfAnotherProgramBesideAnOpenReportBecomesANewWindowAndNoneLeavesNoWindow()
         {
             Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
@@ -255,6 +269,31 @@ namespace Tests.FileJobs
 
             Assert.Equal(new[] { "d", "", "n1" }, Cells(Source(frmMain))[3]);
             Assert.True(((Table)frmMain.GetCurrentView().BaseSource).IsDirty());
+        }
+
+        [Fact]
+        public void ImportTakesTheSourceChosenInTheMappingDropDown()
+        {
+            Form_Main frmMain = _tsSession.Open(_tsSession.MakeFile("data.csv", COMMA));
+            string strImport = _tsSession.MakeFile("towns.csv", "Town,Pop\r\nParis,2\r\n");
+
+            DialogAnswer.For<TextDataImportDialog>(f =>
+            {
+                f.FileName = strImport;
+                DataGridView dgvMappings = Ui.Find<DataGridView>(f, "dgMappings");
+                dgvMappings.CurrentCell = dgvMappings[2, 0];
+                dgvMappings.BeginEdit(false);
+                ((ComboBox)dgvMappings.EditingControl).SelectedIndex = 1;
+                dgvMappings.CurrentCell = dgvMappings[2, 1];
+                // The next row's drop-down opens on its own value, and leaving it keeps that.
+                dgvMappings.BeginEdit(false);
+                dgvMappings.CurrentCell = dgvMappings[2, 2];
+                Assert.Equal("Town", dgvMappings[2, 0].FormattedValue);
+                Ui.Find<Button>(f, "btnDone").PerformClick();
+            });
+            frmMain.CommandBroker.Execute(typeof(CmdImportFile));
+
+            Assert.Equal(new[] { "Paris", "", "" }, Cells(Source(frmMain))[3]);
         }
 
         [Fact]
