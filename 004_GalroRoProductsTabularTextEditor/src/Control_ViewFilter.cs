@@ -217,6 +217,9 @@ namespace GalroRo.Products.TabularTextEditor
             // Links hold character ranges into the current text, so they are cleared before the
             // text is rebuilt. This keeps ranges from the old description from remaining.
             llblFilter.Links.Clear();
+            // Mono's LinkLabel keeps the index of the last clicked link when its links are rebuilt,
+            // and every later click reads past fewer links; Mono needs it put back to none.
+            typeof(LinkLabel).GetField("focused_index", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(llblFilter, -1);
 
             // Iterate filter groups.
             llblFilter.Text = string.Empty;

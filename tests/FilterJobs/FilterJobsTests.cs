@@ -185,6 +185,20 @@ namespace Tests.FilterJobs
         }
 
         [Fact]
+        public void HeaderLinksKeepWorkingWhenTheyAreFewer()
+        {
+            FilterPage(Tuple.Create("City", new Filter(Filter.Comparison.Equal, "London")),
+                Tuple.Create("Age", new Filter(Filter.Comparison.Greater_than, 40L)));
+            LinkLabel llFilter = Ui.Find<LinkLabel>(FilterView, "llblFilter");
+
+            DialogAnswer.For<Form_Filter>(f => Fill(f, null, null, null, "btnDelete"));
+            Ui.ClickLink(llFilter, 1);
+            DialogAnswer.For<Form_Filter>(f => Fill(f, null, null, true, "btnUpdate"));
+            Ui.ClickLink(llFilter, 0);
+            Assert.Equal("Bob,Dave,Eve,Frank", Names(FilterView));
+        }
+
+        [Fact]
         public void FilterRemoveDropsAColumnAndFilterCloseThePage()
         {
             Control_ViewHost vhPage = FilterPage(Tuple.Create("City", new Filter(Filter.Comparison.Equal, "London")),

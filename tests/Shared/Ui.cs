@@ -118,11 +118,16 @@ namespace Tests.Shared
         }
 
         /// <summary>
-        /// A click on one link of a LinkLabel.
+        /// A click on one link of a LinkLabel: the left button pressed and let go over its first
+        /// point, as the window system delivers them.
         /// </summary>
         public static void ClickLink(LinkLabel llSource, int iLink = 0)
         {
-            Call(llSource, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(llSource.Links[iLink]));
+            int iPoint = Enumerable.Range(0, llSource.Width * llSource.Height)
+                .First(i => Call(llSource, "PointInLink", i % llSource.Width, i / llSource.Width) == llSource.Links[iLink]);
+            IntPtr ipPoint = (IntPtr)((iPoint / llSource.Width << 16) | iPoint % llSource.Width);
+            Call(llSource, "WndProc", Message.Create(llSource.Handle, 0x0201, (IntPtr)1, ipPoint));
+            Call(llSource, "WndProc", Message.Create(llSource.Handle, 0x0202, IntPtr.Zero, ipPoint));
         }
 
         /// <summary>
