@@ -478,6 +478,9 @@ namespace GalroRo.Products.TabularTextEditor
                         set
                         { 
                             DisplayGrid.ForeColor = value;
+                            // The cells paint from the grid's default cell style, which does not follow
+                            // the grid's own colours (under Mono not even its fore colour); both go there.
+                            DisplayGrid.DefaultCellStyle.ForeColor = value;
                         }
                     }
                     public virtual Color ReportBackColor
@@ -489,6 +492,7 @@ namespace GalroRo.Products.TabularTextEditor
                         set
                         { 
                             DisplayGrid.BackColor = value;
+                            DisplayGrid.DefaultCellStyle.BackColor = value;
                         }
                     }
                     public virtual Color ReportAlternatingBackColor

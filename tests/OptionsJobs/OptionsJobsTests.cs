@@ -106,6 +106,27 @@ namespace Tests.OptionsJobs
         }
 
         [Fact]
+        public void ReportColoursReachTheCellsOfThePreviewAndTheViews()
+        {
+            Editor_Open("data.csv", "Name,Value\r\na,1\r\nb,2");
+            DialogAnswer daOptions = DialogAnswer.For<Form_Settings>(frm =>
+            {
+                Control_View cvPreview = Ui.Find<Control_View>(frm, "control_ViewReport");
+                // What the colour dialog gives back goes to the preview.
+                cvPreview.ReportBackColor = Color.LightCyan;
+                cvPreview.ReportFontColor = Color.Red;
+                DataGridViewCellStyle dgvcsPreview = Ui.Grid(cvPreview).Rows[0].Cells[0].InheritedStyle;
+                Assert.Equal(new[] { Color.LightCyan, Color.Red }, new[] { dgvcsPreview.BackColor, dgvcsPreview.ForeColor });
+                Ui.Find<Button>(frm, "btnDone").PerformClick();
+            });
+            Assert.True(_frmMain.CommandBroker.Execute(typeof(CmdOptions)));
+            daOptions.Done();
+
+            DataGridViewCellStyle dgvcsMain = Ui.Grid(_frmMain.GetCurrentView()).Rows[0].Cells[0].InheritedStyle;
+            Assert.Equal(new[] { Color.LightCyan, Color.Red }, new[] { dgvcsMain.BackColor, dgvcsMain.ForeColor });
+        }
+
+        [Fact]
         public void StylesRoundTripAndMissingValuesGiveTheDefaultsOfEachView()
         {
             Setting setRoot = new SettingStore(Path.Combine(_tsSession.Root, "styles.settings"));
