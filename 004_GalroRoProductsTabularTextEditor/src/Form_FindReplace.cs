@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using GalroRo.Interior.Text;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport;
 using GalroRo.Products.TabularTextEditor.Reporting.CellOperation;
 using GalroRo.Products.TabularTextEditor.Reporting.Extensions;
@@ -13,9 +12,9 @@ namespace GalroRo.Products.TabularTextEditor
 {
     /// <summary>
     /// The find and the find/replace dialog of a main window. It searches the cells of the shown
-    /// view in their edit form, from the current cell on, row by row; a plain search finds the text
-    /// anywhere in a cell, a wildcard search (* and ?) must match the whole cell. Replacing goes
-    /// through an edit capture, so each Replace and each Replace All is one undo step.
+    /// view in their edit form, from the current cell on, row by row, and finds the text
+    /// anywhere in a cell, whatever its case. Replacing goes through an edit capture, so each
+    /// Replace and each Replace All is one undo step.
     /// </summary>
     public class Form_FindReplace : Form
     {
@@ -25,8 +24,6 @@ namespace GalroRo.Products.TabularTextEditor
         private TextBox tbFind;
         private Label lblReplace;
         private TextBox tbReplace;
-        private CheckBox cbMatchCase;
-        private CheckBox cbWildcards;
         private Button btnFindNext;
         private Button btnReplace;
         private Button btnReplaceAll;
@@ -48,8 +45,6 @@ namespace GalroRo.Products.TabularTextEditor
             this.tbFind = new TextBox();
             this.lblReplace = new Label();
             this.tbReplace = new TextBox();
-            this.cbMatchCase = new CheckBox();
-            this.cbWildcards = new CheckBox();
             this.btnFindNext = new Button();
             this.btnReplace = new Button();
             this.btnReplaceAll = new Button();
@@ -73,17 +68,6 @@ namespace GalroRo.Products.TabularTextEditor
             this.tbReplace.Location = new System.Drawing.Point(92, 40);
             this.tbReplace.Size = new System.Drawing.Size(220, 20);
             this.tbReplace.TabIndex = 3;
-            // 
-            // cbMatchCase, cbWildcards
-            // 
-            this.cbMatchCase.Location = new System.Drawing.Point(12, 72);
-            this.cbMatchCase.Size = new System.Drawing.Size(300, 20);
-            this.cbMatchCase.TabIndex = 4;
-            this.cbMatchCase.Text = "Match &case";
-            this.cbWildcards.Location = new System.Drawing.Point(12, 94);
-            this.cbWildcards.Size = new System.Drawing.Size(300, 20);
-            this.cbWildcards.TabIndex = 5;
-            this.cbWildcards.Text = "Use &wildcards (* and ?) to match whole cells";
             // 
             // buttons
             // 
@@ -113,8 +97,8 @@ namespace GalroRo.Products.TabularTextEditor
             this.AcceptButton = this.btnFindNext;
             this.CancelButton = this.btnClose;
             this.ClientSize = new System.Drawing.Size(426, 128);
-            this.Controls.AddRange(new Control[] { this.lblFind, this.tbFind, this.lblReplace, this.tbReplace, this.cbMatchCase,
-                this.cbWildcards, this.btnFindNext, this.btnReplace, this.btnReplaceAll, this.btnClose });
+            this.Controls.AddRange(new Control[] { this.lblFind, this.tbFind, this.lblReplace, this.tbReplace,
+                this.btnFindNext, this.btnReplace, this.btnReplaceAll, this.btnClose });
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -241,26 +225,17 @@ namespace GalroRo.Products.TabularTextEditor
 
         private bool IsMatch(string strText)
         {
-            if (this.cbWildcards.Checked)
-            {
-                return strText.IsWildcardMatch(this.FindText, !this.cbMatchCase.Checked);
-            }
-            return strText.IndexOf(this.FindText, this.Comparison) >= 0;
+            return strText.IndexOf(this.FindText, StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
         /// <summary>
-        /// A wildcard match gives the whole cell the new text; a plain match replaces each
-        /// occurrence.
+        /// Replaces each occurrence.
         /// </summary>
         private string ReplaceIn(string strText)
         {
-            if (this.cbWildcards.Checked)
-            {
-                return this.tbReplace.Text;
-            }
             StringBuilder sbResult = new StringBuilder();
             int iPos = 0, iFound;
-            while ((iFound = strText.IndexOf(this.FindText, iPos, this.Comparison)) >= 0)
+            while ((iFound = strText.IndexOf(this.FindText, iPos, StringComparison.OrdinalIgnoreCase)) >= 0)
             {
                 sbResult.Append(strText, iPos, iFound - iPos).Append(this.tbReplace.Text);
                 iPos = iFound + this.FindText.Length;
@@ -315,11 +290,6 @@ namespace GalroRo.Products.TabularTextEditor
             get { return this.tbFind.Text; }
             set { this.tbFind.Text = value; }
         }
-
-        private StringComparison Comparison
-        {
-            get { return this.cbMatchCase.Checked ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase; }
-        }
         #endregion
 
         #region Events
@@ -348,7 +318,7 @@ namespace GalroRo.Products.TabularTextEditor
         }
 
         /// <summary>
-        /// Closing only hides the dialog, so the next search keeps its text and options.
+        /// Closing only hides the dialog, so the next search keeps its text.
         /// </summary>
         private void Form_FindReplace_FormClosing(object sender, FormClosingEventArgs e)
         {

@@ -81,17 +81,17 @@ namespace Tests.MainForm
 
             frmFind.FindText = "A";
             // The replace box is the dialog's second text box.
-            frmFind.Controls.OfType<TextBox>().ElementAt(1).Text = "z";
+            TextBox tbReplace = frmFind.Controls.OfType<TextBox>().ElementAt(1);
+            tbReplace.Text = "c";
             Assert.Equal(1, frmFind.ReplaceAll());
-            Ui.Find<CheckBox>(frmFind, cb => cb.Text.Contains("wildcards")).Checked = true;
-            frmFind.FindText = "?";
-            Assert.Equal(5, frmFind.ReplaceAll());
-            Assert.Equal("z", MainView.CurrentSource[2, 1]);
+            frmFind.FindText = "C";
+            tbReplace.Text = "z";
+            Assert.Equal(2, frmFind.ReplaceAll());
+            Assert.Equal("z", MainView.CurrentSource[2, 0]);
 
             _frmMain.CommandBroker.Execute(typeof(CmdUndo));
-            Assert.Equal("z", MainView.CurrentSource[0, 0]);
-            Assert.Equal("3", MainView.CurrentSource[2, 1]);
-            Assert.Equal("x,y", MainView.CurrentSource[1, 1]);
+            Assert.Equal("c", MainView.CurrentSource[0, 0]);
+            Assert.Equal("c", MainView.CurrentSource[2, 0]);
         }
 
         [Fact]
