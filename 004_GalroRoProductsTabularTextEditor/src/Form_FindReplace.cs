@@ -12,7 +12,7 @@ namespace GalroRo.Products.TabularTextEditor
 {
     /// <summary>
     /// The find and the find/replace dialog of a main window. It searches the cells of the shown
-    /// view in their edit form, from the current cell on, row by row, and finds the text
+    /// view as the grid shows them, from the current cell on, row by row, and finds the text
     /// anywhere in a cell, whatever its case. Replacing goes through an edit capture, so each
     /// Replace and each Replace All is one undo step.
     /// </summary>
@@ -204,7 +204,7 @@ namespace GalroRo.Products.TabularTextEditor
                     foreach (KeyValuePair<Row, Column> kvpCell in lstMatches)
                     {
                         object objOld = vwSource[kvpCell.Key, kvpCell.Value];
-                        string strNew = this.ReplaceIn(objOld == null ? string.Empty : kvpCell.Value.FormatValueForEdit(objOld));
+                        string strNew = this.ReplaceIn(objOld == null ? string.Empty : kvpCell.Value.FormatValue(objOld));
                         object objNew;
                         if (!kvpCell.Value.TryParseValue(strNew, out objNew))
                         {
@@ -246,7 +246,7 @@ namespace GalroRo.Products.TabularTextEditor
         private static string CellText(View vwSource, int iRow, int iColumn)
         {
             object objValue = vwSource[iRow, iColumn];
-            return objValue == null ? string.Empty : vwSource.Columns[iColumn].FormatValueForEdit(objValue);
+            return objValue == null ? string.Empty : vwSource.Columns[iColumn].FormatValue(objValue);
         }
 
         private Control_View SearchView()

@@ -108,6 +108,27 @@ namespace Tests.MainForm
         }
 
         [Fact]
+        public void FindAndReplaceMatchADateAsTheGridShowsIt()
+        {
+            _tsSession.MakeFile("dates.csv.columns", "<columns><column name=\"When\" type=\"Date\" format=\"yyyy-MM-dd\" /></columns>");
+            Form_Main frmDates = _tsSession.Open(_tsSession.MakeFile("dates.csv", "When\r\n2023-12-31\r\n2024-01-05"));
+            Control_View cvDates = frmDates.GetCurrentView();
+            frmDates.CommandBroker.Execute(typeof(CmdReplace));
+            Form_FindReplace frmFind = frmDates.OwnedForms.OfType<Form_FindReplace>().Single();
+
+            frmFind.FindText = "2024-01";
+            frmFind.Controls.OfType<TextBox>().ElementAt(1).Text = "2024-02";
+            DialogAnswer daCount = DialogAnswer.Message("OK");
+            Ui.Click(frmFind, "Replace All");
+            daCount.Done();
+            Assert.Equal(new DateTime(2024, 2, 5), cvDates.CurrentSource[1, 0]);
+
+            frmFind.FindText = "02-05";
+            frmDates.CommandBroker.Execute(typeof(CmdFindNext));
+            Assert.Equal(new Cell(1, 0), cvDates.CurrentCell);
+        }
+
+        [Fact]
         public void FilterAndQuickFindPagesOpenAndClose()
         {
             Control_ViewHost vhFilter = _frmMain.CreateNewFilterPage();
