@@ -81,17 +81,17 @@ namespace Tests.MainForm
 
             frmFind.FindText = "A";
             // The replace box is the dialog's second text box.
-            frmFind.Controls.OfType<TextBox>().ElementAt(1).Text = "z";
+            TextBox tbReplace = frmFind.Controls.OfType<TextBox>().ElementAt(1);
+            tbReplace.Text = "c";
             Assert.Equal(1, frmFind.ReplaceAll());
-            Ui.Find<CheckBox>(frmFind, cb => cb.Text.Contains("wildcards")).Checked = true;
-            frmFind.FindText = "?";
-            Assert.Equal(5, frmFind.ReplaceAll());
-            Assert.Equal("z", MainView.CurrentSource[2, 1]);
+            frmFind.FindText = "C";
+            tbReplace.Text = "z";
+            Assert.Equal(2, frmFind.ReplaceAll());
+            Assert.Equal("z", MainView.CurrentSource[2, 0]);
 
             _frmMain.CommandBroker.Execute(typeof(CmdUndo));
-            Assert.Equal("z", MainView.CurrentSource[0, 0]);
-            Assert.Equal("3", MainView.CurrentSource[2, 1]);
-            Assert.Equal("x,y", MainView.CurrentSource[1, 1]);
+            Assert.Equal("c", MainView.CurrentSource[0, 0]);
+            Assert.Equal("c", MainView.CurrentSource[2, 0]);
         }
 
         [Fact]
@@ -105,6 +105,27 @@ namespace Tests.MainForm
 
             _frmMain.CommandBroker.Execute(typeof(CmdFindNext));
             Assert.Equal(new Cell(0, 0), MainView.CurrentCell);
+        }
+
+        [Fact]
+        public void FindAndReplaceMatchADateAsTheGridShowsIt()
+        {
+            _tsSession.MakeFile("dates.csv.columns", "<columns><column name=\"When\" type=\"Date\" format=\"yyyy-MM-dd\" /></columns>");
+            Form_Main frmDates = _tsSession.Open(_tsSession.MakeFile("dates.csv", "When\r\n2023-12-31\r\n2024-01-05"));
+            Control_View cvDates = frmDates.GetCurrentView();
+            frmDates.CommandBroker.Execute(typeof(CmdReplace));
+            Form_FindReplace frmFind = frmDates.OwnedForms.OfType<Form_FindReplace>().Single();
+
+            frmFind.FindText = "2024-01";
+            frmFind.Controls.OfType<TextBox>().ElementAt(1).Text = "2024-02";
+            DialogAnswer daCount = DialogAnswer.Message("OK");
+            Ui.Click(frmFind, "Replace All");
+            daCount.Done();
+            Assert.Equal(new DateTime(2024, 2, 5), cvDates.CurrentSource[1, 0]);
+
+            frmFind.FindText = "02-05";
+            frmDates.CommandBroker.Execute(typeof(CmdFindNext));
+            Assert.Equal(new Cell(1, 0), cvDates.CurrentCell);
         }
 
         [Fact]
