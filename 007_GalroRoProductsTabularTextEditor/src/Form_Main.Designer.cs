@@ -174,7 +174,6 @@ namespace GalroRo.Products.TabularTextEditorExtensions
             this.lbExtensions.IntegralHeight = false;
             this.lbExtensions.Location = new System.Drawing.Point(8, 19);
             this.lbExtensions.Name = "lbExtensions";
-            this.lbExtensions.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
             this.lbExtensions.Size = new System.Drawing.Size(122, 232);
             this.lbExtensions.TabIndex = 1;
             this.lbExtensions.SelectedIndexChanged += new System.EventHandler(this.lbExtensions_SelectedIndexChanged);

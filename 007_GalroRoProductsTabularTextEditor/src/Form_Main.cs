@@ -134,8 +134,9 @@ namespace GalroRo.Products.TabularTextEditorExtensions
             string sExtension = CleanExtension(strExtension);
             if (sExtension.Length > 0)
             {
+                // The box shows the cleaned name, so Yes and No register the extension as listed.
                 tbExtension.Text = sExtension;
-                if (lbExtensions.FindStringExact(sExtension) < 0)
+                if (!lbExtensions.Items.Contains(sExtension))
                 {
                     lbExtensions.Items.Add(sExtension);
                 }
@@ -204,6 +205,8 @@ namespace GalroRo.Products.TabularTextEditorExtensions
 
                     if (string.Compare(sClassName, "GalroRo.TabularTextEditor", true) == 0)
                     {
+                        // Mono needs the match to ignore case: it keeps registry key names in
+                        // lower case, so ".CSV" comes back as ".csv".
                         string sExt = CleanExtension(sExtension);
 
                         if (lbExtensions.FindStringExact(sExt) < 0)
@@ -324,7 +327,6 @@ namespace GalroRo.Products.TabularTextEditorExtensions
                 stgAssociations["FieldSeparate"] = textDelimeterControl.FieldSeparate;
                 stgAssociations["HasHeader"] = textDelimeterControl.HasHeader;
                 
-                _ssTTEApp.Save();
                 ExecutionContext.Current.SaveSettings();
             }
         }

@@ -84,13 +84,9 @@ namespace Tests.Extensions
             Get<Button>("btnSet").PerformClick();
         }
 
-        void Select(params string[] astrExtensions)
+        void Select(string strExtension)
         {
-            List.ClearSelected();
-            foreach (string strExtension in astrExtensions)
-            {
-                List.SetSelected(List.Items.IndexOf(strExtension), true);
-            }
+            List.SelectedItem = strExtension;
         }
 
         void Associate(bool bYes)
@@ -146,6 +142,7 @@ namespace Tests.Extensions
             Set(".-.", ",");
 
             Assert.Equal(new[] { "psv", "ScV" }, Items());
+            Get<Button>("btnDone").PerformClick();
             Assert.Equal(";", new SettingStore(_strSettings).GotoPath(@"Associations\ScV").GetValue<string>("FieldSeparate", null));
         }
 
@@ -154,6 +151,7 @@ namespace Tests.Extensions
         {
             Open();
             Set("ScV", ";");
+            Select("ScV");
             Select("psv");
             Assert.Equal("|", Tokens.FieldSeparate);
             Tokens.FieldSeparate = "!";
@@ -194,7 +192,9 @@ namespace Tests.Extensions
                 Associate(true);
             }
 
-            Select("psv", "ScV");
+            Select("psv");
+            Get<Button>("btnClear").PerformClick();
+            Select("ScV");
             Get<Button>("btnClear").PerformClick();
             Assert.Equal(new[] { "tsv" }, Items());
             Assert.Null(ClassOf(".psv"));
