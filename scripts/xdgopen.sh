@@ -10,5 +10,5 @@ ps="$root/out/xdgopen/libmono-profiler-gdiplusps.so"
 if [ ! "$ps" -nt "$root/stubs/gdiplusps/gdiplusps.c" ]; then
     gcc -shared -fPIC -O2 -I/usr/include/mono-2.0 -D_REENTRANT -o "$ps" "$root/stubs/gdiplusps/gdiplusps.c" -Wl,--no-as-needed -l:libgdiplus.so.0 -l:libcups.so.2 -ldl -lpthread >&2 || return 1
 fi
-export PATH="$root/stubs/bin:$PATH" MONO_IOMAP=all LD_LIBRARY_PATH="${so%/*}${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
+export PATH="$root/stubs/bin:$PATH" LD_LIBRARY_PATH="${so%/*}${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 export MONO_ENV_OPTIONS="--profile=xdgopen --profile=gdiplusps${MONO_ENV_OPTIONS:+ $MONO_ENV_OPTIONS}"
