@@ -144,7 +144,7 @@ namespace GalroRo.Products.TabularTextEditor
 			        this.btnClose.FlatAppearance.MouseOverBackColor = System.Drawing.SystemColors.GradientInactiveCaption;
 			        this.btnClose.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 			        this.btnClose.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			        this.btnClose.Image = new System.Drawing.Bitmap(16, 16);
+			        this.btnClose.Image = ((System.Drawing.Image)(_imageHolder.GetObject("btnClose.Image")));
 			        this.btnClose.Location = new System.Drawing.Point(537, 8);
 			        this.btnClose.Margin = new System.Windows.Forms.Padding(0);
 			        this.btnClose.Name = "btnClose";
