@@ -140,6 +140,10 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
 		{
             switch (colSource.OutputType)
             {
+                case Column.ColumnType.Boolean :
+                    // Excel columns are 1-based while source columns are 0-based, hence the + 1.
+                    Prepare_StringColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
+                    break;
                 case Column.ColumnType.Date :
 				    Prepare_DateColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
 				    break;
@@ -164,9 +168,6 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
                 case Column.ColumnType.Text :
 					Prepare_TextColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
 					break;
-                case Column.ColumnType.Boolean :
-                    Prepare_StringColumn(_wsReportSheet, colSource, _nTitleRow, intColumn + 1);
-                    break;
 			}
 		}
 
