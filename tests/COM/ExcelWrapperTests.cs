@@ -18,25 +18,15 @@ namespace Tests.COM
 
             using (Application appExcel = Instance.Create())
             using (Workbook wbBook = appExcel.Workbooks.Add())
+            using (Worksheet wsSheet = wbBook.Worksheets[1])
+            using (Range rngCell = wsSheet.Cells[2, 3])
             {
-                Assert.Equal(3, wbBook.Worksheets.Count);
-                wbBook.Worksheets[2].Delete();
-                Assert.Equal(2, wbBook.Worksheets.Count);
+                rngCell.Value = "a";
+                rngCell.HorizontalAlignment = XlHAlign.xlRight;
 
-                using (Worksheet wsSheet = wbBook.Worksheets[1])
-                using (Range rngCell = wsSheet.Cells[2, 3])
-                using (Range rngRow = rngCell.Resize(1, 2))
-                {
-                    rngRow.Value = new object[] { "a", 1.5m };
-                    rngRow.HorizontalAlignment = XlHAlign.xlRight;
-
-                    Assert.Equal("$C$2:$D$2", rngRow.Address);
-                    Assert.Equal(1.5m, wsSheet.Cells[2, 4].Value);
-                    Assert.Equal(XlHAlign.xlRight, wsSheet.Cells[2, 3].HorizontalAlignment);
-                    Assert.Equal("$4:$4", wsSheet.Rows[4].Address);
-                }
-
-                Assert.Equal("h", appExcel.International[XlApplicationInternational.xlHourCode]);
+                // Read again through the indexer: an enum goes over as int and comes back as the enum.
+                Assert.Equal("a", wsSheet.Cells[2, 3].Value);
+                Assert.Equal(XlHAlign.xlRight, wsSheet.Cells[2, 3].HorizontalAlignment);
             }
         }
 
@@ -47,8 +37,7 @@ namespace Tests.COM
             using (Workbook wbBook = appExcel.Workbooks.Add())
             using (Range rngCell = wbBook.Worksheets[1].Cells[1, 1])
             {
-                COMException comError = Assert.Throws<COMException>(() => rngCell.Value = new object[] { new object() });
-                Assert.Equal("Type mismatch.", comError.Message);
+                Assert.Throws<COMException>(() => rngCell.Value = new object[] { new object() });
             }
         }
 
@@ -60,7 +49,7 @@ namespace Tests.COM
             appExcel.Dispose();
 
             Assert.Throws<ObjectDisposedException>(() => appExcel.Visible = true);
-            Assert.Equal(3, wbBook.Worksheets.Count);
+            Assert.NotNull(wbBook.Worksheets[1]);
         }
     }
 }

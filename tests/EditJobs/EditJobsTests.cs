@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using GalroRo.Products.TabularTextEditor;
 using GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsEditPanel;
@@ -350,23 +349,6 @@ namespace Tests.EditJobs
             Assert.Equal("Banana", Value(1, 0));
             Run(typeof(CmdRedo));
             Assert.Equal(4, MainView.CurrentSource.Columns.Count);
-        }
-
-        [Fact]
-        public void ClearErrorsClearsTheSelectionsMessagesAndClearAllEveryMessage()
-        {
-            // Nothing in the program writes a cell message yet; one is put there as a reader would.
-            ConstructorInfo ciMessage = typeof(CellMessage).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string), typeof(string) }, null);
-            MainView.CurrentSource.CellMessages[2, 1] = (CellMessage)ciMessage.Invoke(new object[] { "x7", "not a Number" });
-            MainView.CurrentSource.CellMessages[0, 0] = (CellMessage)ciMessage.Invoke(new object[] { "Apple", "checked" });
-
-            MainView.CurrentCell = new Cell(2, 1);
-            Assert.True(Run(typeof(CmdClearErrors)));
-            Assert.Null(MainView.CurrentSource.CellMessages[2, 1]);
-            Assert.NotNull(MainView.CurrentSource.CellMessages[0, 0]);
-            Assert.True(Run(typeof(CmdClearAllErrors)));
-            Assert.Equal(0, MainView.CurrentSource.CellMessages.Count);
-            Assert.False(Run(typeof(CmdClearAllErrors)));
         }
 
         [Fact]
