@@ -140,10 +140,15 @@ namespace GalroRo.Products.TabularTextEditor
         }
 
         /// <summary>
-        /// Replaces the current cell if it matches, then finds the next match.
+        /// Replaces the current cell if it matches, then finds the next match. An empty Find text
+        /// does nothing, as in Find Next and Replace All.
         /// </summary>
         public void Replace()
         {
+            if (this.FindText.Length == 0)
+            {
+                return;
+            }
             Control_View cvView = this.EditableView();
             if (cvView == null)
             {

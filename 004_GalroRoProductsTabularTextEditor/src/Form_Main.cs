@@ -166,21 +166,11 @@ namespace GalroRo.Products.TabularTextEditor
         {
             CellBlock cbData = null;
             string strText = null;
-            try
+            IDataObject dioClip = ClipboardData();
+            if (dioClip != null)
             {
-                IDataObject dioClip = Clipboard.GetDataObject();
-                if (dioClip != null)
-                {
-                    cbData = (CellBlock)dioClip.GetData(typeof(CellBlock));
-                    strText = (string)dioClip.GetData(typeof(string));
-                }
-            }
-            catch (SerializationException)
-            {
-                // Mono needs this: it asks the clipboard's owner for every format this program has
-                // registered (a copy registers the cells' own), and an owner that answers each of
-                // them with its text (xclip) makes the whole read fail; the text alone is read then.
-                strText = ClipboardText();
+                cbData = (CellBlock)dioClip.GetData(typeof(CellBlock));
+                strText = (string)dioClip.GetData(typeof(string));
             }
             // The block is copied, because moving its cells into the table would empty the block
             // that stays on the clipboard.
@@ -195,6 +185,25 @@ namespace GalroRo.Products.TabularTextEditor
             tblNew.Name = "Clipboard";
             this._taTokens = null;
             this.Report_Show(tblNew);
+        }
+
+        /// <summary>
+        /// The clipboard's data for a paste or a new report. Mono needs the catch: it asks the
+        /// clipboard's owner for every format this program has registered (a copy registers the
+        /// cells' own), and an owner that answers each of them with its text (xclip) makes the
+        /// whole read fail; the text alone is read then.
+        /// </summary>
+        internal static IDataObject ClipboardData()
+        {
+            try
+            {
+                return Clipboard.GetDataObject();
+            }
+            catch (SerializationException)
+            {
+                string strText = ClipboardText();
+                return strText != null ? new DataObject(typeof(string).FullName, strText) : null;
+            }
         }
 
         /// <summary>

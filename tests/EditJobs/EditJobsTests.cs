@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
@@ -192,6 +193,30 @@ namespace Tests.EditJobs
             Run(typeof(CmdUndo));
             Assert.Equal("Apple", Value(0, 0));
             Assert.Equal(3, Convert.ToInt32(Value(0, 1)));
+        }
+
+        [Fact]
+        public void PasteAfterACopyTakesTheTextOfAnotherProgramThatAnswersEveryFormat()
+        {
+            // A copy first registers the editor's own clipboard formats.
+            SelectBlock(0, 1, 1, 2);
+            Run(typeof(CmdCopy));
+            Application.DoEvents();
+            Process prcOwner = Ui.ClipboardOwner("Fig\t8\nLime\t9");
+            try
+            {
+                MainView.CurrentCell = new Cell(1, 0);
+                Assert.True(Run(typeof(CmdPaste)));
+            }
+            finally
+            {
+                if (!prcOwner.HasExited) prcOwner.Kill();
+            }
+            Assert.Equal(new[] { "Apple", "Fig", "Lime", "" }, ColumnText(0));
+            Assert.Equal(9, Convert.ToInt32(Value(2, 1)));
+
+            Run(typeof(CmdUndo));
+            Assert.Equal(new[] { "Apple", "Banana", "Cherry", "" }, ColumnText(0));
         }
 
         [Fact]

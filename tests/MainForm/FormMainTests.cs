@@ -57,6 +57,25 @@ namespace Tests.MainForm
         }
 
         [Fact]
+        public void ReplaceChangesTheCurrentMatchAndAnEmptyFindTextChangesNothing()
+        {
+            _frmMain.CommandBroker.Execute(typeof(CmdReplace));
+            Form_FindReplace frmFind = _frmMain.OwnedForms.OfType<Form_FindReplace>().Single();
+            frmFind.Controls.OfType<TextBox>().ElementAt(1).Text = "q";
+            MainView.CurrentCell = new Cell(0, 0);
+            frmFind.FindText = "";
+            frmFind.Replace();
+            Assert.Equal("a", MainView.CurrentSource[0, 0]);
+            Assert.False(_frmMain.CommandBroker.UndoStack.CanUndo());
+
+            frmFind.FindText = "A";
+            DialogAnswer daNoMore = DialogAnswer.Message("OK");
+            frmFind.Replace();
+            daNoMore.Done();
+            Assert.Equal("q", MainView.CurrentSource[0, 0]);
+        }
+
+        [Fact]
         public void FindNextGoesOnFromTheCurrentCellAndRoundToTheStart()
         {
             MainView.CurrentCell = new Cell(1, 1);

@@ -12,7 +12,8 @@ namespace GalroRo.Interior.Forms.CommandStructure
     /// Runs commands for one main window. Sources (controls, menu items) start commands, targets
     /// say which command types may run on which control, and executed undoable commands are kept
     /// on the undo stack. While sources are registered, their Enabled state is refreshed when the
-    /// application goes idle after a command ran or the user pressed a key or used the mouse.
+    /// application goes idle after a command ran or the user pressed a key, a mouse button or the
+    /// wheel.
     /// </summary>
     public class CommandBroker : IMessageFilter
     {
@@ -139,13 +140,14 @@ namespace GalroRo.Interior.Forms.CommandStructure
         }
 
         /// <summary>
-        /// Keys and mouse messages (WM_KEYFIRST to WM_KEYLAST, WM_MOUSEFIRST to WM_MOUSELAST) mark
-        /// the states for the next idle refresh, so a menu or button is right when the user turns to
-        /// it; the message goes on as usual.
+        /// Keys, mouse buttons and the wheel (WM_KEYFIRST to WM_KEYLAST, WM_LBUTTONDOWN to
+        /// WM_MOUSEHWHEEL) mark the states for the next idle refresh, so a menu or button is right
+        /// when the user turns to it; a mouse move (WM_MOUSEMOVE) changes no state and marks none.
+        /// The message goes on as usual.
         /// </summary>
         bool IMessageFilter.PreFilterMessage(ref Message m)
         {
-            if ((m.Msg >= 0x0100 && m.Msg <= 0x0109) || (m.Msg >= 0x0200 && m.Msg <= 0x020E))
+            if ((m.Msg >= 0x0100 && m.Msg <= 0x0109) || (m.Msg >= 0x0201 && m.Msg <= 0x020E))
             {
                 _bStatesStale = true;
             }

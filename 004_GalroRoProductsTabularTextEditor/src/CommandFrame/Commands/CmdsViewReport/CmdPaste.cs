@@ -29,7 +29,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 		/// </summary>
 		public static bool HaveClipboardData()
 		{
-			IDataObject dioClip = Clipboard.GetDataObject();
+			IDataObject dioClip = Form_Main.ClipboardData(); // Mono needs the helper: see there
 			if (dioClip != null)
 			{
 				// It can be either cells or a single piece of text
@@ -43,7 +43,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 			Control_ViewReport cntView	= (Control_ViewReport)target.Control;
 			_frmMain					= (Form_Main)target.Control.FindForm();
 
-			IDataObject dioClip  = Clipboard.GetDataObject();
+			IDataObject dioClip  = Form_Main.ClipboardData(); // Mono needs the helper: see there
 
 			CellBlock	cbData = (CellBlock)dioClip.GetData(typeof(CellBlock));
 
