@@ -191,7 +191,7 @@ namespace GalroRo.Products.TabularTextEditor
         /// The clipboard's data for a paste or a new report. Mono needs the catch: it asks the
         /// clipboard's owner for every format this program has registered (a copy registers the
         /// cells' own), and an owner that answers each of them with its text (xclip) makes the
-        /// whole read fail; the text alone is read then.
+        /// whole read fail; the text alone is read then, through Mono's own clipboard calls.
         /// </summary>
         internal static IDataObject ClipboardData()
         {
@@ -201,22 +201,13 @@ namespace GalroRo.Products.TabularTextEditor
             }
             catch (SerializationException)
             {
-                string strText = ClipboardText();
+                BindingFlags bfStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+                Type tXplatUI = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+                object objHandle = tXplatUI.GetMethod("ClipboardOpen", bfStatic).Invoke(null, new object[] { false });
+                Delegate dlgConvert = Delegate.CreateDelegate(tXplatUI.GetNestedType("ClipboardToObject", bfStatic), typeof(Clipboard).GetMethod("ConvertFromClipboardData", bfStatic));
+                string strText = tXplatUI.GetMethod("ClipboardRetrieve", bfStatic).Invoke(null, new object[] { objHandle, DataFormats.GetFormat(DataFormats.UnicodeText).Id, dlgConvert }) as string;
                 return strText != null ? new DataObject(typeof(string).FullName, strText) : null;
             }
-        }
-
-        /// <summary>
-        /// The clipboard's text through Mono's own clipboard calls, which Clipboard.GetText reaches
-        /// only through a read of every format.
-        /// </summary>
-        private static string ClipboardText()
-        {
-            BindingFlags bfStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-            Type tXplatUI = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
-            object objHandle = tXplatUI.GetMethod("ClipboardOpen", bfStatic).Invoke(null, new object[] { false });
-            Delegate dlgConvert = Delegate.CreateDelegate(tXplatUI.GetNestedType("ClipboardToObject", bfStatic), typeof(Clipboard).GetMethod("ConvertFromClipboardData", bfStatic));
-            return tXplatUI.GetMethod("ClipboardRetrieve", bfStatic).Invoke(null, new object[] { objHandle, DataFormats.GetFormat(DataFormats.UnicodeText).Id, dlgConvert }) as string;
         }
 
         /// <summary>
