@@ -5,7 +5,7 @@ namespace GalroRo.Interior.Data.DataHelper.Specialised
 {
     /// <summary>
     /// Builds CSV text from the rows a command returns, wrapping every name and value in Wrapper.
-    /// Wrapper characters inside a value are written unchanged.
+    /// Wrapper characters inside a value are doubled.
     /// </summary>
     public class CommandToCSV
     {
@@ -74,7 +74,12 @@ namespace GalroRo.Interior.Data.DataHelper.Specialised
                     sbReturn.Append(_strWrapper);
                     // Database nulls are written as NullText, which is empty by default, and are
                     // still wrapped.
-                    sbReturn.Append(rdrSource.GetValueString(intColumn, _strNullText));
+                    string strValue = rdrSource.GetValueString(intColumn, _strNullText);
+                    if (strValue != null && !string.IsNullOrEmpty(_strWrapper))
+                    {
+                        strValue = strValue.Replace(_strWrapper, _strWrapper + _strWrapper);
+                    }
+                    sbReturn.Append(strValue);
                     sbReturn.Append(_strWrapper);
                 }
             }
