@@ -16,7 +16,7 @@ namespace GalroRo.Interior.Data.DataHelper.Specialised { //Data helpers
 
 
 		//Constructors
-		public CommandToString() : this(",", @"\r\r") {
+		public CommandToString() : this(",", "\r\r") {
 
 		}
 
