@@ -569,7 +569,7 @@ namespace GalroRo.Interior.Data.DataModel.DataExchange
       ILGenerator generator = method.GetILGenerator(256);
       generator.Emit(OpCodes.Ldarg_0);
       // load the element on the top of the evaluation stack. 
-      generator.Emit(OpCodes.Call, field.GetGetMethod());// field is specific for the target object.
+      generator.Emit(OpCodes.Call, field.GetGetMethod(true));// field is specific for the target object.
       generator.Emit(OpCodes.Ret); // stop and return the value from the evaluation stack.
       return (GetKeyDelegate)method.CreateDelegate(typeof(GetKeyDelegate));
     }
