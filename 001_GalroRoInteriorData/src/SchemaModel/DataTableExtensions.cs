@@ -83,6 +83,11 @@ namespace GalroRo.Interior.Data.SchemaModel
             // column exists.
             if (lstKeys.Count > 0)
             {
+                // A single key column already flagged unique is covered by the primary key itself.
+                if ((lstKeys.Count == 1) && dtOutput.Constraints.Contains("UnqCnst_" + lstKeys[0].ColumnName))
+                {
+                    dtOutput.Constraints.Remove("UnqCnst_" + lstKeys[0].ColumnName);
+                }
                 dtOutput.Constraints.Add("PKCnst_" + tblSource.Name, lstKeys.ToArray(), true);
             }
 
