@@ -38,9 +38,12 @@ namespace GalroRo.Interior.Data.SchemaModel
                 // the field unchanged; an equal value skips both the check and the change notice.
                 if (!object.Equals(_recData.Name, value))
                 {
-                    // This compare is case-sensitive, so changing only the case of a name still
-                    // goes through the parent's check.
-                    _efcParent._CheckName(value);
+                    // This compare is case-sensitive; a name that differs only in case is this
+                    // field's own name, so it skips the parent's check.
+                    if (string.Compare(_recData.Name, value, true) != 0)
+                    {
+                        _efcParent._CheckName(value);
+                    }
                     _recData.Name = value;
                     _efcParent._FieldChanged(this);
                 }
