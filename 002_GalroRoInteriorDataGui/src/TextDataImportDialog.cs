@@ -298,8 +298,10 @@ namespace GalroRo.Interior.Data.Gui
 					int intMappedSource = (int)drMapping["MappedSource"];
 					string strLocalName = (string)drMapping["LocalName"];
 					// Each field is matched again by name, ignoring case, against the new header.
-					// If nothing matches, it keeps its previous ordinal.
-					drMapping["MappedSource"] = FindMappedColumn(strLocalName, intMappedSource);
+					// If nothing matches, it keeps its previous ordinal while that ordinal lies within
+					// the new header, and becomes unmapped otherwise.
+					int intFound = FindMappedColumn(strLocalName, intMappedSource);
+					drMapping["MappedSource"] = (intFound < ccHeaderCols.Count) ? intFound : -1;
 				}
 			}
 			DataGridViewComboBoxColumn dgvcbcSourceSchema = (DataGridViewComboBoxColumn)dgMappings.Columns[2];
