@@ -67,12 +67,48 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 
 			dataObject.SetData(DataFormats.UnicodeText, true, strHTML);
 
-			// The same tab-separated text is also offered as CSV.
-			dataObject.SetData(DataFormats.CommaSeparatedValue, true, strHTML);
+			// The same cells are also offered as CSV, with comma-separated, quoted fields.
+			dataObject.SetData(DataFormats.CommaSeparatedValue, true, CsvText(cobBlock, strHTML));
 
 			Clipboard.SetDataObject(dataObject, true);
 
 			return true;
+		}
+
+		/// <summary>
+		/// The CSV form of the clipboard text: one cell's value is quoted whole, and the
+		/// tab-separated lines of several cells become quoted, comma-separated fields.
+		/// </summary>
+		internal static string CsvText(COPS.CellBlock cobBlock, string strText)
+		{
+			return (cobBlock.CellCount == 1) ? QuoteCsvField(strText) : TabTextToCsv(strText);
+		}
+
+		private static string QuoteCsvField(string strField)
+		{
+			return "\"" + strField.Replace("\"", "\"\"") + "\"";
+		}
+
+		private static string TabTextToCsv(string strText)
+		{
+			StringBuilder bldCSV = new StringBuilder();
+			string[] astrLines = strText.Replace("\r\n", "\n").Split('\n');
+			for(int i = 0; i < astrLines.Length; i++) {
+				if(i > 0) {
+					bldCSV.Append("\r\n");
+				}
+				if(astrLines[i].Length == 0) {
+					continue;
+				}
+				string[] astrFields = astrLines[i].Split('\t');
+				for(int j = 0; j < astrFields.Length; j++) {
+					if(j > 0) {
+						bldCSV.Append(',');
+					}
+					bldCSV.Append(QuoteCsvField(astrFields[j]));
+				}
+			}
+			return bldCSV.ToString();
 		}
 
 		public static bool CanExecute(Target target)
