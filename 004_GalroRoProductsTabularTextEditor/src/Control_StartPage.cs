@@ -148,6 +148,10 @@ namespace GalroRo.Products.TabularTextEditor
 
         private void RemoveCommands()
         {
+            if (Broker == null)
+            {
+                return;
+            }
             Broker.Targets.Remove(this);
             Broker.Sources.Remove(llblOpenFile);
             Broker.Sources.Remove(
