@@ -260,6 +260,7 @@ namespace GalroRo.Products.TabularTextEditor
                                         dgReport.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.DisplayedCells);
 
                                         _SyncCell();
+                                        RowHeights_CheckTimer();
                                     }
                                 #endregion
                                 #region end suppression
@@ -1740,6 +1741,7 @@ namespace GalroRo.Products.TabularTextEditor
 
                     _rsBase = null;
                     _rsCurrent = null;
+                    RowHeights_CheckTimer();
                 }
             #endregion
         #endregion 
