@@ -114,6 +114,8 @@ namespace GalroRo.Products.TabularTextEditor {
             // the old view and creates a new one.
             set {
                 if (value == null || !value.IsSubclassOf(typeof(Control_View))) {
+                    this.EditPanelVisible = false;
+                    this.SummaryViewVisible = false;
                     this._typReportView = null;
                     this._ReportView = null;
                     this._EditPanel = null;
@@ -123,6 +125,8 @@ namespace GalroRo.Products.TabularTextEditor {
                 Boolean blCreate = true;
                 if (this._ReportView != null) {
                     if (this._ReportView.GetType () != value) {
+                        this.EditPanelVisible = false;
+                        this.SummaryViewVisible = false;
                         this._ReportView = null;
                     }
                     else {
