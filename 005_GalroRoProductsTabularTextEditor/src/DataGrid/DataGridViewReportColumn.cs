@@ -73,7 +73,14 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
 
         public override object Clone()
         {
-            return new DataGridViewReportColumn(this, (DataGridViewReportCell)CellTemplate);
+            DataGridViewReportColumn dgvrcClone = new DataGridViewReportColumn(this, (DataGridViewReportCell)CellTemplate);
+            dgvrcClone.HeaderText = HeaderText;
+            dgvrcClone.Name = Name;
+            dgvrcClone.MinimumWidth = MinimumWidth;
+            dgvrcClone.Width = Width;
+            dgvrcClone.SortMode = SortMode;
+            dgvrcClone.ReadOnly = ReadOnly;
+            return dgvrcClone;
         }
 
         public override DataGridViewCell CellTemplate
