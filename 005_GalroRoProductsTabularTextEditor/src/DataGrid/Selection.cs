@@ -179,6 +179,21 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
             _bRefresh = true;
         }
 
+        private bool _BoundsAllSelected()
+        {
+            for (int intRow = _crBounds.TopRow; intRow <= _crBounds.BottomRow; intRow++)
+            {
+                for (int intColumn = _crBounds.LeftColumn; intColumn <= _crBounds.RightColumn; intColumn++)
+                {
+                    if (!_dgvSource[intColumn, intRow].Selected)
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+
         private void _CheckRefresh()
         {
             if (_bRefresh)
@@ -234,7 +249,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
                             _crBounds.LeftColumn = Math.Min(dgvcFirst.ColumnIndex, dgvcLast.ColumnIndex);
                             _crBounds.RightColumn = Math.Max(dgvcFirst.ColumnIndex, dgvcLast.ColumnIndex);
 
-                            if (IsRectangle())
+                            if (IsRectangle() && _BoundsAllSelected())
                             {
                                 _cbsBlockShape = CellBlock.Shape.Block;
                             }
