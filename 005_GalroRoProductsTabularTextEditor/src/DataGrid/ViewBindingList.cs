@@ -231,7 +231,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
 
         public bool SupportsSorting
         {
-            get { return true; }
+            get { return false; }
         }
 
         public void AddIndex(PropertyDescriptor property)
