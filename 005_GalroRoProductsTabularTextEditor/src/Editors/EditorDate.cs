@@ -31,6 +31,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
         if(DateTime.TryParse(value,out dtValue))
         {
           this.Value = dtValue;
+          this.Checked = true;
         }
         else
         {
