@@ -81,9 +81,12 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
 				DateTime dtValue;
 				
 				// The text is parsed with the current culture; failing text clears the value
-				// rather than throwing. A good parse does not set Checked itself.
+				// rather than throwing. A good parse also sets Checked.
 				if (DateTime.TryParse(value, out dtValue))
+				{
 					Value = dtValue;
+					Checked = true;
+				}
 				else
 					Checked = false;
 			}
