@@ -64,11 +64,12 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
 		set
 		{
 			DateTime dtVal;
-			// An unparsable string unchecks the picker; a parsable one sets the time but leaves
-			// Checked as it was.
+			// An unparsable string unchecks the picker; a parsable one sets the time and checks
+			// the picker.
 			if (DateTime.TryParse(value, out dtVal))
 			{
 				Value = new DateTime(2000, 1, 1).Add(dtVal.TimeOfDay);
+				Checked = true;
 			}
 			else
 			{
