@@ -45,6 +45,8 @@ namespace Tests.PrintJobs
                     TableWidth = Utility.MeasureColumnWidths(ev.Graphics, fontHeader, fontRow, _tblSource).Sum();
                 }
                 base.OnPrintPage(ev);
+                // Stops a printer that would never finish.
+                ev.HasMorePages &= More.Count < 50;
                 Scales.Add(ev.Graphics.Transform.Elements[0]);
                 More.Add(ev.HasMorePages);
             }
@@ -105,6 +107,8 @@ namespace Tests.PrintJobs
             Assert.Equal(3, Pages(2 * iPerPage + 1));
             // A first row of four lines is taller, so one page holds fewer rows.
             Assert.Equal(2, Pages(iPerPage, "a\nb\nc\nd"));
+            // A first row taller than the page is printed alone on the first page.
+            Assert.Equal(2, Pages(3, string.Join("\n", Enumerable.Repeat("tall", 300))));
         }
 
         [Fact]

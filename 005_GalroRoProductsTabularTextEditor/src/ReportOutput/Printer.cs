@@ -286,14 +286,15 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
       // Row text is top-aligned, because multi-line cells grow downward.
       m_sfOutput.LineAlignment = StringAlignment.Near;
 
+      int nPageFirstRow = m_nCurRow;
       while (m_nCurRow < m_dsSource.Rows.Count)
       {
         rcCell.X      = rcBody.Left;
         rcCell.Height = GetRowHeight(ev.Graphics, m_nCurRow);
 
-        // A row that does not fit waits for the next page. A single row taller than the body would
-        // never fit, and the job would keep producing pages.
-        if (rcCell.Y + rcCell.Height > rcBody.Bottom)
+        // A row that does not fit waits for the next page. A single row taller than the body is
+        // drawn first on its page anyway, even though it overruns the body.
+        if (rcCell.Y + rcCell.Height > rcBody.Bottom && m_nCurRow > nPageFirstRow)
         {
           break;
         }
