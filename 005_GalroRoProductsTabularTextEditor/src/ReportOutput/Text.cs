@@ -110,11 +110,12 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
     }
 
     /// <summary>
-    /// Unlike CellOutput, this writes no cell separator first, so an error in any column other than
-    /// 0 runs into the previous field.
+    /// Like CellOutput, this writes a cell separator first for any column other than 0, so the
+    /// error stays in its own field.
     /// </summary>
     public override void CellError	(int intRow,int intColumn,Column colSource,Exception expError)
     {
+      if(intColumn > 0){this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldSeparator]);}
       this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldOpen]);
       this._twOut.Write(Output_Escape("#Error: [" + expError.Message + "]#"));
       this._twOut.Write(this._taSeperators[TokenArray.TokenID.FieldClose]);
