@@ -203,6 +203,8 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataSource
 				bContinue = xtrInput.MoveToNextAttribute();
 			}
 
+			bContinue = true;
+
 			// Read through the subnodes until we reach the end of our parent
 			while (xtrInput.Read())
 			{
