@@ -115,9 +115,8 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.Extensions
         {
           Column col = rsTarget.Columns[intColumn];
 
-          // Uses the loop counter as the row index, so values go to rows 0 to count-1 of the view,
-          // not necessarily the rows just added.
-          rsTarget.SetValue(intRowsCreated, col, col.RandomValue(rndRow));
+          // Values go to the row just added, which is the last row of the view.
+          rsTarget.SetValue(rsTarget.Rows.Count - 1, col, col.RandomValue(rndRow));
         }
       }
     }
