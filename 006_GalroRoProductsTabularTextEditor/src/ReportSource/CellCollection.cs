@@ -19,7 +19,12 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource {
     /// </summary>
     private int _intChangeCount = 0;
     [System.NonSerialized]
-    private readonly CellChangedEventArgs _cceaCached = new CellChangedEventArgs();
+    private CellChangedEventArgs _cceaCached = new CellChangedEventArgs();
+
+    [System.Runtime.Serialization.OnDeserialized]
+    private void _OnDeserialized (System.Runtime.Serialization.StreamingContext context) {
+      _cceaCached = new CellChangedEventArgs();
+    }
 
     private event CellChangedEventHandler _evtCellChanged = null;
 
