@@ -166,6 +166,7 @@ namespace Tests.FileJobs
             ColumnCollection ccColumns = ((Table)frmMain.GetCurrentView().BaseSource).Columns;
             ccColumns.BeginEdit();
             ccColumns[1].OutputType = Column.ColumnType.Number;
+            ccColumns[1].Alignment = Column.HAlignment.Left;
             ccColumns.EndEdit();
             string strNew = Path.Combine(_tsSession.Root, "copy.psv");
 
@@ -180,6 +181,8 @@ namespace Tests.FileJobs
             Assert.True(File.Exists(strNew + ".columns"));
             Form_Main frmAgain = _tsSession.Open(strNew);
             Assert.Equal(Column.ColumnType.Number, Source(frmAgain).Columns[1].OutputType);
+            // Left is kept, not replaced by a number's default.
+            Assert.Equal(Column.HAlignment.Left, Source(frmAgain).Columns[1].Alignment);
             Assert.Equal(Cells(Source(frmMain)), Cells(Source(frmAgain)));
         }
 

@@ -552,10 +552,10 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
       if (colSource.Width.HasValue) {
         twOut.WriteAttributeString("width", colSource.Width.ToString());
       }
-      if (colSource.AllowWrap) {
-        twOut.WriteAttributeString("allowwrap", "true");
+      if (colSource._nAllowWrap != -1) {
+        twOut.WriteAttributeString("allowwrap", colSource.AllowWrap ? "true" : "false");
       }
-      if (colSource.Alignment != HAlignment.Left) {
+      if (colSource._alAlignment.HasValue) {
         twOut.WriteAttributeString("alignment", colSource.Alignment.ToString());
       }
       if (colSource.UseTextEditor) {
