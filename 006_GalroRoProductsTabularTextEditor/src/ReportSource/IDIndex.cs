@@ -55,7 +55,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
             _intRebuildIndex = 0;
         }
 
-        public int Count { get { return _dictIndex.Count; } }
+        public int Count { get { _CheckRebuild(); return _dictIndex.Count; } }
 
         public T this[uint index]
         {
