@@ -276,8 +276,9 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
         public void Insert(int intIndex, Column colCompare, Direction dirDirection)
         {
             // previous
+            int nCountBefore = _lstProperties.Count;
             RemoveExisting(colCompare);
-            _lstProperties.Insert(intIndex, new Property(colCompare, dirDirection));
+            _lstProperties.Insert((intIndex == nCountBefore) ? _lstProperties.Count : intIndex, new Property(colCompare, dirDirection));
 
             // do rollover removal
             Trim(_intSizeLimit);
