@@ -305,6 +305,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
         /// <returns>The zero-based index of the first occurrence of value within the entire collection, if found; otherwise, –1.</returns>
         public int IndexOf(Row value)
         {
+            _CheckSort();
             return _riIndex.GetIndex(value);
         }
 
@@ -325,6 +326,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
         /// <returns>The position of the Row within the presentation of presented Rows or -1 if not found.</returns>
         public int GetIndex(Row value)
         {
+            _CheckSort();
             return _riIndex.GetIndex(value);
         }
 
