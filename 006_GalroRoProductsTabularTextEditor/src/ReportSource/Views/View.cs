@@ -265,11 +265,13 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
             get
             {
                 _CheckDisposed();
+                Rows_CheckSync();
                 return _rpRows[nRow][_cpColumnsInterface[nColumn]];
             }
             set
             {
                 _CheckDisposed();
+                Rows_CheckSync();
                 _rpRows[nRow][_cpColumnsInterface[nColumn]] = value;
             }
         }
@@ -282,11 +284,13 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
             get
             {
                 _CheckDisposed();
+                Rows_CheckSync();
                 return _rpRows[nRow][column];
             }
             set
             {
                 _CheckDisposed();
+                Rows_CheckSync();
                 _rpRows[nRow][column] = value;
             }
         }
@@ -438,9 +442,8 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
             Columns_CheckSync(false);
             if (OnSchemaChanged())
             {
-                // Passing false means rows are invalidated only if AreRowsContentDependand is
-                // true, even when OnSchemaChanged asked for it.
-                Rows_SetSync(false);
+                // Passing true invalidates rows whenever OnSchemaChanged asks for it.
+                Rows_SetSync(true);
             }
         }
 
@@ -454,7 +457,8 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
             case ColumnChangeType.Added:
             case ColumnChangeType.Removing:
             case ColumnChangeType.Changed:
-                _bResyncColumns = ViewColumnsSync.Update;
+                if (_bResyncColumns < ViewColumnsSync.Update)
+                    _bResyncColumns = ViewColumnsSync.Update;
                 break;
 
             // Reset asks for a full SyncAll. Added, Removing and Changed ask only for SyncChanges.
@@ -584,7 +588,8 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
             _cpColumnsInterface.Clear();
             foreach (ColumnView cvItem in _cvcColumnsActual)
             {
-                _cpColumnsInterface.Add(cvItem.Column);
+                if (cvItem.Visible)
+                    _cpColumnsInterface.Add(cvItem.Column);
             }
             _cpColumnsInterface.ReleaseEvents(true);
         }
