@@ -273,6 +273,16 @@ namespace Tests.FilterJobs
 
                 Assert.Equal(Enumerable.Range(0, 10500).Count(i => i.ToString().Contains("77")), cvFind.CurrentSource.Rows.Count);
                 Assert.Equal("large.csv - containing '77'", frmLarge.GetCurrentHost().Parent.Text);
+
+                // Cleared again, the box shows every row.
+                Ui.Find<TextBox>(cvFind, "tbFind").Text = "";
+                dtEnd = DateTime.Now.AddSeconds(20);
+                while (cvFind.CurrentSource.Rows.Count < 10500 && DateTime.Now < dtEnd)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+                Assert.Equal(10500, cvFind.CurrentSource.Rows.Count);
             }
         }
 

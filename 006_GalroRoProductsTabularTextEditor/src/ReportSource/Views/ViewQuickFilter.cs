@@ -77,7 +77,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
           }
           else
           {
-            _strFilterCompiled = String.Empty;
+            _strFilterCompiled = "*";
           }
 
           // Rows queued for the old filter are dropped before the refresh queues rows again.
@@ -159,7 +159,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
     }
 
     /// <summary>
-    /// An empty filter shows no rows. In background mode rows are only queued here and added later
+    /// An empty filter shows every row. In background mode rows are only queued here and added later
     /// by ProcessBlock.
     /// </summary>
     protected override Boolean FilterRow(Row rowFilter)
