@@ -169,16 +169,16 @@ namespace GalroRo.Products.TabularTextEditorExtensions
         {
             if (rbAscFileYes.Checked)
             {
-                Association_Create(tbExtension.Text);
+                Association_Create(CleanExtension(strExtension));
             }
             else
             {
-                Association_Delete(tbExtension.Text, true);
+                Association_Delete(CleanExtension(strExtension), true);
             }
 
             // The registry is read back, so the buttons show what took effect. A failed create,
             // which is only logged, leaves No checked.
-            rbAscFileYes.Checked = Association_Detect(strExtension);
+            rbAscFileYes.Checked = Association_Detect(CleanExtension(strExtension));
             rbAscFileNo.Checked = !rbAscFileYes.Checked;
         }
 
@@ -257,9 +257,9 @@ namespace GalroRo.Products.TabularTextEditorExtensions
                 {
                     Association assoc = new Association(strExtension);
 
-                    // An association counts as present only when its Description is non-empty. Any
-                    // exception reads as not associated.
-                    return assoc.Description.Length > 0;
+                    // An association counts as present only when its Description is non-empty and
+                    // it belongs to this editor. Any exception reads as not associated.
+                    return assoc.Description.Length > 0 && string.Compare(assoc.ProperName, "GalroRo.TabularTextEditor", true) == 0;
                 }
             }
             catch (Exception)

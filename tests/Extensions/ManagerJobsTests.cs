@@ -182,6 +182,27 @@ namespace Tests.Extensions
         }
 
         [Fact]
+        public void AnotherProgramsExtensionReadsAsNotAssociatedAndStaysItsOwn()
+        {
+            using (RegistryKey rk = Registry.ClassesRoot.CreateSubKey(".xyz")) { rk.SetValue("", "Tests.Other"); }
+            using (RegistryKey rk = Registry.ClassesRoot.CreateSubKey("Tests.Other")) { rk.SetValue("", "Other"); }
+            try
+            {
+                Open();
+                Set("xyz", ";");
+                Select("xyz");
+
+                Assert.True(Get<RadioButton>("rbAscFileNo").Checked);
+                Assert.Equal("Tests.Other", ClassOf(".xyz"));
+            }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(".xyz", false);
+                Registry.ClassesRoot.DeleteSubKeyTree("Tests.Other", false);
+            }
+        }
+
+        [Fact]
         public void ClearRemovesTokensAndAssociationsAndTheClassWithTheLast()
         {
             Open();
