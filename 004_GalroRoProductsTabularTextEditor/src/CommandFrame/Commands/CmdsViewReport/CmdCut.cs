@@ -58,7 +58,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 			} // if
 
 			dioClip.SetData(System.Windows.Forms.DataFormats.UnicodeText, true, strToClip);
-			dioClip.SetData(System.Windows.Forms.DataFormats.CommaSeparatedValue, true, strToClip);
+			dioClip.SetData(System.Windows.Forms.DataFormats.CommaSeparatedValue, true, CmdsView.CmdCopy.CsvText(cbDataCut, strToClip));
 			// Passing true keeps the data on the clipboard after the application exits.
 			System.Windows.Forms.Clipboard.SetDataObject(dioClip, true);
 
