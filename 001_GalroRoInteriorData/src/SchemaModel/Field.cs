@@ -38,8 +38,8 @@ namespace GalroRo.Interior.Data.SchemaModel
                 // the field unchanged; an equal value skips both the check and the change notice.
                 if (!object.Equals(_recData.Name, value))
                 {
-                    // This compare is case-sensitive; a name that differs only in case is this
-                    // field's own name, so it skips the parent's check.
+                    // The parent's check ignores case and would find this field itself, so a name
+                    // that differs from the field's own only in case skips it.
                     if (string.Compare(_recData.Name, value, true) != 0)
                     {
                         _efcParent._CheckName(value);
