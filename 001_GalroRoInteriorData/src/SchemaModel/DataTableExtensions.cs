@@ -103,15 +103,15 @@ namespace GalroRo.Interior.Data.SchemaModel
         {
             DataTable  dtOutput     = ToDataTable(tblNewFormat);
             DataRow    drNew        = null;
-            int[]      aintMancy    = new int[dtSource.Columns.Count];
+            int[]      aintColumnMap = new int[dtSource.Columns.Count];
 
-            // Create our new row mancy, which we use to determin the mapping between the 
+            // Create our column map, which we use to determin the mapping between the 
             // originating (old) columns, and their new counterparts.
-            for (int i = 0; i < aintMancy.Length; i++)
+            for (int i = 0; i < aintColumnMap.Length; i++)
             {
                 // For example, source columns (A, B) against a target of (B, C) give the map [-1,
                 // 0].
-                aintMancy[i] = dtOutput.Columns.IndexOf(dtSource.Columns[i].ColumnName);
+                aintColumnMap[i] = dtOutput.Columns.IndexOf(dtSource.Columns[i].ColumnName);
             }
 
             // Step through each row of the original table, and import it into a new
@@ -121,9 +121,9 @@ namespace GalroRo.Interior.Data.SchemaModel
                 drNew = dtOutput.NewRow();
                 for (int iField = 0; iField < dtSource.Columns.Count; iField++)
                 {
-                    if (aintMancy[iField] != -1)
+                    if (aintColumnMap[iField] != -1)
                     {
-                        drNew[aintMancy[iField]] = dtSource.Rows[iRow][iField];
+                        drNew[aintColumnMap[iField]] = dtSource.Rows[iRow][iField];
                     }
                 }
                 dtOutput.Rows.Add(drNew);
