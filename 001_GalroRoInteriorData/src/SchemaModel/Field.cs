@@ -289,8 +289,8 @@ namespace GalroRo.Interior.Data.SchemaModel
         /// </summary>
         public int CompareTo(object obj)
         {
-            IField fldCompatire = (IField)obj;
-            return string.Compare(Name, fldCompatire.Name, true);
+            IField fldCompare = (IField)obj;
+            return string.Compare(Name, fldCompare.Name, true);
         }
         public bool MoveUp()
         {
