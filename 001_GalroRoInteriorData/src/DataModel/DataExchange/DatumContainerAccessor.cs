@@ -259,9 +259,9 @@ namespace GalroRo.Interior.Data.DataModel.DataExchange
     public int AutoFieldCount()
     {
       int intCount = 0;
-      for (int intonField = 0; intonField < _afldDataFields.Length; intonField++)
+      for (int intField = 0; intField < _afldDataFields.Length; intField++)
       {
-        if (_afldDataFields[intonField].Auto)
+        if (_afldDataFields[intField].Auto)
           intCount++;
       }
       return intCount;
@@ -308,8 +308,8 @@ namespace GalroRo.Interior.Data.DataModel.DataExchange
       {
         // The key is created through its own accessor, so it comes out empty, in the same way as
         // this object.
-        DatumContainer ckncKey = _dcaKey.CreateInstance();
-        return (DatumContainer)_ciCtorWithKey.Invoke(new Object[] { ckncKey });
+        DatumContainer dcKey = _dcaKey.CreateInstance();
+        return (DatumContainer)_ciCtorWithKey.Invoke(new Object[] { dcKey });
       }
       else
       {
@@ -338,12 +338,12 @@ namespace GalroRo.Interior.Data.DataModel.DataExchange
       // The overall version is the highest enum value across all fields, e.g. if one field is at
       // Origional and another is higher, the higher one wins; with no fields the result is
       // Origional.
-      DataVersion doVersion = DataVersion.Origional;
+      DataVersion dvVersion = DataVersion.Origional;
       for(int intField = 0; intField < _afldDataFields.Length; intField++)
       {
-        doVersion = (DataVersion)Math.Max((int)doVersion, (int)_afldDataFields[intField].Datum(objSource).Version);
+        dvVersion = (DataVersion)Math.Max((int)dvVersion, (int)_afldDataFields[intField].Datum(objSource).Version);
       }
-      return doVersion;
+      return dvVersion;
     }
     /// <summary>
     /// A predictate that determins if the object described by this accessor has a key or not.
