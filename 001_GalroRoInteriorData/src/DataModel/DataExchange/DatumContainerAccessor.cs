@@ -323,8 +323,7 @@ namespace GalroRo.Interior.Data.DataModel.DataExchange
     {
       if (_ciCtorWithKey != null)
       {
-        DatumContainer dtaCreated = (DatumContainer)_ciCtorWithKey.Invoke(new Object[] { objKey });
-        return dtaCreated;
+        return (DatumContainer)_ciCtorWithKey.Invoke(new Object[] { objKey });
       }
       else
         throw new ArgumentException("This data object does not have a constructor taking a key parameter");
