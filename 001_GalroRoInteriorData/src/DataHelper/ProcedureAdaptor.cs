@@ -115,7 +115,7 @@ namespace GalroRo.Interior.Data.DataHelper
         /// </summary>
         private bool Execute(Operation opAction)
         {
-            int        intColumn    = 0;
+            int        intRowCount  = 0;
 
             DbConnection conDatabase = null;
             DbCommand     cmdSource   = null;
@@ -176,7 +176,7 @@ namespace GalroRo.Interior.Data.DataHelper
                             intRetrunField++;
                         }
                         // Counts rows read; it is only used for the return value.
-                        intColumn++;
+                        intRowCount++;
                     }
                 }
             }
@@ -203,7 +203,7 @@ namespace GalroRo.Interior.Data.DataHelper
                 }
             }
 
-            return (intColumn > 0);
+            return (intRowCount > 0);
         }
 
         private void AddCommandParameters(ParameterCollection pcSource, DbCommand cmdTarget)
