@@ -72,13 +72,13 @@ namespace GalroRo.Interior.Data.DataModel.Record {
 		/// </summary>
 		protected internal void ClearObjects(bool bIncludeDeleted) {
 
-			TObject tAdd;
+			TObject tObject;
 
 			//Kill this collection
 			for(Int32 i = 0; i < _lstLiveObjects.Count; i++) {
 				
-				tAdd = _lstLiveObjects[i];
-				tAdd.SetCollection(null);
+				tObject = _lstLiveObjects[i];
+				tObject.SetCollection(null);
 			}
 			_lstLiveObjects.Clear();
 
@@ -88,8 +88,8 @@ namespace GalroRo.Interior.Data.DataModel.Record {
 				//Delete all the objects
 				for(Int32 i = 0; i < _lstDeletedObjects.Count; i++) {
 				
-					tAdd = _lstDeletedObjects[i];
-					tAdd.SetCollection(null);
+					tObject = _lstDeletedObjects[i];
+					tObject.SetCollection(null);
 				}
 				_lstDeletedObjects.Clear();
 			}
