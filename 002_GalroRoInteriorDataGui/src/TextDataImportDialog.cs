@@ -192,17 +192,17 @@ namespace GalroRo.Interior.Data.Gui
 			if (m_dttbMappings == null)
 				return false;
 
-			bool blnAdd = false;
+			bool blnMissingRequired = false;
 			foreach (DataRow drMapping in m_dttbMappings.Rows)
 			{
 				// A required field blocks Done while its MappedSource is still -1.
 				if ((bool)drMapping["Required"] && (int)drMapping["MappedSource"] == -1)
 				{
-					blnAdd = true;
+					blnMissingRequired = true;
 					break;
 				}
 			}
-			return !blnAdd;
+			return !blnMissingRequired;
 		}
 
 		private int GUI_CountSetFields()
