@@ -162,17 +162,17 @@ namespace GalroRo.Interior.Data.Schema
         /// </summary>
         private int Add(Mapping value)
         {
-            int nOrdinal = FindByName(value.Source.Name);
-            if (nOrdinal == -1)
+            int nIndex = FindByName(value.Source.Name);
+            if (nIndex == -1)
             {
-                nOrdinal = m_lstEntries.Count;
+                nIndex = m_lstEntries.Count;
                 m_lstEntries.Add(value);
             }
             else
             {
-                m_lstEntries[nOrdinal] = value;
+                m_lstEntries[nIndex] = value;
             }
-            return nOrdinal;
+            return nIndex;
         }
         private int FindByName(string strName)
         {
