@@ -25,7 +25,7 @@ namespace GalroRo.Interior.Data.Schema
         {
             get
             {
-                return (Mapping)m_lstEntries[index];
+                return m_lstEntries[index];
             }
             set
             {
@@ -39,7 +39,7 @@ namespace GalroRo.Interior.Data.Schema
                 int index = FindByName(strName);
                 if (index != -1)
                 {
-                    return (Mapping)m_lstEntries[index];
+                    return m_lstEntries[index];
                 }
                 else
                     return null;
@@ -115,7 +115,7 @@ namespace GalroRo.Interior.Data.Schema
             Mapping mapEntry;
             for (int i1 = 0; i1 < m_lstEntries.Count; i1++)
             {
-                mapEntry = (Mapping)m_lstEntries[i1];
+                mapEntry = m_lstEntries[i1];
                 if (mapEntry.Source.Ordinal > nLength)
                 {
                     nLength = mapEntry.Source.Ordinal;
@@ -126,7 +126,7 @@ namespace GalroRo.Interior.Data.Schema
             arrOut = new int[nLength + 1];
             for (int i1 = 0; i1 < m_lstEntries.Count; i1++)
             {
-                mapEntry = (Mapping)m_lstEntries[i1];
+                mapEntry = m_lstEntries[i1];
                 if (mapEntry.Destination != null)
                 {
                     arrOut[mapEntry.Source.Ordinal] = mapEntry.Destination.Ordinal;
@@ -154,7 +154,7 @@ namespace GalroRo.Interior.Data.Schema
         }
         public IEnumerator GetEnumerator()
         {
-            return (IEnumerator)m_lstEntries.GetEnumerator();
+            return m_lstEntries.GetEnumerator();
         }
         /// <summary>
         /// Returns the position of the stored entry, which is the existing slot when an entry with
