@@ -11,12 +11,12 @@ namespace GalroRo.Interior.Data.DataConnection
     /// </summary>
     public class ScopeInstance : IDisposable
     {
-        private ScopeConnection _dsOwner;
+        private ScopeConnection _scOwner;
 
-        internal ScopeInstance(ScopeConnection dofDataObjects)
+        internal ScopeInstance(ScopeConnection scOwner)
         {
-            _dsOwner = dofDataObjects;
-            _dsOwner._ScopeEnter();
+            _scOwner = scOwner;
+            _scOwner._ScopeEnter();
         }
 
         public void Dispose()
@@ -28,21 +28,21 @@ namespace GalroRo.Interior.Data.DataConnection
         {
             // Clearing the owner makes a second Close or Dispose do nothing, but Connection and
             // Transaction then throw a NullReferenceException.
-            if (_dsOwner != null)
+            if (_scOwner != null)
             {
-                _dsOwner._ScopeExit(bRollback);
-                _dsOwner = null;
+                _scOwner._ScopeExit(bRollback);
+                _scOwner = null;
             }
         }
 
         public IDbConnection Connection
         {
-            get { return _dsOwner._Connection; }
+            get { return _scOwner._Connection; }
         }
 
         public IDbTransaction Transaction
         {
-            get { return _dsOwner._Transaction; }
+            get { return _scOwner._Transaction; }
         }
     }
 }
