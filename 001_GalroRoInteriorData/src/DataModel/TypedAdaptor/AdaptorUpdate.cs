@@ -86,17 +86,17 @@ namespace GalroRo.Interior.Data.DataModel.TypedAdaptor
                 MacroUpdate macUpdate;
                 // The object must belong to a DataObjectCollection of TObject, or the saved notice
                 // below fails on null.
-                DataObjectCollection<TObject> conSource = toUpdate.Collection as DataObjectCollection<TObject>;
+                DataObjectCollection<TObject> docOwner = toUpdate.Collection as DataObjectCollection<TObject>;
                 macUpdate = DataExchangeManager.Instance.GetUpdateMacro(this.GetType(), typeof(TObject));
                 switch (macUpdate.GetObjectVersion(toUpdate))
                 {
                     case DataVersion.New:
                         this.InsertObject(macUpdate, toUpdate);
-                        conSource.DbObjectSaved(toUpdate, true);
+                        docOwner.DbObjectSaved(toUpdate, true);
                         break;
                     case DataVersion.Changed:
                         this.UpdateObject(macUpdate, toUpdate);
-                        conSource.DbObjectSaved(toUpdate, false);
+                        docOwner.DbObjectSaved(toUpdate, false);
                         break;
                 }
                 // Close(false) completes the scope; the catch closes it with true and rethrows, so
