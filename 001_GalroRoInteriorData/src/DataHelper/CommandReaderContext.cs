@@ -14,9 +14,9 @@ namespace GalroRo.Interior.Data.DataHelper { //Data helpers
 		private int _intRow = -1;
 
 		//Constructors
-		internal CommandReaderContext(DbDataReader daExecute) {
+		internal CommandReaderContext(DbDataReader drSource) {
 
-			_drSource = daExecute;
+			_drSource = drSource;
 		}
 
 		//Properties
