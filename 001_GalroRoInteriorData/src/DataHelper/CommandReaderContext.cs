@@ -58,10 +58,9 @@ namespace GalroRo.Interior.Data.DataHelper { //Data helpers
 				return strNullValue;
 			} else {
 
-				object oValue = _drSource.GetValue(intColumn);
 				// Converts with the current culture, so numbers and dates format by the thread's
 				// locale.
-				return Convert.ToString(oValue);
+				return Convert.ToString(_drSource.GetValue(intColumn));
 			}
 		}
 
