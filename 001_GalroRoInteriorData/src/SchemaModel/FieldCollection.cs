@@ -206,11 +206,11 @@ namespace GalroRo.Interior.Data.SchemaModel {
 			_etOwner.OnFieldChanged(Table.FieldChangeArgs.Action.Changed, fldChange);
 		}
 
-		internal bool _RowMoveUp(Field sdrMove) {
+		internal bool _RowMoveUp(Field fldMove) {
 
 			// Moving reports the field as Removed then Added, not Changed, so listeners rebuild
 			// its position.
-			int intIndex = _afldFields.IndexOf(sdrMove);
+			int intIndex = _afldFields.IndexOf(fldMove);
 			if(intIndex != -1) {
 
 				if(intIndex > 0) {
@@ -218,15 +218,15 @@ namespace GalroRo.Interior.Data.SchemaModel {
 					_afldFields.RemoveAt(intIndex);
 
 					//Notify
-					_etOwner.OnFieldChanged(Table.FieldChangeArgs.Action.Removed, sdrMove);
+					_etOwner.OnFieldChanged(Table.FieldChangeArgs.Action.Removed, fldMove);
 
-					_afldFields.Insert(intIndex - 1, sdrMove);
+					_afldFields.Insert(intIndex - 1, fldMove);
 
 					//Update indexes
 					_SetOrdinals(intIndex - 1);
 
 					//Notify
-					_etOwner.OnFieldChanged(Table.FieldChangeArgs.Action.Added, sdrMove);
+					_etOwner.OnFieldChanged(Table.FieldChangeArgs.Action.Added, fldMove);
 
 					return true;
 				}
@@ -235,9 +235,9 @@ namespace GalroRo.Interior.Data.SchemaModel {
 			return false;
 		}
 
-		internal bool _RowMoveDown(Field sdrMove) {
+		internal bool _RowMoveDown(Field fldMove) {
 
-			int intIndex = _afldFields.IndexOf(sdrMove);
+			int intIndex = _afldFields.IndexOf(fldMove);
 			if(intIndex != -1) {
 
 				// The last field cannot move down; false is returned and nothing is notified.
@@ -246,15 +246,15 @@ namespace GalroRo.Interior.Data.SchemaModel {
 					_afldFields.RemoveAt(intIndex);
 
 					//Notify
-					_etOwner.OnFieldChanged(Table.FieldChangeArgs.Action.Removed, sdrMove);
+					_etOwner.OnFieldChanged(Table.FieldChangeArgs.Action.Removed, fldMove);
 
-					_afldFields.Insert(intIndex + 1, sdrMove);
+					_afldFields.Insert(intIndex + 1, fldMove);
 
 					//Update indexes
 					_SetOrdinals(intIndex);
 
 					//Notify
-					_etOwner.OnFieldChanged(Table.FieldChangeArgs.Action.Added, sdrMove);
+					_etOwner.OnFieldChanged(Table.FieldChangeArgs.Action.Added, fldMove);
 
 					return true;
 				}
