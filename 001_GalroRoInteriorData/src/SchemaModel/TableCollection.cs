@@ -31,10 +31,10 @@ namespace GalroRo.Interior.Data.SchemaModel
         {
             int intIndex = 0;
 
-            foreach (Table tblClone in lstTables)
+            foreach (Table tblAdd in lstTables)
             {
-                tblClone.SetParent(this);
-                _afldTables.Add(tblClone);
+                tblAdd.SetParent(this);
+                _afldTables.Add(tblAdd);
                 intIndex++;
             }
         }
