@@ -13,7 +13,7 @@ namespace GalroRo.Interior.Data.SchemaModel
     {
         #region Members
 
-        List<Table> _afldTables = new List<Table>();
+        List<Table> _lstTables = new List<Table>();
 
         #endregion Members
 
@@ -34,7 +34,7 @@ namespace GalroRo.Interior.Data.SchemaModel
             foreach (Table tblAdd in lstTables)
             {
                 tblAdd.SetParent(this);
-                _afldTables.Add(tblAdd);
+                _lstTables.Add(tblAdd);
                 intIndex++;
             }
         }
@@ -45,17 +45,17 @@ namespace GalroRo.Interior.Data.SchemaModel
 
         public int Count
         {
-            get { return _afldTables.Count; }
+            get { return _lstTables.Count; }
         }
 
         public Table this[int intIndex]
         {
-            get { return _afldTables[intIndex]; }
+            get { return _lstTables[intIndex]; }
         }
 
         ITable ITableCollection.this[int intIndex]
         {
-            get { return _afldTables[intIndex]; }
+            get { return _lstTables[intIndex]; }
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace GalroRo.Interior.Data.SchemaModel
         {
             get
             {
-                return _afldTables[IndexOf(strName)];
+                return _lstTables[IndexOf(strName)];
             }
         }
 
@@ -78,7 +78,7 @@ namespace GalroRo.Interior.Data.SchemaModel
         {
             _CheckName(tblAdd.Name);
             tblAdd.SetParent(this);
-            _afldTables.Add(tblAdd);
+            _lstTables.Add(tblAdd);
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace GalroRo.Interior.Data.SchemaModel
         {
             _CheckName(tblAdd.Name);
             tblAdd.SetParent(this);
-            _afldTables.Insert(intIndex, tblAdd);
+            _lstTables.Insert(intIndex, tblAdd);
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace GalroRo.Interior.Data.SchemaModel
 
             if (intIndex != -1)
             {
-                _afldTables.RemoveAt(intIndex);
+                _lstTables.RemoveAt(intIndex);
                 tblRemove.SetParent(null);
             }
         }
@@ -113,9 +113,9 @@ namespace GalroRo.Interior.Data.SchemaModel
 
             if (intIndex != -1)
             {
-                Table tblRemove = _afldTables[intIndex];
+                Table tblRemove = _lstTables[intIndex];
 
-                _afldTables.RemoveAt(intIndex);
+                _lstTables.RemoveAt(intIndex);
                 tblRemove.SetParent(null);
             }
         }
@@ -126,7 +126,7 @@ namespace GalroRo.Interior.Data.SchemaModel
 
             if (intIndex != -1)
             {
-                return _afldTables[intIndex];
+                return _lstTables[intIndex];
             }
             return null;
         }
@@ -138,13 +138,13 @@ namespace GalroRo.Interior.Data.SchemaModel
 
         public int IndexOf(Table fdFind)
         {
-            return _afldTables.IndexOf(fdFind);
+            return _lstTables.IndexOf(fdFind);
         }
 
         public int IndexOf(string strName)
         {
             // Case-insensitive, so "Orders" and "ORDERS" refer to the same table.
-            return _afldTables.FindIndex(fld => (string.Compare(strName, fld.Name, true) == 0));
+            return _lstTables.FindIndex(fld => (string.Compare(strName, fld.Name, true) == 0));
         }
 
         #endregion Methods
@@ -153,12 +153,12 @@ namespace GalroRo.Interior.Data.SchemaModel
 
         public IEnumerator<Table> GetEnumerator()
         {
-            return _afldTables.GetEnumerator();
+            return _lstTables.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return _afldTables.GetEnumerator();
+            return _lstTables.GetEnumerator();
         }
 
         #endregion Implement : IEnumerable
@@ -171,7 +171,7 @@ namespace GalroRo.Interior.Data.SchemaModel
         {
             // A rename to a different casing of the table's own name also throws, because the
             // table is still in the list.
-            if (_afldTables.Find(fld => (string.Compare(strName, fld.Name, true) == 0)) != null)
+            if (_lstTables.Find(fld => (string.Compare(strName, fld.Name, true) == 0)) != null)
             {
                 throw new DuplicateNameException("A Table with the name '" + strName + "' already exists.");
             }
