@@ -14,7 +14,7 @@ namespace GalroRo.Interior.Data.DataConnectionManager
 
         private DataManager _dmOwner;
 
-        private Dictionary<String, DataList> _dictSources = new Dictionary<String, DataList>();
+        private Dictionary<String, DataList> _dictLists = new Dictionary<String, DataList>();
 
         #endregion
 
@@ -31,19 +31,19 @@ namespace GalroRo.Interior.Data.DataConnectionManager
         #region Properties
         public Int32 Count
         {
-            get { return _dictSources.Count; }
+            get { return _dictLists.Count; }
         }
 
         public DataList this[String strName]
         {
             get
             {
-                if (!_dictSources.ContainsKey(strName))
+                if (!_dictLists.ContainsKey(strName))
                 {
                     throw new ArgumentException("Data List does not contain an entry named '" + strName + "'.");
                 }
 
-                return _dictSources[strName];
+                return _dictLists[strName];
             }
         }
 
@@ -59,7 +59,7 @@ namespace GalroRo.Interior.Data.DataConnectionManager
         {
             // A duplicate name throws. A list that is already owned elsewhere is silently
             // re-owned.
-            if (_dictSources.ContainsKey(strName))
+            if (_dictLists.ContainsKey(strName))
             {
                 throw new ArgumentException("Data List already contains and entry named '" + strName + "'.");
             }
@@ -67,7 +67,7 @@ namespace GalroRo.Interior.Data.DataConnectionManager
             // The owner must be set, because DataList.Data resolves its data source through it.
             dlAdd.Owner = this;
 
-            _dictSources.Add(strName, dlAdd);
+            _dictLists.Add(strName, dlAdd);
         }
 
         /// <summary>
@@ -81,10 +81,10 @@ namespace GalroRo.Interior.Data.DataConnectionManager
             // will throw unless it was already loaded.
             DataList dlTemp = null;
 
-            if (_dictSources.TryGetValue(strName, out dlTemp))
+            if (_dictLists.TryGetValue(strName, out dlTemp))
             {
                 dlTemp.Owner = null;
-                _dictSources.Remove(strName);
+                _dictLists.Remove(strName);
             }
 
         }
