@@ -61,7 +61,7 @@ namespace GalroRo.Interior.Data.SchemaModel
 
         #region Members
 
-        private TableCollection _efcParent         = null;
+        private TableCollection _tcParent          = null;
         private String          m_strName          = string.Empty;
         private FieldCollection m_fdcFields        = null;
 
@@ -99,11 +99,11 @@ namespace GalroRo.Interior.Data.SchemaModel
                 // never throws against its own entry.
                 if (!object.Equals(m_strName, value))
                 {
-                    if (_efcParent != null)
+                    if (_tcParent != null)
                     {
                         // The owning collection is checked before the name is stored, so a clash
                         // throws and leaves the old name in place.
-                        _efcParent._CheckName(value);
+                        _tcParent._CheckName(value);
                     }
                     m_strName = value;
                 }
@@ -138,9 +138,9 @@ namespace GalroRo.Interior.Data.SchemaModel
         /// Passing null detaches the table, after which renames are no longer checked for
         /// duplicates.
         /// </summary>
-        internal void SetParent(TableCollection efcParent)
+        internal void SetParent(TableCollection tcParent)
         {
-            _efcParent = efcParent;
+            _tcParent = tcParent;
         }
 
         #endregion Protected & Internal Methods
