@@ -32,42 +32,42 @@ namespace GalroRo.Interior.Data.SchemaModel
         {
         }
 
-        public FieldRecord(string strName, FieldType FieldType)
+        public FieldRecord(string strName, FieldType ftFieldType)
             :
-            this(strName, FieldType, -1, true, false, false, false)
+            this(strName, ftFieldType, -1, true, false, false, false)
         {
         }
-        public FieldRecord(string strName, FieldType FieldType, int intSize)
+        public FieldRecord(string strName, FieldType ftFieldType, int intSize)
             :
-            this(strName, FieldType, intSize, true, false, false, false)
-        {
-        }
-
-        public FieldRecord(string strName, FieldType FieldType, int intSize, Boolean bAllowNull)
-            :
-            this(strName, FieldType, intSize, bAllowNull, false, false, false)
-        {
-        }
-        public FieldRecord(string strName, FieldType FieldType, int intSize, Boolean bAllowNull, Boolean bKey)
-            :
-            this(strName, FieldType, intSize, bAllowNull, false, bKey, false)
+            this(strName, ftFieldType, intSize, true, false, false, false)
         {
         }
 
-
-
-        public FieldRecord(string strName, FieldType FieldType, Boolean bAllowNull)
+        public FieldRecord(string strName, FieldType ftFieldType, int intSize, Boolean bAllowNull)
             :
-            this(strName, FieldType, -1, bAllowNull, false, false, false)
+            this(strName, ftFieldType, intSize, bAllowNull, false, false, false)
+        {
+        }
+        public FieldRecord(string strName, FieldType ftFieldType, int intSize, Boolean bAllowNull, Boolean bKey)
+            :
+            this(strName, ftFieldType, intSize, bAllowNull, false, bKey, false)
+        {
+        }
+
+
+
+        public FieldRecord(string strName, FieldType ftFieldType, Boolean bAllowNull)
+            :
+            this(strName, ftFieldType, -1, bAllowNull, false, false, false)
         {
         }
 
         /// <summary>
         /// Key or identity fields built here are made non-nullable.
         /// </summary>
-        public FieldRecord(string strName, FieldType FieldType, Boolean bKey, Boolean bIdentity)
+        public FieldRecord(string strName, FieldType ftFieldType, Boolean bKey, Boolean bIdentity)
             :
-            this(strName, FieldType, -1, false, false, bKey, bIdentity)
+            this(strName, ftFieldType, -1, false, false, bKey, bIdentity)
         {
         }
 
