@@ -65,14 +65,14 @@ namespace GalroRo.Interior.Data.DataModel.DataExchange
 
         
 
-        public DatumContainerAccessor GetObjectAccessor(Type tpyDataObject)
+        public DatumContainerAccessor GetObjectAccessor(Type typDataObject)
         {
             DatumContainerAccessor doaEntry = null;
 
-            if (!_dictDataObjects.TryGetValue(tpyDataObject, out doaEntry))
+            if (!_dictDataObjects.TryGetValue(typDataObject, out doaEntry))
             {
-                doaEntry = new DatumContainerAccessor(tpyDataObject);
-                _dictDataObjects.Add(tpyDataObject, doaEntry);
+                doaEntry = new DatumContainerAccessor(typDataObject);
+                _dictDataObjects.Add(typDataObject, doaEntry);
             }
 
             return doaEntry;
