@@ -70,8 +70,7 @@ namespace GalroRo.Interior.Data.Schema
         {
             using (DbDataReader dbReader = dbCmd.ExecuteReader(CommandBehavior.SchemaOnly))
             {
-                DataTable dtSchema = dbReader.GetSchemaTable();
-                return ReadSchemaTable(dtSchema);
+                return ReadSchemaTable(dbReader.GetSchemaTable());
             }
         }
         private static List<FieldRecord> ReadSchemaTable(DataTable dtSource)
