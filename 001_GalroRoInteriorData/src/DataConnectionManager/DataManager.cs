@@ -85,9 +85,7 @@ namespace GalroRo.Interior.Data.DataConnectionManager
         public static string GetProviderFactoryClasses()
         {
             // Lists the ADO.NET providers registered for this process as tab-separated text.
-            System.Data.DataTable dt = DbProviderFactories.GetFactoryClasses();
-
-            return dt.ToStringTabbed();
+            return DbProviderFactories.GetFactoryClasses().ToStringTabbed();
         }
         #endregion
     }
