@@ -48,8 +48,7 @@ namespace GalroRo.Interior.Data.DataModel.DataExchange
                 var lstMappings = new List<int>();
                 foreach(var fldMap in _dofmObjAccess.Fields())
                     {
-                    var intIndex = rdrSource.GetOrdinal( fldMap.Name );
-                    lstMappings.Add( intIndex );
+                    lstMappings.Add( rdrSource.GetOrdinal( fldMap.Name ) );
                     }
                 _aintObjectToReader = lstMappings.ToArray();
                 }
