@@ -14,9 +14,9 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
         /// </summary>
         public int Compare(T x, T y)
         {
-            int nIndexY = _iiIndex.GetIndex(x);
-            int nIndexX = _iiIndex.GetIndex(y);
-            return (nIndexY - nIndexX);
+            int nIndexX = _iiIndex.GetIndex(x);
+            int nIndexY = _iiIndex.GetIndex(y);
+            return (nIndexX - nIndexY);
         }
     }
 }
