@@ -122,13 +122,13 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource {
     /// The first argument goes in the high 32 bits and the second in the low 32 bits. For example,
     /// (1, 2) gives 0x0000000100000002.
     /// </summary>
-    internal static ulong MakeCellID (uint rowID, uint columnID) {
-      ulong ulRowID = rowID;
+    internal static ulong MakeCellID (uint columnID, uint rowID) {
+      ulong ulRef = columnID;
       
-      ulRowID <<= 32;
-      ulRowID |= columnID;
+      ulRef <<= 32;
+      ulRef |= rowID;
 
-      return ulRowID;
+      return ulRef;
     }
 
     /// <summary>
