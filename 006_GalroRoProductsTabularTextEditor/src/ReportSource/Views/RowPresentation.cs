@@ -196,13 +196,13 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
         public Row AddNew()
         {
             //	Create the definition.
-            Row fieldMapping = _viewOwner.Source.CreateRow();
+            Row rowNew = _viewOwner.Source.CreateRow();
 
             //	Add the new row.
-            Add(fieldMapping);
+            Add(rowNew);
 
             //	Provide the new item.
-            return fieldMapping;
+            return rowNew;
         }
 
         /// <summary>
