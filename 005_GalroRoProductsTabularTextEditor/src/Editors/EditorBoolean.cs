@@ -141,16 +141,16 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
     {
       // A format such as "On;Off" supplies the true and false captions; with no ';' the defaults
       // are used.
-      string[] rstNegative = strFormat.Split(';');
+      string[] astrCaptions = strFormat.Split(';');
 
       // The items are rebuilt, so the index mapping stays 0, 1, 2 each time Initialise runs.
       this.Items.Clear();
       this.Items.Add("-");
 
-      if(rstNegative.Length > 1)
+      if(astrCaptions.Length > 1)
       {
-        this.Items.Add(rstNegative[0]);
-        this.Items.Add(rstNegative[1]);
+        this.Items.Add(astrCaptions[0]);
+        this.Items.Add(astrCaptions[1]);
       }
       else
       {
