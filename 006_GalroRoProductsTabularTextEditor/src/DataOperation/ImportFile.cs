@@ -26,16 +26,16 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataOperation
 
         public override ColumnCollection GetSourceSchema(Column colNewTemplate)
         {
-            var col = Source.FetchHeader(colNewTemplate);
+            var ccHeader = Source.FetchHeader(colNewTemplate);
 
             // Saved settings are looked up by the source file's name.
-            var sv = ColumnCollection.LoadColumns(CSVSource.SourceName);
+            var ccSaved = ColumnCollection.LoadColumns(CSVSource.SourceName);
 
             // Merged after the header is read, so the file's columns come first and the earlier
             // layout is applied over them.
-            col.UpdateExistingFrom(sv);
+            ccHeader.UpdateExistingFrom(ccSaved);
 
-            return col;
+            return ccHeader;
         }
     }
 }
