@@ -211,25 +211,25 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 
     #region Private
 
-    private void PushRowAdded(Row colUpdate)
+    private void PushRowAdded(Row rowAdded)
     {
       if (_lstRowsAdded == null)
       {
         _lstRowsAdded = new List<Row>();
       }
 
-      _lstRowsAdded.Add(colUpdate);
+      _lstRowsAdded.Add(rowAdded);
       _intChangeCount++;
     }
 
-    private void PushRowDeleted(Row colDelete)
+    private void PushRowDeleted(Row rowDeleted)
     {
       if (_lstRowsDeleted == null)
       {
         _lstRowsDeleted = new List<Row>();
       }
 
-      _lstRowsDeleted.Add(colDelete);
+      _lstRowsDeleted.Add(rowDeleted);
       _intChangeCount++;
     }
 
