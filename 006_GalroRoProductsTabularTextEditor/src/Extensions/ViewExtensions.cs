@@ -79,9 +79,9 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.Extensions
       // One buffer is reused for every source row, so it must be sized by the source column count.
       object[] arrValues = new object[dcSource.Columns.Count];
 
-      for (int rowSource = 0; rowSource < dcSource.Rows.Count; rowSource++)
+      for (int intRow = 0; intRow < dcSource.Rows.Count; intRow++)
       {
-        rwSource = dcSource.Rows[rowSource];
+        rwSource = dcSource.Rows[intRow];
 
         row = rsTarget.Source.CreateRow();
         row.SetValues(rwSource.GetValues(arrValues));
@@ -125,7 +125,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.Extensions
     {
       int intColumn;
       // The last target column is the overflow column and receives all remaining pieces.
-      int intPegColumn = acolTarget.Length - 1;
+      int intOverflowColumn = acolTarget.Length - 1;
       StringBuilder sbDump = new StringBuilder();
       string[] astrSeperators = new string[] { strSeperator };
 
@@ -150,7 +150,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.Extensions
       {
         string[] astrValues = rsTarget.GetFormatedValue(intRow, colSplit).Split(astrSeperators, System.StringSplitOptions.None);
 
-        for (intColumn = 0; intColumn < astrValues.Length && intColumn < intPegColumn; intColumn++)
+        for (intColumn = 0; intColumn < astrValues.Length && intColumn < intOverflowColumn; intColumn++)
         {
           rsTarget.SetTextValue(intRow, acolTarget[intColumn], astrValues[intColumn]);
         }
@@ -171,7 +171,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.Extensions
             intColumn++;
           }
 
-          rsTarget.SetTextValue(intRow, acolTarget[intPegColumn], sbDump.ToString());
+          rsTarget.SetTextValue(intRow, acolTarget[intOverflowColumn], sbDump.ToString());
         }
       }
     }
