@@ -285,7 +285,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 			// Entries cannot be removed from the dictionary while it is being enumerated, so keys
 			// are gathered first and removed afterwards.
 			Queue<Column> qcKeysToDelete = new Queue<Column>();
-			bool bANewColumn = false;
+			bool bChanged = false;
 
 			//Remove any columns that no longer exist, we use extra queue because we are concurrently iterating, but we want to enumerate as quickly as possible.
 			foreach (KeyValuePair<Column, FilterCollection> fSync in _htEntries)
@@ -297,7 +297,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 				if (colNewSearch == null)
 				{
 					qcKeysToDelete.Enqueue(fSync.Key);
-					bANewColumn = true;
+					bChanged = true;
 				}
 				else
 				{
@@ -307,7 +307,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 					{
 						//remove if the vital characteristic has changed
 						qcKeysToDelete.Enqueue(fSync.Key);
-						bANewColumn = true;
+						bChanged = true;
 					}
 				}
 			}
@@ -319,10 +319,10 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 
 			// The result is true only for removals; a source column with no filters never makes it
 			// true.
-			if (bANewColumn)
+			if (bChanged)
 				this.OnFilterChanged();
 
-			return bANewColumn;
+			return bChanged;
 		}
 
 		/// <summary>
