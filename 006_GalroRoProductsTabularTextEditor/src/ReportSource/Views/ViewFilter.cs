@@ -57,18 +57,18 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
 
         protected override bool OnSchemaChanged()
         {
-            bool eReturn = false;
+            bool bReturn = false;
 
             // Hold filter events while columns sync, so each condition change does not raise
             // FilterChanged and mark the rows for refresh again; the return value of SyncColumns
             // is passed back instead.
             _fgFilter.HoldEvents = true;
 
-            eReturn = _fgFilter.SyncColumns(Columns);
+            bReturn = _fgFilter.SyncColumns(Columns);
 
             _fgFilter.HoldEvents = false;
 
-            return eReturn;
+            return bReturn;
         }
 
         /// <summary>
