@@ -17,7 +17,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
     /// <summary>
     /// Each new column takes the next number for the process. The first is 0.
     /// </summary>
-    private static uint s_lngRowID = default(uint);
+    private static uint s_lngColumnID = default(uint);
     private readonly uint _lngID;
 
     [NonSerialized()]
@@ -46,14 +46,14 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 
     private Column()
     {
-      _lngID = s_lngRowID++;
+      _lngID = s_lngColumnID++;
     }
 
     internal Column(ColumnCollection ccParent, string strName, ColumnType ctType)
     {
 
       _ccParent = ccParent;
-      _lngID = s_lngRowID++;
+      _lngID = s_lngColumnID++;
       _strDataName = strName;
       _SetType(ctType);
       _AutoConfigure(true);
@@ -65,7 +65,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
     {
 
       _ccParent = ccParent;
-      _lngID = s_lngRowID++;
+      _lngID = s_lngColumnID++;
       _strDataName = strName;
       _SetType(typeSystem);
       _AutoConfigure(true);
@@ -82,7 +82,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 
       _strDataName = strName;
       _strName = string.Empty;
-      _lngID = s_lngRowID++;
+      _lngID = s_lngColumnID++;
 
     }
 
