@@ -17,7 +17,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
         private string _strName = String.Empty;
         private ColumnViewCollection _cvcColumnsActual = null;
         private ColumnPresentation _cpColumnsInterface = null;
-        private ViewColumnsSync _bResyncColumns = ViewColumnsSync.None;
+        private ViewColumnsSync _vcsResyncColumns = ViewColumnsSync.None;
         private RowPresentation _rpRows = null;
         private bool _bResyncRows = false;
         private CellMessagesView _cmMessagesInterface = null;
@@ -103,7 +103,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
                         _rpRows = null;
                     }
 
-                    _bResyncColumns = ViewColumnsSync.None;
+                    _vcsResyncColumns = ViewColumnsSync.None;
                 }
             }
             // The flag is also set on the finalizer path, where no managed cleanup runs.
@@ -457,14 +457,14 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
             case ColumnChangeType.Added:
             case ColumnChangeType.Removing:
             case ColumnChangeType.Changed:
-                if (_bResyncColumns < ViewColumnsSync.Update)
-                    _bResyncColumns = ViewColumnsSync.Update;
+                if (_vcsResyncColumns < ViewColumnsSync.Update)
+                    _vcsResyncColumns = ViewColumnsSync.Update;
                 break;
 
             // Reset asks for a full SyncAll. Added, Removing and Changed ask only for SyncChanges.
             // Any other change kind leaves the pending mode as it was.
             case ColumnChangeType.Reset:
-                _bResyncColumns = ViewColumnsSync.Full;
+                _vcsResyncColumns = ViewColumnsSync.Full;
                 break;
             }
         }
@@ -474,13 +474,13 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
         /// </summary>
         private void Columns_CheckSync(bool bForce)
         {
-            if ((_bResyncColumns != ViewColumnsSync.None) || bForce)
+            if ((_vcsResyncColumns != ViewColumnsSync.None) || bForce)
             {
                 // The mode is read and then reset before syncing. Column events raised during the
                 // sync then start from None. With bForce and no pending mode, an incremental
                 // SyncChanges runs.
-                bool bFull = (_bResyncColumns == ViewColumnsSync.Full);
-                _bResyncColumns = ViewColumnsSync.None;
+                bool bFull = (_vcsResyncColumns == ViewColumnsSync.Full);
+                _vcsResyncColumns = ViewColumnsSync.None;
 
                 if (bFull)
                 {
