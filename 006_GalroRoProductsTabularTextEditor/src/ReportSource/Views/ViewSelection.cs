@@ -12,23 +12,23 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
 		/// <summary>
 		/// The selection is built against the source view's underlying table, not the view itself.
 		/// </summary>
-		public ViewSelection(View viewSource, Row[] anSourceIndices)
-			:this(viewSource.Source, anSourceIndices)
+		public ViewSelection(View viewSource, Row[] arowSource)
+			:this(viewSource.Source, arowSource)
 		{
 		}
 
 		// Have array that will contain the index's of the source rows we want to use
-		private readonly Row[]			_anSourceIndices = null;
+		private readonly Row[]			_arowSource = null;
 
-		protected ViewSelection(Table tblSource, Row[] anSourceIndices)
+		protected ViewSelection(Table tblSource, Row[] arowSource)
 			:base(tblSource)
 		{
-			_anSourceIndices = anSourceIndices;
+			_arowSource = arowSource;
 
 			// Add the specified rows from the first 
-			for (int x=0; x<anSourceIndices.Length; x++)
+			for (int x=0; x<arowSource.Length; x++)
 			{
-				Rows._Add(anSourceIndices[x]);
+				Rows._Add(arowSource[x]);
 			}
 		}
 
