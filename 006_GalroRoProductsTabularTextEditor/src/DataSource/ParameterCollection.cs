@@ -20,25 +20,25 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataSource
 			m_htEntries[prmNew.Name] = prmNew;
 		}
 
-		public void Remove(string strValue)
+		public void Remove(string strName)
 		{
-			m_htEntries.Remove(strValue);
+			m_htEntries.Remove(strName);
 		}
 
-		public bool Contains(string strValue)
+		public bool Contains(string strName)
 		{
-			return m_htEntries.Contains(strValue);
+			return m_htEntries.Contains(strName);
 		}
 
-		public Parameter this[string strValue]
+		public Parameter this[string strName]
 		{
 			get
 			{
-				return (Parameter)m_htEntries[strValue];
+				return (Parameter)m_htEntries[strName];
 			}
 			set
 			{
-				m_htEntries[strValue] = value;
+				m_htEntries[strName] = value;
 			}
 		}
 
