@@ -212,11 +212,11 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.Extensions {
                     }
                     break;
                 case Column.ColumnType.Number:
-                    long dVal;
+                    long lngVal;
                     // NumberStyles.Integer rejects decimal points and group separators, so "1,000"
                     // or "3.5" fail for Number columns.
-                    if (long.TryParse(strInput, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out dVal)) {
-                        objRet = dVal;
+                    if (long.TryParse(strInput, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.CurrentCulture, out lngVal)) {
+                        objRet = lngVal;
                         bRet = true;
                     }
                     break;
