@@ -400,7 +400,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.Extensions {
                     // The value is an int, not the long that Number parsing yields.
                     return rndGenerator.Next(Int32.MinValue, Int32.MaxValue);
                 case Column.ColumnType.Decimal:
-                    double dCeiling = (double)5e6; // 5 Million
+                    double dCeiling = 5e6; // 5 Million
                     // The value is spread across -2,500,000 to +2,500,000.
                     return (decimal)(rndGenerator.NextDouble() * dCeiling - dCeiling / 2.0d);
                 case Column.ColumnType.Currency:
