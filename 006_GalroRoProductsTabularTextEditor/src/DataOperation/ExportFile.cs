@@ -193,13 +193,13 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataOperation
 
             int intLoop;
             string strToken;
-            List<string> objTokens = new List<string>();
+            List<string> lstTokens = new List<string>();
             for (intLoop = 0; intLoop < ataCheck.Length; intLoop++)
             {
                 strToken = _taSeperators[ataCheck[intLoop]];
-                if (string.IsNullOrEmpty(strToken) == false) { objTokens.Add(strToken); }
+                if (string.IsNullOrEmpty(strToken) == false) { lstTokens.Add(strToken); }
             }
-            _astrSurroundTokens = objTokens.ToArray();
+            _astrSurroundTokens = lstTokens.ToArray();
         }
 
         private string Output_Escape(string strValue)
