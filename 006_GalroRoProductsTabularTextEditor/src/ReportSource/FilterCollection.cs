@@ -39,7 +39,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 		{
 			get
 			{
-				return ((Filter)_lstEntries[index]);
+				return _lstEntries[index];
 			}
 		}
 
