@@ -14,9 +14,9 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
         /// Each mask ORs the three flags of one column or row, so a single AND tests for any
         /// matching vertical or horizontal position.
         /// </summary>
-        private const DataGridViewContentAlignment anyRight = (DataGridViewContentAlignment)(DataGridViewContentAlignment.TopRight | DataGridViewContentAlignment.MiddleRight | DataGridViewContentAlignment.BottomRight);
-        private const DataGridViewContentAlignment anyCenter = (DataGridViewContentAlignment)(DataGridViewContentAlignment.TopCenter | DataGridViewContentAlignment.MiddleCenter | DataGridViewContentAlignment.BottomCenter);
-        private const DataGridViewContentAlignment anyTop = (DataGridViewContentAlignment)(DataGridViewContentAlignment.TopLeft | DataGridViewContentAlignment.TopCenter | DataGridViewContentAlignment.TopRight);
+        private const DataGridViewContentAlignment anyRight = DataGridViewContentAlignment.TopRight | DataGridViewContentAlignment.MiddleRight | DataGridViewContentAlignment.BottomRight;
+        private const DataGridViewContentAlignment anyCenter = DataGridViewContentAlignment.TopCenter | DataGridViewContentAlignment.MiddleCenter | DataGridViewContentAlignment.BottomCenter;
+        private const DataGridViewContentAlignment anyTop = DataGridViewContentAlignment.TopLeft | DataGridViewContentAlignment.TopCenter | DataGridViewContentAlignment.TopRight;
         private string _strCR = string.Empty;
         private bool _valueChanged = false;
 
