@@ -51,8 +51,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
             {
                 // Example: a font height of 13 with two minimum lines and a 3D border height of 2
                 // gives 13*2 + 2*3 = 32 pixels.
-                int intHeight = FontHeight * _intMinHeightLines + SystemInformation.Border3DSize.Height * 3;
-                return intHeight;
+                return FontHeight * _intMinHeightLines + SystemInformation.Border3DSize.Height * 3;
             }
         }
 
