@@ -40,7 +40,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
 		private int _nExcelRow = 1;
 		private Object[] _aobjData = null;
 
-        public ExcelSheet(IReportSource dsSource) : base((ICellSource) dsSource)
+        public ExcelSheet(IReportSource dsSource) : base(dsSource)
         {}
 
 		#region Report output destinations
