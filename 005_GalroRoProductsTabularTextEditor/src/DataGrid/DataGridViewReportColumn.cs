@@ -102,7 +102,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.DataGrid
 
         public void UpdateColumnReference()
         {
-            _colSource = ((ICellSource)_fmtSource).Columns.FindID(_uintColumn);
+            _colSource = _fmtSource.Columns.FindID(_uintColumn);
         }
 
         internal void ConfgiureEditor(ICellEditor iceEditor)
