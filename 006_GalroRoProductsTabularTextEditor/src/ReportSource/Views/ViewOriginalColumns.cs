@@ -41,8 +41,8 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource.Views
 
 
     /// <summary>
-    /// Requires the wrapped source to also implement ICellSource, or the cast throws.
+    /// Reads and writes through the wrapped source's own Row and Column indexer.
     /// </summary>
-    public Object this[Row row, Column column] { get { return ((ICellSource)_rcWrapped)[row, column]; } set { ((ICellSource)_rcWrapped)[row, column] = value; } }
+    public Object this[Row row, Column column] { get { return _rcWrapped[row, column]; } set { _rcWrapped[row, column] = value; } }
   }
 }
