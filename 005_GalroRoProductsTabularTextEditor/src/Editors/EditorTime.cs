@@ -24,8 +24,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
 			{
 				// Only the time of day is kept; the date part is always DateTime.MinValue, so
 				// 14:30 comes back as 0001-01-01 14:30:00.
-				DateTime time = DateTime.MinValue;
-				return time.Add(Value.TimeOfDay);
+				return DateTime.MinValue.Add(Value.TimeOfDay);
 			}
 			else
 				return null;
@@ -37,8 +36,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
 				DateTime? tmVal = (DateTime?)value;
 				// A fixed date is used for the picker value because only its time of day is shown
 				// and read back.
-				DateTime time = new DateTime(2000,1,1);
-				Value = time.Add(tmVal.Value.TimeOfDay);
+				Value = new DateTime(2000,1,1).Add(tmVal.Value.TimeOfDay);
 				Checked = true;
 			}
 			else
@@ -54,9 +52,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.Editors
 		{
 			if (Checked)
 			{
-				DateTime time = DateTime.MinValue;
-				time = time.Add(Value.TimeOfDay);
-				return time.ToString("yyyy-MM-dd HH:mm:ss");
+				return DateTime.MinValue.Add(Value.TimeOfDay).ToString("yyyy-MM-dd HH:mm:ss");
 			}
 			else
 				return string.Empty;
