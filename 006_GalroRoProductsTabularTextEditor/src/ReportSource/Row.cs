@@ -90,8 +90,7 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 		/// <returns>True if the cell's value is null, otherwise false.</returns>
 		public bool IsNull(Column column)
 		{
-			object objGet = _tblOwner.Cells[column, this];
-			return (objGet == null);
+			return (_tblOwner.Cells[column, this] == null);
 		}
 
 		/// <summary>
