@@ -64,7 +64,7 @@ namespace GalroRo.Products.TabularTextEditor
                 private void InitializeComponent()
                 { 
 			        this.components = new System.ComponentModel.Container();
-            		System.ComponentModel.ComponentResourceManager _imageHolder = new System.ComponentModel.ComponentResourceManager(typeof(Control_View));
+            		System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Control_View));
 			        this.spltHorizontal = new System.Windows.Forms.Splitter();
 			        this.timRowHeight = new System.Windows.Forms.Timer(this.components);
 			        this.dgReport = new GalroRo.Products.TabularTextEditor.GUI.DataGrid.CustomDataGridView();
@@ -144,7 +144,7 @@ namespace GalroRo.Products.TabularTextEditor
 			        this.btnClose.FlatAppearance.MouseOverBackColor = System.Drawing.SystemColors.GradientInactiveCaption;
 			        this.btnClose.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 			        this.btnClose.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			        this.btnClose.Image = ((System.Drawing.Image)(_imageHolder.GetObject("btnClose.Image")));
+			        this.btnClose.Image = ((System.Drawing.Image)(resources.GetObject("btnClose.Image")));
 			        this.btnClose.Location = new System.Drawing.Point(537, 8);
 			        this.btnClose.Margin = new System.Windows.Forms.Padding(0);
 			        this.btnClose.Name = "btnClose";
