@@ -1538,8 +1538,6 @@ namespace GalroRo.Products.TabularTextEditor
 
             private DataGridViewColumn ColumnStyles_CreateViewColumn(int nColumn)
             {
-                DataGridViewColumn dgvcRtn;
-
                 Column column = _rsCurrent.Columns[nColumn];
                 ColumnView cvStyle = _rsCurrent.ViewColumns[column];
 
@@ -1551,9 +1549,8 @@ namespace GalroRo.Products.TabularTextEditor
                 dgvrcColumn.DataPropertyName = column.DataName;
                 dgvrcColumn.Width = cvStyle.Width;
                 dgvrcColumn.ContextMenuStrip = _cmsHeader;
-                dgvcRtn = dgvrcColumn;
 
-                return dgvcRtn;
+                return dgvrcColumn;
             }
 
             private void ColumnStyles_UpdateViewColumn(DataGridViewColumn dgvcTarget, int nColumn)
