@@ -301,13 +301,13 @@ namespace GalroRo.Products.TabularTextEditor {
                 return null;
             }
             set {
-                Control_EditPanel vip = this._EditPanel;
+                Control_EditPanel cepOld = this._EditPanel;
 
                 this.pnlSummary.Controls.Clear ();
-                if (vip != null) {
-                    vip.Enter -= new EventHandler (this.View_Enter);
-                    vip.CloseClicked -= new EventHandler (this.Edit_CloseClicked);
-                    vip.Dispose ();
+                if (cepOld != null) {
+                    cepOld.Enter -= new EventHandler (this.View_Enter);
+                    cepOld.CloseClicked -= new EventHandler (this.Edit_CloseClicked);
+                    cepOld.Dispose ();
                 }
                 if (value != null) {
                     // An edit panel can only be set once a report view exists, because _cvCurrent
