@@ -332,16 +332,16 @@ namespace GalroRo.Products.TabularTextEditor {
                 return null;
             }
             set {
-                Control_ViewSummary vsVS = this._SummaryView;
+                Control_ViewSummary cvsOld = this._SummaryView;
 
                 this.pnlSummary.Controls.Clear ();
-                if (vsVS != null) {
-                    vsVS.Enter -= new EventHandler (View_Enter);
-                    vsVS.CellChanged -= new EventHandler (Cell_Changed);
-                    vsVS.SelectionChanged -= new EventHandler (Selection_Changed);
-                    vsVS.ViewChanged -= new EventHandler (View_Changed);
-                    vsVS.CloseClicked -= new EventHandler (Summary_CloseClicked);
-                    vsVS.Dispose ();
+                if (cvsOld != null) {
+                    cvsOld.Enter -= new EventHandler (View_Enter);
+                    cvsOld.CellChanged -= new EventHandler (Cell_Changed);
+                    cvsOld.SelectionChanged -= new EventHandler (Selection_Changed);
+                    cvsOld.ViewChanged -= new EventHandler (View_Changed);
+                    cvsOld.CloseClicked -= new EventHandler (Summary_CloseClicked);
+                    cvsOld.Dispose ();
                 }
                 if (value != null) {
                     value.Enter += new EventHandler (View_Enter);
