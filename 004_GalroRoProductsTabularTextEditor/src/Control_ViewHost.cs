@@ -261,7 +261,7 @@ namespace GalroRo.Products.TabularTextEditor {
                     cvOld.SelectionChanged -= new EventHandler (this.Selection_Changed);
                     cvOld.ViewChanged -= new EventHandler (this.View_Changed);
                     cvOld.CloseClicked -= new EventHandler (this.View_CloseClicked);
-                    cvOld.ShowEditableRow -= new ShowEditableRowEventHandler (this.value_ShowEditableRow);
+                    cvOld.ShowEditableRow -= new ShowEditableRowEventHandler (this.View_ShowEditableRow);
                     cvOld.Dispose ();
                 }
                 if (value != null) {
@@ -270,7 +270,7 @@ namespace GalroRo.Products.TabularTextEditor {
                     value.SelectionChanged += new EventHandler (this.Selection_Changed);
                     value.ViewChanged += new EventHandler (this.View_Changed);
                     value.CloseClicked += new EventHandler (this.View_CloseClicked);
-                    value.ShowEditableRow += new ShowEditableRowEventHandler (this.value_ShowEditableRow);
+                    value.ShowEditableRow += new ShowEditableRowEventHandler (this.View_ShowEditableRow);
                     value.TabIndex = 1;
                     value.Dock = DockStyle.Fill;
                     value.DockPadding.All = 2;
@@ -445,7 +445,7 @@ namespace GalroRo.Products.TabularTextEditor {
                 this.CloseClicked (this, e);
             }
         }
-        private void value_ShowEditableRow (object sender, ShowEditableRowEventArgs e) {
+        private void View_ShowEditableRow (object sender, ShowEditableRowEventArgs e) {
             if (this.ShowEditableRow != null) {
                 this.ShowEditableRow (this, e);
             }
