@@ -136,8 +136,7 @@ namespace GalroRo.Products.TabularTextEditor {
                 this._typReportView = value;
                 if (blCreate) {
                     // The type must have a public parameterless constructor.
-                    Control_View cvNew = (Control_View) this._typReportView.InvokeMember (null, System.Reflection.BindingFlags.CreateInstance, null, null, null);
-                    this._ReportView = cvNew;
+                    this._ReportView = (Control_View) this._typReportView.InvokeMember (null, System.Reflection.BindingFlags.CreateInstance, null, null, null);
                 }
             }
         }
