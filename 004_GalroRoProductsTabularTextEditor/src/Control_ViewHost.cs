@@ -366,7 +366,7 @@ namespace GalroRo.Products.TabularTextEditor {
         private void FetchPanelPosition (string strName,
             Int32 intTopMin,
             Int32 intBottomMin) {
-            Setting us = ((Setting) ((ExecutionContextCommon) ExecutionContext.Current).UserSettings).AddPath (strName);
+            Setting us = ExecutionContext.Current.UserSettings.AddPath (strName);
             // "VirticalSize" must be spelled the same here and in StorePanelPosition, or saved
             // heights are not found.
             Int32 intDivision = us.GetValue<Int32> ("VirticalSize", intBottomMin + this.scMain.SplitterWidth + 2);
@@ -378,7 +378,7 @@ namespace GalroRo.Products.TabularTextEditor {
         }
 
         private void StorePanelPosition (string strName) {
-            Setting us = ((Setting) ((ExecutionContextCommon) ExecutionContext.Current).UserSettings).AddPath (strName);
+            Setting us = ExecutionContext.Current.UserSettings.AddPath (strName);
             us ["VirticalSize"] = this.Height - this.scMain.SplitterDistance;
         }
         #endregion
