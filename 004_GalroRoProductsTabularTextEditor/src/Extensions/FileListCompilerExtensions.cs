@@ -9,10 +9,10 @@ namespace GalroRo.Products.TabularTextEditor.Extensions
     {
         public static void AddStandardExtensions(this FileListCompiler flcTarget)
         {
-            flcTarget.Add(((ExecutionContextCommon)ExecutionContext.Current).ProductName).Add("csv");
-            flcTarget.Add(((ExecutionContextCommon)ExecutionContext.Current).ProductName).Add("tsv");
-            flcTarget.Add(((ExecutionContextCommon)ExecutionContext.Current).ProductName).Add("psv");
-            flcTarget.Add(((ExecutionContextCommon)ExecutionContext.Current).ProductName).Add("tab");
+            flcTarget.Add(ExecutionContext.Current.ProductName).Add("csv");
+            flcTarget.Add(ExecutionContext.Current.ProductName).Add("tsv");
+            flcTarget.Add(ExecutionContext.Current.ProductName).Add("psv");
+            flcTarget.Add(ExecutionContext.Current.ProductName).Add("tab");
             flcTarget.Add("Text Files").Add("txt");
         }
 
@@ -23,7 +23,7 @@ namespace GalroRo.Products.TabularTextEditor.Extensions
         {
             foreach (var kvpSetting in setRoot.Children)
             {
-                flcTarget.Add(((ExecutionContextCommon)ExecutionContext.Current).ProductName).Add(kvpSetting.Key);
+                flcTarget.Add(ExecutionContext.Current.ProductName).Add(kvpSetting.Key);
             }
         }
 
@@ -48,7 +48,7 @@ namespace GalroRo.Products.TabularTextEditor.Extensions
                     if (string.Compare(sDescription, "GalroRo.TabularTextEditor", true) == 0)
                     {
                         sExtension = FileListCompiler.CleanExtension(sSubKeyName);
-                        flcTarget.Add(((ExecutionContextCommon)ExecutionContext.Current).ProductName).Add(sExtension);
+                        flcTarget.Add(ExecutionContext.Current.ProductName).Add(sExtension);
                     }
                     regkey.Close();
                 }
