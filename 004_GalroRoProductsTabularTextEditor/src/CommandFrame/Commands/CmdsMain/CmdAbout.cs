@@ -42,7 +42,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsMain
                 string strProductLink;
 
                 //Generate the link data and names
-                Product.OnlineLocation objProduct = ((ExecutionContextCommon)ExecutionContext.Current).GetOnlineLocation();
+                Product.OnlineLocation objProduct = ExecutionContext.Current.GetOnlineLocation();
                 // The company anchor points at the same online location that is handed to the
                 // dialog below, so the text and the dialog links agree.
                 strCompanyLink = objProduct.MakeCompanyAnchor("Example Studio");
@@ -69,7 +69,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsMain
                 dlgAbout.InternetLocation = objProduct;
                 // The log location is the per-user data path, the same root used for user
                 // settings.
-                dlgAbout.LogLocation = ((ExecutionContextCommon)ExecutionContext.Current).UserDataPath;
+                dlgAbout.LogLocation = ExecutionContext.Current.UserDataPath;
                 // The dialog is modal and owned by the caller, so the using block disposes it only
                 // after the user closes it.
                 dlgAbout.ShowDialog(frmCaller);
