@@ -44,7 +44,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView {
                     // Standard settings go on first so that the saved settings loaded next
                     // override them.
                     objPrinter.ApplyStandardConfig();
-                    PrinterSetup.Printing_LoadSettings((Setting) ((ExecutionContextCommon) ExecutionContext.Current).AppSettings, "Printing", objPrinter);
+                    PrinterSetup.Printing_LoadSettings(ExecutionContext.Current.AppSettings, "Printing", objPrinter);
 
                     using (PrintDialog dlg = new PrintDialog()) {
                         dlg.Document = objPrinter;
