@@ -48,7 +48,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
                     printerToUse.ApplyStandardConfig();
 
                     // Loading after the standard config lets saved settings override the defaults.
-                    PrinterSetup.Printing_LoadSettings((Setting)((ExecutionContextCommon)ExecutionContext.Current).AppSettings, "Printing", printerToUse);
+                    PrinterSetup.Printing_LoadSettings(ExecutionContext.Current.AppSettings, "Printing", printerToUse);
 
                     using (PageSetupDialog dlgPrint = new PageSetupDialog())
                     {
@@ -63,7 +63,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 
                             // Only an OK result reaches here, so cancelling never overwrites the
                             // stored settings.
-                            PrinterSetup.Printing_SaveSettings((Setting)((ExecutionContextCommon)ExecutionContext.Current).AppSettings, "Printing", printerToUse);
+                            PrinterSetup.Printing_SaveSettings(ExecutionContext.Current.AppSettings, "Printing", printerToUse);
                         }
                     }
                 }
