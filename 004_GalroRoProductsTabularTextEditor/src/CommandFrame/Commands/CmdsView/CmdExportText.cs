@@ -67,7 +67,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
                         // Separator and quoting tokens are looked up from the file name's type in
                         // the Associations settings, so the extension chosen decides the output
                         // format.
-                        tarSpecial = GalroRo.Products.TabularTextEditor.SettingsSpecialised.CSVTokens.GetTokensFromFileName(((Setting)(ExecutionContext.Current.AppSettings)).AddPath("Associations"), strFileName);
+                        tarSpecial = GalroRo.Products.TabularTextEditor.SettingsSpecialised.CSVTokens.GetTokensFromFileName(ExecutionContext.Current.AppSettings.AddPath("Associations"), strFileName);
                         // false overwrites an existing file instead of appending to it.
                         objWriter = new StreamWriter(strFileName, false);
 
