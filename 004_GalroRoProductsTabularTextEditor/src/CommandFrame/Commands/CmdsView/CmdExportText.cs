@@ -43,7 +43,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
             StreamWriter objWriter = null;
             string strFileName;
 
-            GalroRo.Products.TabularTextEditor.GUI.ReportOutput.Text objOutputHtml;
+            GalroRo.Products.TabularTextEditor.GUI.ReportOutput.Text objOutputText;
             TokenArray tarSpecial;
             SaveFileDialog dlgSave = new SaveFileDialog();
 
@@ -72,14 +72,14 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
                         objWriter = new StreamWriter(strFileName, false);
 
 
-                        objOutputHtml = new GalroRo.Products.TabularTextEditor.GUI.ReportOutput.Text(vwSource.CurrentSource, objWriter, tarSpecial);
-                        objOutputHtml.DisplayDataFormat = false;
+                        objOutputText = new GalroRo.Products.TabularTextEditor.GUI.ReportOutput.Text(vwSource.CurrentSource, objWriter, tarSpecial);
+                        objOutputText.DisplayDataFormat = false;
 
 
 
                         // The writer is closed in the finally below as soon as this call returns,
                         // so the export must finish writing before ExecuteBackgroundTask returns.
-                        objTarget.ExecuteBackgroundTask("Exporting to Text", objOutputHtml);
+                        objTarget.ExecuteBackgroundTask("Exporting to Text", objOutputText);
 
                         //Open the containing folder
                         System.Diagnostics.Process.Start(Path.GetDirectoryName(strFileName));
