@@ -39,7 +39,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 		public bool Execute (Target target, object[] aobjParams)
 		{
             Form_Main objTarget;
-            Control_View vwSource;
+            Control_View cvSource;
             StreamWriter objWriter = null;
             string strFileName;
 
@@ -48,7 +48,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
             SaveFileDialog dlgSave = new SaveFileDialog();
 
             objTarget = (Form_Main)(target.Control.FindForm());
-            vwSource = (Control_View)target.Control;
+            cvSource = (Control_View)target.Control;
             
             try
             {
@@ -72,7 +72,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
                         objWriter = new StreamWriter(strFileName, false);
 
 
-                        objOutputText = new GalroRo.Products.TabularTextEditor.GUI.ReportOutput.Text(vwSource.CurrentSource, objWriter, tarSpecial);
+                        objOutputText = new GalroRo.Products.TabularTextEditor.GUI.ReportOutput.Text(cvSource.CurrentSource, objWriter, tarSpecial);
                         objOutputText.DisplayDataFormat = false;
 
 
