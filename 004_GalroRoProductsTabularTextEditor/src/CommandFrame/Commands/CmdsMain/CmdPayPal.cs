@@ -14,7 +14,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsMain {
             // never used below.
             Form_Main objForm = (Form_Main)target.Control;
 
-            GalroRo.ApplicationCore.Common.Product.OnlineLocation location = ((GalroRo.ApplicationCore.Common.ExecutionContextCommon)ExecutionContext.Current).GetOnlineLocation();
+            GalroRo.ApplicationCore.Common.Product.OnlineLocation location = ExecutionContext.Current.GetOnlineLocation();
             // With no contribute URL configured the command does nothing, yet still returns true
             // as handled.
             if (location.HaveContributeURL()) {
