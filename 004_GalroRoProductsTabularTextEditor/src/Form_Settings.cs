@@ -468,7 +468,7 @@ namespace GalroRo.Products.TabularTextEditor
 		{
 			// Resets every style under the reports path, then reloads the current one so the
 			// preview shows the reset values.
-			ViewStyle.Style_ResetSettings(((ExecutionContextCommon)ExecutionContext.Current).UserSettings, @"Appearance\Reports");
+			ViewStyle.Style_ResetSettings(ExecutionContext.Current.UserSettings, @"Appearance\Reports");
 
 			// Reload the settings
 			Appearance_Load((string)lbReportStyle.SelectedItem);
@@ -571,7 +571,7 @@ namespace GalroRo.Products.TabularTextEditor
 			strName = strName.Replace(" ", String.Empty);
 
 			if (strName.Length > 0)
-				ViewStyle.Style_LoadSettings(((ExecutionContextCommon)ExecutionContext.Current).UserSettings, @"Appearance\Reports", strName, control_ViewReport);
+				ViewStyle.Style_LoadSettings(ExecutionContext.Current.UserSettings, @"Appearance\Reports", strName, control_ViewReport);
 		}
 
 		private void Appearance_Save(string strName)
@@ -581,12 +581,12 @@ namespace GalroRo.Products.TabularTextEditor
 			strName = strName.Replace(" ", String.Empty);
 
 			if (strName.Length > 0)
-				ViewStyle.Style_SaveSettings(((ExecutionContextCommon)ExecutionContext.Current).UserSettings, @"Appearance\Reports", strName, control_ViewReport);
+				ViewStyle.Style_SaveSettings(ExecutionContext.Current.UserSettings, @"Appearance\Reports", strName, control_ViewReport);
 		}
 
 		private void Settings_Load()
 		{
-			Setting set = ((ExecutionContextCommon)ExecutionContext.Current).UserSettings.AddPath(@"Appearance\General");
+			Setting set = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
 
 			// Show line numbers
 			cbShowLineNumbers.Checked = set.GetValue<bool> ("ShownLineNumbers", true);
@@ -605,7 +605,7 @@ namespace GalroRo.Products.TabularTextEditor
 
 		private void Settings_Save()
 		{
-			Setting set = ((ExecutionContextCommon)ExecutionContext.Current).UserSettings.AddPath(@"Appearance\General");
+			Setting set = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
 
 			// Show line numbers
 			set["ShownLineNumbers"] = cbShowLineNumbers.Checked;
@@ -614,7 +614,7 @@ namespace GalroRo.Products.TabularTextEditor
 			set["MaximumColumnWidth"] = rbMaxWidthYes.Checked ? (int)nudMaxWidthWidth.Value : -1;
 
 			// Save
-			((ExecutionContextCommon)ExecutionContext.Current).SaveSettings();
+			ExecutionContext.Current.SaveSettings();
 		}
 
 		private void InitialisePreview()
