@@ -586,13 +586,13 @@ namespace GalroRo.Products.TabularTextEditor
 
 		private void Settings_Load()
 		{
-			Setting set = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
+			Setting setGeneral = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
 
 			// Show line numbers
-			cbShowLineNumbers.Checked = set.GetValue<bool> ("ShownLineNumbers", true);
+			cbShowLineNumbers.Checked = setGeneral.GetValue<bool> ("ShownLineNumbers", true);
 
 			// Column width
-			int maxWidth = set.GetValue<int> ("MaximumColumnWidth", -1);
+			int maxWidth = setGeneral.GetValue<int> ("MaximumColumnWidth", -1);
 
 			// Setting these raises CheckedChanged, so GUIUpdate enables the width box to match.
 			rbMaxWidthYes.Checked = maxWidth != -1;
@@ -605,13 +605,13 @@ namespace GalroRo.Products.TabularTextEditor
 
 		private void Settings_Save()
 		{
-			Setting set = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
+			Setting setGeneral = ExecutionContext.Current.UserSettings.AddPath(@"Appearance\General");
 
 			// Show line numbers
-			set["ShownLineNumbers"] = cbShowLineNumbers.Checked;
+			setGeneral["ShownLineNumbers"] = cbShowLineNumbers.Checked;
 
 			// Column width
-			set["MaximumColumnWidth"] = rbMaxWidthYes.Checked ? (int)nudMaxWidthWidth.Value : -1;
+			setGeneral["MaximumColumnWidth"] = rbMaxWidthYes.Checked ? (int)nudMaxWidthWidth.Value : -1;
 
 			// Save
 			ExecutionContext.Current.SaveSettings();
