@@ -190,11 +190,11 @@ namespace GalroRo.Products.TabularTextEditor
         {
             // The first form that reports the path as its document wins; null means the file is
             // not open.
-            foreach (Form_Main confCurrent in Forms)
+            foreach (Form_Main frmCurrent in Forms)
             {
-                if (confCurrent.IsCurrentDocument(strTestPath))
+                if (frmCurrent.IsCurrentDocument(strTestPath))
                 {
-                    return confCurrent;
+                    return frmCurrent;
                 }
             }
             return null;
