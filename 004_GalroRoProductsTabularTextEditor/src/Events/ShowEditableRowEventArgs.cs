@@ -7,12 +7,12 @@ namespace GalroRo.Products.TabularTextEditor.Events
 	/// </summary>
 	public class ShowEditableRowEventArgs
 	{
-		readonly Row _ctChange;
+		readonly Row _rowNavigate;
 		
-		public ShowEditableRowEventArgs(Row ctChange)
-		{ _ctChange  = ctChange; } // ShowEditableRowEventArgs
+		public ShowEditableRowEventArgs(Row rowNavigate)
+		{ _rowNavigate  = rowNavigate; } // ShowEditableRowEventArgs
 
 		public Row Navigate
-		{ get{return _ctChange;} }
+		{ get{return _rowNavigate;} }
 	} // ShowEditableRowEventArgs
 } // namespace
