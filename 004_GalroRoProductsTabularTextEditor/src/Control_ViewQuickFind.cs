@@ -169,11 +169,11 @@ namespace GalroRo.Products.TabularTextEditor
             if (fTextBoxHeight < 8) fTextBoxHeight = 8;
 
             // Get the actual height of the font in pixels
-            float fontHeight = fDefined.FontFamily.GetEmHeight(fDefined.Style);
+            float fEmHeight = fDefined.FontFamily.GetEmHeight(fDefined.Style);
             float fLineSpacing = fDefined.FontFamily.GetLineSpacing(fDefined.Style);
 
             // Roll back the font size to account for "unused" spaces in the height
-            float fontSize = ((fTextBoxHeight - 7) * fontHeight) / fLineSpacing;
+            float fontSize = ((fTextBoxHeight - 7) * fEmHeight) / fLineSpacing;
             fDefined = new Font(fDefined.FontFamily, fontSize, fDefined.Style, GraphicsUnit.Pixel);
 
             return fDefined;
