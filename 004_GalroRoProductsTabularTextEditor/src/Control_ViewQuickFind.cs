@@ -162,21 +162,21 @@ namespace GalroRo.Products.TabularTextEditor
         {
             // Maintain a reasonable minimum the text size
             float fTextBoxHeight = TextBoxHeight;
-            Font fDefined = new Font(OriginalFont.FontFamily, OriginalFont.Size, OriginalFont.Style, GraphicsUnit.Pixel);
+            Font fontDefined = new Font(OriginalFont.FontFamily, OriginalFont.Size, OriginalFont.Style, GraphicsUnit.Pixel);
 
             // Clamping to 8 keeps the computed size at least 1 px, so it never goes to zero or
             // below.
             if (fTextBoxHeight < 8) fTextBoxHeight = 8;
 
             // Get the actual height of the font in pixels
-            float fEmHeight = fDefined.FontFamily.GetEmHeight(fDefined.Style);
-            float fLineSpacing = fDefined.FontFamily.GetLineSpacing(fDefined.Style);
+            float fEmHeight = fontDefined.FontFamily.GetEmHeight(fontDefined.Style);
+            float fLineSpacing = fontDefined.FontFamily.GetLineSpacing(fontDefined.Style);
 
             // Roll back the font size to account for "unused" spaces in the height
             float fontSize = ((fTextBoxHeight - 7) * fEmHeight) / fLineSpacing;
-            fDefined = new Font(fDefined.FontFamily, fontSize, fDefined.Style, GraphicsUnit.Pixel);
+            fontDefined = new Font(fontDefined.FontFamily, fontSize, fontDefined.Style, GraphicsUnit.Pixel);
 
-            return fDefined;
+            return fontDefined;
         }
         #endregion
     }
