@@ -593,16 +593,16 @@ namespace GalroRo.Products.TabularTextEditor
                         }
                         break;
                     case Column.ColumnType.Boolean:
-                        ComboBox txtBooleanTarget = cntlTarget as ComboBox;
+                        ComboBox cbBooleanTarget = cntlTarget as ComboBox;
                         if (objValue != null)
                         {
                             // Index 2 is Yes and 1 is No, matching the item order in
                             // CreateControls.
-                            txtBooleanTarget.SelectedIndex = (bool)objValue ? 2 : 1;
+                            cbBooleanTarget.SelectedIndex = (bool)objValue ? 2 : 1;
                         }
                         else
                         {
-                            txtBooleanTarget.SelectedIndex = 0;
+                            cbBooleanTarget.SelectedIndex = 0;
                         }
                         break;
                 }
@@ -663,8 +663,8 @@ namespace GalroRo.Products.TabularTextEditor
                         objValue = Column.ParseValue(txtNumberTarget.Text);
                         break;
                     case Column.ColumnType.Boolean:
-                        ComboBox txtBooleanTarget = cntlTarget as ComboBox;
-                        switch (txtBooleanTarget.SelectedIndex)
+                        ComboBox cbBooleanTarget = cntlTarget as ComboBox;
+                        switch (cbBooleanTarget.SelectedIndex)
                         {
                             case 0:
                             default:
