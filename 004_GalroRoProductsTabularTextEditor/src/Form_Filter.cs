@@ -422,7 +422,7 @@ namespace GalroRo.Products.TabularTextEditor
             }
         }
 
-        private void ConfigDTEditor(Column.ColumnType ctGetDTEditorFormat, DateTimePicker dtpTarget)
+        private void ConfigDTEditor(Column.ColumnType ctType, DateTimePicker dtpTarget)
         {
             switch (Column.OutputType)
             {
