@@ -361,14 +361,12 @@ namespace GalroRo.Products.TabularTextEditor
                     case Column.ColumnType.Decimal:
                     case Column.ColumnType.Currency:
                     case Column.ColumnType.Percent:
-                        TextBox txtValueLower = new TextBox();
-                        cntlValueLower = txtValueLower;
+                        cntlValueLower = new TextBox();
                         cntlValueLower.Width = 100;
 
                         if (IsBetween)
                         {
-                            TextBox txtValueUpper = new TextBox();
-                            cntlValueUpper = txtValueUpper;
+                            cntlValueUpper = new TextBox();
                             cntlValueUpper.Width = 100;
                         }
                         break;
