@@ -382,10 +382,10 @@ namespace GalroRo.Products.TabularTextEditor
 
         private ListViewItem FindField(Column fldFind)
         {
-            foreach (ListViewItem fldCur in lvFields.Items)
+            foreach (ListViewItem lviCheck in lvFields.Items)
             {
                 // Rows are matched by reference to their Column, not by name.
-                if (fldCur.Tag == fldFind) return (fldCur);
+                if (lviCheck.Tag == fldFind) return (lviCheck);
             }
             return (null);
         }
