@@ -635,23 +635,23 @@ namespace GalroRo.Products.TabularTextEditor
 
             if (_cvcView != null)
             {
-                ListViewItem ltvChange;
+                ListViewItem lviItem;
 
                 foreach (ColumnView cvInsert in _cvcView)
                 {
-                    ltvChange = new ListViewItem(cvInsert.Column.Name);
-                    ltvChange.SubItems.Add(string.Empty);
-                    ltvChange.SubItems.Add(string.Empty);
+                    lviItem = new ListViewItem(cvInsert.Column.Name);
+                    lviItem.SubItems.Add(string.Empty);
+                    lviItem.SubItems.Add(string.Empty);
 
-                    ltvChange.Tag = cvInsert;
-                    UpdateField(ltvChange);
+                    lviItem.Tag = cvInsert;
+                    UpdateField(lviItem);
 
-                    if (Highlight_IsMatch(ltvChange.Text))
+                    if (Highlight_IsMatch(lviItem.Text))
                     {
-                        ltvChange.BackColor = Color.Yellow;
+                        lviItem.BackColor = Color.Yellow;
                     }
 
-                    lvColumns.Items.Add(ltvChange);
+                    lvColumns.Items.Add(lviItem);
                 }
             }
         }
