@@ -567,8 +567,7 @@ namespace GalroRo.Products.TabularTextEditor
                 }
                 case GalroRo.Products.TabularTextEditor.Reporting.Events.ColumnViewChangeType.Changed:
                 {
-                    ListViewItem ltvChange = lvColumns.Items[e.Index];
-                    UpdateField(ltvChange);
+                    UpdateField(lvColumns.Items[e.Index]);
                     break;
                 }
 
