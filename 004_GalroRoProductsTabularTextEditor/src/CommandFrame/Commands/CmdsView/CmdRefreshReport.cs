@@ -62,14 +62,14 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 		/// <remarks></remarks>
 		public static bool CanExecute(Target target)
 		{
-			Form_Main objforma;
+			Form_Main frmTarget;
 
 			
 			// Only enabled when the document path points at an existing file, so reports never
 			// saved have nothing to reload.
-			objforma = (Form_Main)(target.Control.FindForm());
+			frmTarget = (Form_Main)(target.Control.FindForm());
 
-			if (File.Exists(objforma.DocumentPath))
+			if (File.Exists(frmTarget.DocumentPath))
 			{
 				return true;
 			}
