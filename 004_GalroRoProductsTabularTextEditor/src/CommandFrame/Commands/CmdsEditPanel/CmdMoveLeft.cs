@@ -13,17 +13,17 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsEditPanel
 		public bool Execute(GalroRo.Interior.Forms.CommandStructure.Target target, Object[] aobjParams)
 		{
 			// The cast throws for any other control; CanExecute is the check that avoids this.
-			Control_EditPanel Ep = (Control_EditPanel)target.Control;
-			Ep.ViewEdit.SelectionMoveLeft();
+			Control_EditPanel ctlEditPanel = (Control_EditPanel)target.Control;
+			ctlEditPanel.ViewEdit.SelectionMoveLeft();
 			return true;
 		}
 
 		public static bool CanExecute(Target target)
 		{
-			Control_EditPanel Ep = target.Control as Control_EditPanel;
+			Control_EditPanel ctlEditPanel = target.Control as Control_EditPanel;
 			// False when the target is not an edit panel, or when the edit view cannot move its
 			// selection left.
-			return (Ep != null) && Ep.ViewEdit.SelectionCanMoveLeft();
+			return (ctlEditPanel != null) && ctlEditPanel.ViewEdit.SelectionCanMoveLeft();
 		}
 	}
 }
