@@ -66,15 +66,15 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 		/// <remarks></remarks>
 		public bool Execute (Target target, object[] aobjParams)
 		{
-			Control_View aView;
+			Control_View cntView;
 
 			
 			// The target control must itself be a Control_View; any other control throws an
 			// InvalidCastException.
-			aView = (Control_View)(target.Control);
+			cntView = (Control_View)(target.Control);
 
 			// With All false this passes false, so a plain CmdSelect clears the selection.
-			aView.SelectAll(_bAll);
+			cntView.SelectAll(_bAll);
 
 			return true;
 		}
