@@ -50,9 +50,9 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
 				{
 					// Several cells are written as tab-separated text with display formatting, so
 					// other programs get what the grid shows.
-					GUI.ReportOutput.Text ribText = new GUI.ReportOutput.Text(cbDataCut, swClip, GalroRo.Interior.Text.Parser.TokenArray.CreateTABArray());
-					ribText.DisplayDataFormat = true;
-					ribText.ProcessInline();
+					GUI.ReportOutput.Text rptText = new GUI.ReportOutput.Text(cbDataCut, swClip, GalroRo.Interior.Text.Parser.TokenArray.CreateTABArray());
+					rptText.DisplayDataFormat = true;
+					rptText.ProcessInline();
 				}
 				strToClip = sbClip.ToString();
 			} // if
