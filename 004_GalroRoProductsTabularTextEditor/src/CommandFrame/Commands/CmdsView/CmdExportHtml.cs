@@ -31,7 +31,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 			/// </summary>
 			public bool Execute(Target target, object[] aobjParams)
 			{
-				Form_Main Form_Main = (Form_Main)target.Control.FindForm();
+				Form_Main frmMain = (Form_Main)target.Control.FindForm();
 				Control_View Control_View = (Control_View)target.Control;
 
 				StreamWriter Writer = null;
@@ -43,7 +43,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 					SaveFileDialog_File.Filter = "HTML Files (*.htm)|*.htm;*.html|All Files|*.*";
 					SaveFileDialog_File.Title = "Export to HTML";
 
-					if (SaveFileDialog_File.ShowDialog(Form_Main) == DialogResult.OK)
+					if (SaveFileDialog_File.ShowDialog(frmMain) == DialogResult.OK)
 					{
 						FilePath = SaveFileDialog_File.FileName;
 
@@ -59,7 +59,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 
 							// The writer must stay open until this task returns, because the
 							// finally block closes it straight after.
-							Form_Main.ExecuteBackgroundTask("Exporting to HTML", HTMLTable);
+							frmMain.ExecuteBackgroundTask("Exporting to HTML", HTMLTable);
 
 							// Opens the containing folder, not the file; this is skipped if the
 							// export throws, but the writer is still closed.
@@ -79,7 +79,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 				}
 				// Brings the main form back to the front after the dialog, and after Explorer if
 				// it was opened; cancelling the dialog also lands here.
-				Form_Main.Activate();
+				frmMain.Activate();
 				return true;
 			}
 		#endregion Interface ICommand Members
