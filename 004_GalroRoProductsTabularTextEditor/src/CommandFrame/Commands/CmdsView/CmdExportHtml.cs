@@ -32,7 +32,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 			public bool Execute(Target target, object[] aobjParams)
 			{
 				Form_Main frmMain = (Form_Main)target.Control.FindForm();
-				Control_View Control_View = (Control_View)target.Control;
+				Control_View ctlView = (Control_View)target.Control;
 
 				StreamWriter Writer = null;
 
@@ -52,9 +52,9 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 							// Passing false overwrites any existing file rather than appending to
 							// it.
 							Writer = new StreamWriter(FilePath, false);
-							HTMLTable HTMLTable = new HTMLTable(Control_View.CurrentSource, Writer, true);
-							HTMLTable.HeaderFontName = Control_View.HeaderFont.Name;
-							HTMLTable.BodyFontName = Control_View.ReportFont.Name;
+							HTMLTable HTMLTable = new HTMLTable(ctlView.CurrentSource, Writer, true);
+							HTMLTable.HeaderFontName = ctlView.HeaderFont.Name;
+							HTMLTable.BodyFontName = ctlView.ReportFont.Name;
 							HTMLTable.DisplayDataFormat = false;
 
 							// The writer must stay open until this task returns, because the
