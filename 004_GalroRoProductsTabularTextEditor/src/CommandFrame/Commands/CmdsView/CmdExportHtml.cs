@@ -34,7 +34,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 				Form_Main frmMain = (Form_Main)target.Control.FindForm();
 				Control_View ctlView = (Control_View)target.Control;
 
-				StreamWriter Writer = null;
+				StreamWriter swWriter = null;
 
 				String FilePath;
 
@@ -51,8 +51,8 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 						{
 							// Passing false overwrites any existing file rather than appending to
 							// it.
-							Writer = new StreamWriter(FilePath, false);
-							HTMLTable HTMLTable = new HTMLTable(ctlView.CurrentSource, Writer, true);
+							swWriter = new StreamWriter(FilePath, false);
+							HTMLTable HTMLTable = new HTMLTable(ctlView.CurrentSource, swWriter, true);
 							HTMLTable.HeaderFontName = ctlView.HeaderFont.Name;
 							HTMLTable.BodyFontName = ctlView.ReportFont.Name;
 							HTMLTable.DisplayDataFormat = false;
@@ -69,10 +69,10 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 						{
 							// The null check covers a StreamWriter constructor that throws before
 							// assignment, such as for a path that cannot be opened.
-							if (Writer != null)
+							if (swWriter != null)
 							{
-								Writer.Close();
-								Writer = null;
+								swWriter.Close();
+								swWriter = null;
 							}
 						}
 					}
