@@ -36,7 +36,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 
 				StreamWriter swWriter = null;
 
-				String FilePath;
+				String strFilePath;
 
 				using (SaveFileDialog SaveFileDialog_File = new SaveFileDialog())
 				{
@@ -45,13 +45,13 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 
 					if (SaveFileDialog_File.ShowDialog(frmMain) == DialogResult.OK)
 					{
-						FilePath = SaveFileDialog_File.FileName;
+						strFilePath = SaveFileDialog_File.FileName;
 
 						try
 						{
 							// Passing false overwrites any existing file rather than appending to
 							// it.
-							swWriter = new StreamWriter(FilePath, false);
+							swWriter = new StreamWriter(strFilePath, false);
 							HTMLTable HTMLTable = new HTMLTable(ctlView.CurrentSource, swWriter, true);
 							HTMLTable.HeaderFontName = ctlView.HeaderFont.Name;
 							HTMLTable.BodyFontName = ctlView.ReportFont.Name;
@@ -63,7 +63,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 
 							// Opens the containing folder, not the file; this is skipped if the
 							// export throws, but the writer is still closed.
-							Process.Start(System.IO.Path.GetDirectoryName(FilePath));
+							Process.Start(System.IO.Path.GetDirectoryName(strFilePath));
 						}
 						finally
 						{
