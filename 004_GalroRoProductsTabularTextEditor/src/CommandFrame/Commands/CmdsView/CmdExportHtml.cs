@@ -38,14 +38,14 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 
 				String strFilePath;
 
-				using (SaveFileDialog SaveFileDialog_File = new SaveFileDialog())
+				using (SaveFileDialog dlgSaveFile = new SaveFileDialog())
 				{
-					SaveFileDialog_File.Filter = "HTML Files (*.htm)|*.htm;*.html|All Files|*.*";
-					SaveFileDialog_File.Title = "Export to HTML";
+					dlgSaveFile.Filter = "HTML Files (*.htm)|*.htm;*.html|All Files|*.*";
+					dlgSaveFile.Title = "Export to HTML";
 
-					if (SaveFileDialog_File.ShowDialog(frmMain) == DialogResult.OK)
+					if (dlgSaveFile.ShowDialog(frmMain) == DialogResult.OK)
 					{
-						strFilePath = SaveFileDialog_File.FileName;
+						strFilePath = dlgSaveFile.FileName;
 
 						try
 						{
