@@ -52,14 +52,14 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 							// Passing false overwrites any existing file rather than appending to
 							// it.
 							swWriter = new StreamWriter(strFilePath, false);
-							HTMLTable HTMLTable = new HTMLTable(ctlView.CurrentSource, swWriter, true);
-							HTMLTable.HeaderFontName = ctlView.HeaderFont.Name;
-							HTMLTable.BodyFontName = ctlView.ReportFont.Name;
-							HTMLTable.DisplayDataFormat = false;
+							HTMLTable rptHTML = new HTMLTable(ctlView.CurrentSource, swWriter, true);
+							rptHTML.HeaderFontName = ctlView.HeaderFont.Name;
+							rptHTML.BodyFontName = ctlView.ReportFont.Name;
+							rptHTML.DisplayDataFormat = false;
 
 							// The writer must stay open until this task returns, because the
 							// finally block closes it straight after.
-							frmMain.ExecuteBackgroundTask("Exporting to HTML", HTMLTable);
+							frmMain.ExecuteBackgroundTask("Exporting to HTML", rptHTML);
 
 							// Opens the containing folder, not the file; this is skipped if the
 							// export throws, but the writer is still closed.
