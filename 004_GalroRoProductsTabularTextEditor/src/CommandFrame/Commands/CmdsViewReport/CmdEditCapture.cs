@@ -1,14 +1,14 @@
-using c = GalroRo.Interior.Forms.CommandStructure;
-using cInterfaces = GalroRo.Interior.Forms.CommandStructure.Interfaces;
-using ecs = GalroRo.Products.TabularTextEditor.Reporting.ReportSource.EditCapture;
+using GalroRo.Interior.Forms.CommandStructure;
+using GalroRo.Interior.Forms.CommandStructure.Interfaces;
+using GalroRo.Products.TabularTextEditor.Reporting.ReportSource;
 
 namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewReport
 {
-    public class CmdEditCapture : cInterfaces.ICommandUndo
+    public class CmdEditCapture : ICommandUndo
     {
         private Control_View _vwTarget;
-        private ecs _ecUndo;
-        private ecs _ecRedo;
+        private EditCapture _ecUndo;
+        private EditCapture _ecRedo;
 
         private CmdEditCapture()
         {
@@ -27,7 +27,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
             _ecUndo = null;
         }
 
-        public bool Execute(c.Target target, object[] aobjParams)
+        public bool Execute(Target target, object[] aobjParams)
         {
             // Ends the capture begun in the constructor; the returned changes are the undo set.
             _ecUndo = _vwTarget.CurrentSource.Source.EndCapture();
@@ -58,7 +58,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
             }
         }
 
-        public static bool CanExecute(c.Target target)
+        public static bool CanExecute(Target target)
         {
             return true;
         }
