@@ -37,8 +37,8 @@ namespace GalroRo.Products.TabularTextEditor
             for (int i = 0; i < mflSource.Count; i++)
             {
 
-                string s = mflSource[i];
-                string sFile = Path.GetFileName(s);
+                string strPath = mflSource[i];
+                string sFile = Path.GetFileName(strPath);
                 // The link shows only the file name; the full path goes to CmdOpenReport as its
                 // argument and appears as the tooltip.
                 LinkLabel ll = new LinkLabel
@@ -52,8 +52,8 @@ namespace GalroRo.Products.TabularTextEditor
                 pnlRecentFiles.Controls.Add(ll);
                 Broker.Sources.Add(ll,
                     typeof(CmdOpenReport),
-                    s);
-                toolTip.SetToolTip(ll, s);
+                    strPath);
+                toolTip.SetToolTip(ll, strPath);
                 // Links stack downward by their own height, e.g. heights of 20 give tops 0, 20,
                 // 40.
                 iTop += ll.Height;
