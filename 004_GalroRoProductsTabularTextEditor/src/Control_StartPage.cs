@@ -38,12 +38,12 @@ namespace GalroRo.Products.TabularTextEditor
             {
 
                 string strPath = mflSource[i];
-                string sFile = Path.GetFileName(strPath);
+                string strFile = Path.GetFileName(strPath);
                 // The link shows only the file name; the full path goes to CmdOpenReport as its
                 // argument and appears as the tooltip.
                 LinkLabel ll = new LinkLabel
                 {
-                    Text = sFile,
+                    Text = strFile,
                     Location =
                         new System.Drawing.Point(
                         0, iTop),
