@@ -41,7 +41,7 @@ namespace GalroRo.Products.TabularTextEditor
                 string strFile = Path.GetFileName(strPath);
                 // The link shows only the file name; the full path goes to CmdOpenReport as its
                 // argument and appears as the tooltip.
-                LinkLabel ll = new LinkLabel
+                LinkLabel llblFile = new LinkLabel
                 {
                     Text = strFile,
                     Location =
@@ -49,14 +49,14 @@ namespace GalroRo.Products.TabularTextEditor
                         0, iTop),
                     AutoSize = true
                 };
-                pnlRecentFiles.Controls.Add(ll);
-                Broker.Sources.Add(ll,
+                pnlRecentFiles.Controls.Add(llblFile);
+                Broker.Sources.Add(llblFile,
                     typeof(CmdOpenReport),
                     strPath);
-                toolTip.SetToolTip(ll, strPath);
+                toolTip.SetToolTip(llblFile, strPath);
                 // Links stack downward by their own height, e.g. heights of 20 give tops 0, 20,
                 // 40.
-                iTop += ll.Height;
+                iTop += llblFile.Height;
             }
         }
 
