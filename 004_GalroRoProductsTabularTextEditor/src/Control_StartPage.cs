@@ -224,13 +224,13 @@ namespace GalroRo.Products.TabularTextEditor
         {
 
             // Expects the panel to hold only LinkLabels, since every child is cast to one.
-            foreach (LinkLabel c
+            foreach (LinkLabel llblFile
                 in pnlRecentFiles.Controls)
             {
                 // Tooltip and broker entries are released before Clear removes the links from the
                 // panel.
-                toolTip.SetToolTip(c,null);
-                Broker.Sources.Remove(c);
+                toolTip.SetToolTip(llblFile,null);
+                Broker.Sources.Remove(llblFile);
             }
             pnlRecentFiles.Controls.Clear();
         }
