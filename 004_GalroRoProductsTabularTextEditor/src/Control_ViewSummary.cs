@@ -410,7 +410,7 @@ namespace GalroRo.Products.TabularTextEditor
 			}
 
 			//Perform a sort on the source
-			((Reporting.ReportSource.Views.View)_TypedSource).Rows.Sort.SetFromColumn(cValueIndex, RowSort.Direction.Ascending);
+			_TypedSource.Rows.Sort.SetFromColumn(cValueIndex, RowSort.Direction.Ascending);
 
 			EndLargeUpdate();
 
