@@ -236,7 +236,7 @@ namespace GalroRo.Products.TabularTextEditor
 
             if (_ccSource != null)
             {
-                foreach (Column colCurrent in (IEnumerable<Column>)_ccSource)
+                foreach (Column colCurrent in _ccSource)
                 {
                     ListViewItem li = new ListViewItem(colCurrent.Name);
                     // Holds the Column that the add button passes to ToggleTop.
