@@ -94,7 +94,7 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsViewRepor
             Control_ViewReport ctlCaller = target.Control as Control_ViewReport;
             // BlockShape values of 1 and above count as a selection that can be deleted; lower
             // values disable the command.
-            return (ctlCaller != null && (int)ctlCaller.Selection.BlockShape >= 1);
+            return (ctlCaller != null && ctlCaller.Selection.BlockShape >= CellBlock.Shape.Single);
         }
         #endregion
     }
