@@ -59,11 +59,9 @@ namespace GalroRo.Products.TabularTextEditor
                 // target rows for it have a null Tag, and the final combo's "<New Column>" entry
                 // is a string, so "as Column" yields null.
                 Column[] cols = new Column[lvTargetColumns.Items.Count + 1]; int i = 0;
-                ListViewItem lvi;
                 for (; i < lvTargetColumns.Items.Count; i++)
                 {
-                    lvi = lvTargetColumns.Items[i];
-                    cols[i] = lvi.Tag as Column;
+                    cols[i] = lvTargetColumns.Items[i].Tag as Column;
                 }
                 cols[i] = cbFinalColumn.SelectedItem as Column;
                 return cols;
