@@ -84,8 +84,7 @@ namespace GalroRo.Products.TabularTextEditorExtensions
 
             while (stkExtensions.Count > 0)
             {
-                string s = (string)stkExtensions.Pop();
-                Extension_Delete(s);
+                Extension_Delete((string)stkExtensions.Pop());
             }
 
             _bUpdateingExts = false;
