@@ -185,9 +185,9 @@ namespace GalroRo.Products.TabularTextEditorExtensions
         {
             Setting stgAssociations = _ssTTEApp.AddPath("Associations");
 
-            foreach (KeyValuePair<string, Setting> k in stgAssociations.Children)
+            foreach (KeyValuePair<string, Setting> kvpExtension in stgAssociations.Children)
             {
-                lbExtensions.Items.Add(CleanExtension(k.Key));
+                lbExtensions.Items.Add(CleanExtension(kvpExtension.Key));
             }
 
             RegistryKey rkMain = Registry.ClassesRoot;
