@@ -196,11 +196,11 @@ namespace GalroRo.Products.TabularTextEditorExtensions
             // entry exists. Duplicates are skipped.
             foreach (string sExtension in rkMain.GetSubKeyNames())
             {
-                RegistryKey registryKey = rkMain.OpenSubKey(sExtension);
-                if (registryKey != null)
+                RegistryKey rkExtension = rkMain.OpenSubKey(sExtension);
+                if (rkExtension != null)
                 {
                     // A missing default value reads as empty, so it never matches.
-                    string sClassName = (string)registryKey.GetValue(null, string.Empty);
+                    string sClassName = (string)rkExtension.GetValue(null, string.Empty);
 
                     if (string.Compare(sClassName, "GalroRo.TabularTextEditor", true) == 0)
                     {
@@ -214,7 +214,7 @@ namespace GalroRo.Products.TabularTextEditorExtensions
                         }
                     }
                     
-                    registryKey.Close();
+                    rkExtension.Close();
                 }
             }
 
