@@ -288,16 +288,16 @@ namespace GalroRo.Products.TabularTextEditorExtensions
         {
             if (strExtension.Length > 0)
             {
-                Setting stgAssociations = _ssTTEApp.AddPath("Associations\\" + strExtension);
+                Setting stgExtension = _ssTTEApp.AddPath("Associations\\" + strExtension);
 
                 tbExtension.Text = strExtension;
-                textDelimeterControl.RecordOpen = stgAssociations.GetValue<string>("RecordOpen", string.Empty);
-                textDelimeterControl.RecordClose = stgAssociations.GetValue<string>("RecordClose", string.Empty);
-                textDelimeterControl.FieldOpen = stgAssociations.GetValue<string>("FieldOpen", string.Empty);
-                textDelimeterControl.FieldClose = stgAssociations.GetValue<string>("FieldClose", string.Empty);
-                textDelimeterControl.FieldSeparate = stgAssociations.GetValue<string>("FieldSeparate", string.Empty);
+                textDelimeterControl.RecordOpen = stgExtension.GetValue<string>("RecordOpen", string.Empty);
+                textDelimeterControl.RecordClose = stgExtension.GetValue<string>("RecordClose", string.Empty);
+                textDelimeterControl.FieldOpen = stgExtension.GetValue<string>("FieldOpen", string.Empty);
+                textDelimeterControl.FieldClose = stgExtension.GetValue<string>("FieldClose", string.Empty);
+                textDelimeterControl.FieldSeparate = stgExtension.GetValue<string>("FieldSeparate", string.Empty);
                 // Values that are not stored default to empty tokens and a header row.
-                textDelimeterControl.HasHeader = stgAssociations.GetValue<bool>("HasHeader", true);
+                textDelimeterControl.HasHeader = stgExtension.GetValue<bool>("HasHeader", true);
             }
             else
             {
@@ -315,16 +315,16 @@ namespace GalroRo.Products.TabularTextEditorExtensions
         {
             if (strExtension.Length > 0)
             {
-                Setting stgAssociations = _ssTTEApp.AddPath("Associations\\" + strExtension);
+                Setting stgExtension = _ssTTEApp.AddPath("Associations\\" + strExtension);
                 // Old children are cleared so renamed or dropped keys do not linger.
-                stgAssociations.Children.Clear();
+                stgExtension.Children.Clear();
 
-                stgAssociations["RecordOpen"] = textDelimeterControl.RecordOpen;
-                stgAssociations["RecordClose"] = textDelimeterControl.RecordClose;
-                stgAssociations["FieldOpen"] = textDelimeterControl.FieldOpen;
-                stgAssociations["FieldClose"] = textDelimeterControl.FieldClose; 
-                stgAssociations["FieldSeparate"] = textDelimeterControl.FieldSeparate;
-                stgAssociations["HasHeader"] = textDelimeterControl.HasHeader;
+                stgExtension["RecordOpen"] = textDelimeterControl.RecordOpen;
+                stgExtension["RecordClose"] = textDelimeterControl.RecordClose;
+                stgExtension["FieldOpen"] = textDelimeterControl.FieldOpen;
+                stgExtension["FieldClose"] = textDelimeterControl.FieldClose; 
+                stgExtension["FieldSeparate"] = textDelimeterControl.FieldSeparate;
+                stgExtension["HasHeader"] = textDelimeterControl.HasHeader;
                 
                 ExecutionContext.Current.SaveSettings();
             }
