@@ -137,7 +137,7 @@ namespace Tests.Shared
         /// </summary>
         public static void Key(Control cntTarget, Keys kKey)
         {
-            Message msgKey = Message.Create(cntTarget.Handle, 0x0100, (IntPtr)(int)kKey, IntPtr.Zero);
+            Message msgKey = Message.Create(cntTarget.Handle, 0x0100, (IntPtr)kKey, IntPtr.Zero);
             Call(cntTarget, "WndProc", msgKey);
         }
 
