@@ -13,6 +13,7 @@ using Tests.Shared;
 using Xunit;
 using ExecutionContext = GalroRo.Products.TabularTextEditor.ExecutionContext;
 using Thread = System.Threading.Thread;
+using XlHAlign = GalroRo.Windows.COMWrapper.Excel.XlHAlign;
 
 namespace Tests.ExportJobs
 {
@@ -152,16 +153,16 @@ namespace Tests.ExportJobs
                 .ToDictionary(grp => grp.Key, grp => grp.First()[2]);
             string strSymbol = CultureInfo.CurrentCulture.NumberFormat.CurrencySymbol;
             Assert.Equal("@", dicFormats["$A:$A NumberFormat"]);
-            Assert.Equal("-4131", dicFormats["$A:$A HorizontalAlignment"]);
+            Assert.Equal(((int)XlHAlign.xlLeft).ToString(CultureInfo.InvariantCulture), dicFormats["$A:$A HorizontalAlignment"]);
             Assert.Equal("10", dicFormats["$A:$A ColumnWidth"]);
             Assert.Equal("_-[$" + strSymbol + "] * #,##0.00_-;-[$" + strSymbol + "] * #,##0.00_-;_-[$" + strSymbol + "] * \"-\"??_-;_-@_-", dicFormats["$B:$B NumberFormat"]);
-            Assert.Equal("-4152", dicFormats["$B:$B HorizontalAlignment"]);
+            Assert.Equal(((int)XlHAlign.xlRight).ToString(CultureInfo.InvariantCulture), dicFormats["$B:$B HorizontalAlignment"]);
             Assert.Equal("0%", dicFormats["$C:$C NumberFormat"]);
             Assert.Equal("0", dicFormats["$D:$D NumberFormat"]);
             Assert.Equal("0.00", dicFormats["$E:$E NumberFormat"]);
             Assert.Equal("dd.mm.yyyy", dicFormats["$F:$F NumberFormat"]);
             Assert.Equal("hh:mm", dicFormats["$G:$G NumberFormat"]);
-            Assert.Equal("-4108", dicFormats["$H:$H HorizontalAlignment"]);
+            Assert.Equal(((int)XlHAlign.xlCenter).ToString(CultureInfo.InvariantCulture), dicFormats["$H:$H HorizontalAlignment"]);
         }
 
         [Fact]
