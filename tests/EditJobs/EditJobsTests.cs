@@ -148,8 +148,7 @@ namespace Tests.EditJobs
             IDataObject dioClip = Clipboard.GetDataObject();
             CellBlock cbCopied = (CellBlock)dioClip.GetData(typeof(CellBlock));
             Assert.Equal(6, cbCopied.CellCount);
-            string strText = "Name\tQty\tPrice\r\nApple\t3\t1.50\r\nBanana\t12\t0.25";
-            Assert.Equal(strText, ((string)dioClip.GetData(DataFormats.UnicodeText)).TrimEnd());
+            Assert.Equal("Name\tQty\tPrice\r\nApple\t3\t1.50\r\nBanana\t12\t0.25", ((string)dioClip.GetData(DataFormats.UnicodeText)).TrimEnd());
             Assert.Equal("\"Name\",\"Qty\",\"Price\"\r\n\"Apple\",\"3\",\"1.50\"\r\n\"Banana\",\"12\",\"0.25\"", ((string)dioClip.GetData(DataFormats.CommaSeparatedValue)).TrimEnd());
         }
 
