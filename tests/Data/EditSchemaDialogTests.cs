@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Data
 {
     /// <summary>
-    /// The schema dialog (002) on the described test table, edited through its property grid. Needs
+    /// The data GUI's schema dialog on the described test table, edited through its property grid. Needs
     /// a display (Xvfb) and the dialog's embedded images.
     /// </summary>
     [Collection("Database")]
