@@ -76,39 +76,20 @@ namespace GalroRo.Products.TabularTextEditor.CommandFrame.Commands.CmdsView
 		}
 
 		/// <summary>
-		/// The CSV form of the clipboard text: one cell's value is quoted whole, and the
-		/// tab-separated lines of several cells become quoted, comma-separated fields.
+		/// The CSV form of the clipboard text: one cell's value is quoted whole, and several cells
+		/// are written again by the text report with comma-separated, quoted fields.
 		/// </summary>
 		internal static string CsvText(COPS.CellBlock cobBlock, string strText)
 		{
-			return (cobBlock.CellCount == 1) ? QuoteCsvField(strText) : TabTextToCsv(strText);
-		}
-
-		private static string QuoteCsvField(string strField)
-		{
-			return "\"" + strField.Replace("\"", "\"\"") + "\"";
-		}
-
-		private static string TabTextToCsv(string strText)
-		{
-			StringBuilder bldCSV = new StringBuilder();
-			string[] astrLines = strText.Replace("\r\n", "\n").Split('\n');
-			for(int i = 0; i < astrLines.Length; i++) {
-				if(i > 0) {
-					bldCSV.Append("\r\n");
-				}
-				if(astrLines[i].Length == 0) {
-					continue;
-				}
-				string[] astrFields = astrLines[i].Split('\t');
-				for(int j = 0; j < astrFields.Length; j++) {
-					if(j > 0) {
-						bldCSV.Append(',');
-					}
-					bldCSV.Append(QuoteCsvField(astrFields[j]));
-				}
+			if(cobBlock.CellCount == 1) {
+				return "\"" + strText.Replace("\"", "\"\"") + "\"";
 			}
-			return bldCSV.ToString();
+			using(StringWriter swrCSV = new StringWriter()) {
+				GUI.ReportOutput.Text rptCSV = new GUI.ReportOutput.Text(cobBlock, swrCSV, INTR.Text.Parser.TokenArray.CreateCSVArray());
+				rptCSV.DisplayDataFormat = true;
+				rptCSV.ProcessInline();
+				return swrCSV.ToString();
+			}
 		}
 
 		public static bool CanExecute(Target target)
