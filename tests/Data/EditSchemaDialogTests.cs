@@ -46,6 +46,19 @@ namespace Tests.Data
                 Field fldEdited = tblItem.Fields[2];
                 Assert.Equal(new object[] { "title", FieldType.NText, 150 }, new object[] { fldEdited.Name, fldEdited.FieldType, fldEdited.Size });
                 Assert.Equal(new[] { "title", "String", "150" }, new[] { lvFields.Items[2].SubItems[0].Text, lvFields.Items[2].SubItems[1].Text, lvFields.Items[2].SubItems[2].Text });
+
+                // Remove takes the selected field once: a second click, or one after the schema is
+                // let go, removes nothing more.
+                int iFields = tblItem.Fields.Count;
+                ToolStripItem tsiRemove = ((ToolStrip)esdItem.Controls.Find("tbMain", true)[0]).Items["tbbRemove"];
+                tsiRemove.PerformClick();
+                tsiRemove.PerformClick();
+                Assert.Equal(iFields - 1, tblItem.Fields.Count);
+                lvFields.Items[0].Selected = true;
+                Application.DoEvents();
+                esdItem.Schema = null;
+                tsiRemove.PerformClick();
+                Assert.Equal(iFields - 1, tblItem.Fields.Count);
             }
         }
     }

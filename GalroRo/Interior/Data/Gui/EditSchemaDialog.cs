@@ -115,7 +115,7 @@ namespace GalroRo.Interior.Data.Gui
 					}
 
 					// LoadFields selects the first row when there is one, which also sets
-					// _fldCurrent.
+					// _fldCurrent, and clears _fldCurrent when there is none.
 					LoadFields();
 				}
 			}
@@ -367,6 +367,10 @@ namespace GalroRo.Interior.Data.Gui
 			{
 				SetCurrentField(lvFields.Items[0]);
 			}
+			else
+			{
+				SetCurrentField(null);
+			}
 		}
 
 		/// <summary>
@@ -395,6 +399,8 @@ namespace GalroRo.Interior.Data.Gui
 			}
 			else
 			{
+				// No field is current any more, so Remove, Up and Down leave the last one alone.
+				_fldCurrent = null;
 				pgEditField.SelectedObject = null;
 			}
 		}
