@@ -113,11 +113,20 @@ namespace Tests.FilterJobs
             fgTest.FieldRelation = FilterGroup.Relation.And;
             Assert.Equal(6, iChanges);
 
-            // The last filter of a column takes the column out of the group.
-            fgTest[_colName].Remove(fgTest[_colName][0]);
-            fgTest[_colName].Remove(fgTest[_colName][0]);
+            // The last filter of a column takes the column out of the group, with one change; a
+            // filter added again through the same collection, or after a clear, puts it back.
+            FilterCollection fcName = fgTest[_colName];
+            fcName.Remove(fcName[0]);
+            iChanges = 0;
+            fcName.Remove(fcName[0]);
+            Assert.Equal(1, iChanges);
             Assert.False(fgTest.Contains(_colName));
             Assert.Equal("Alice,Carol,Dave", Matches(fgTest));
+            fcName.Add(Filter.Comparison.Start_With, "C");
+            Assert.Equal("Carol", Matches(fgTest));
+            fcName.Clear();
+            fcName.Add(Filter.Comparison.Start_With, "D");
+            Assert.Equal("Dave", Matches(fgTest));
         }
 
         [Fact]

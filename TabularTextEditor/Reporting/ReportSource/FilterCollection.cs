@@ -69,6 +69,8 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 
 				value._UpdateOwner(this);
 				_lstEntries.Insert(index, value);
+				// A collection that was dropped from the group when it emptied joins it again.
+				_fgParent.Attach(this);
 
 				_fgParent.OnFilterChanged();
 			}
@@ -91,13 +93,16 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 			if (_lstEntries.Contains(value))
 			{
 				_lstEntries.Remove(value);
-				// Removing the last filter also removes this column's entry from the parent group.
+				// Removing the last filter also removes this column's entry from the parent group,
+				// which raises the change itself.
 				if (_lstEntries.Count == 0)
 				{
 					_fgParent.Remove(_colOwner);
 				}
-
-				_fgParent.OnFilterChanged();
+				else
+				{
+					_fgParent.OnFilterChanged();
+				}
 			}
 		}
 

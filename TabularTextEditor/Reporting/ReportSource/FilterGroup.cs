@@ -25,8 +25,8 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 		private Relation _relField = Relation.And;
 		private Relation _relData = Relation.Or;
 		/// <summary>
-		/// Bumped only by Add and Remove; relation changes, SyncColumns and Clear raise or skip
-		/// events without touching it.
+		/// Bumped only by Add, Attach and Remove; relation changes, SyncColumns and Clear raise or
+		/// skip events without touching it.
 		/// </summary>
 		private int _nVersion = 0;
 		private bool _bHoldEvents = false;
@@ -256,6 +256,19 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource
 			}
 
 			return fcNew;
+		}
+
+		/// <summary>
+		/// Puts back a column's collection that was dropped when it was emptied or cleared, unless
+		/// the column has another collection by now.
+		/// </summary>
+		internal void Attach(FilterCollection fcEntry)
+		{
+			if (!_htEntries.ContainsKey(fcEntry.Column))
+			{
+				_htEntries.Add(fcEntry.Column, fcEntry);
+				_nVersion++;
+			}
 		}
 
 		/// <summary>
