@@ -132,17 +132,17 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.ReportSource {
     }
 
     /// <summary>
-    /// Returns the high 32 bits of the key.
+    /// Returns the low 32 bits of the key, where MakeCellID puts the row ID.
     /// </summary>
     internal static uint ExtRowID (ulong ulRef) {
-      return (uint)(ulRef >> 32);
+      return (uint)ulRef;
     }
 
     /// <summary>
-    /// Returns the low 32 bits of the key.
+    /// Returns the high 32 bits of the key, where MakeCellID puts the column ID.
     /// </summary>
     internal static uint ExtColumnID (ulong ulRef) {
-      return (uint)ulRef;
+      return (uint)(ulRef >> 32);
     }
 
     /// <summary>
