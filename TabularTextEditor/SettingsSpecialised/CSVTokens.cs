@@ -49,14 +49,14 @@ namespace GalroRo.Products.TabularTextEditor.SettingsSpecialised
 		public
 			CSVTokens(Setting setRoot, String strFileName)
 		{
+			// get the extension core, which also picks the defaults when there is no root
+			_strExtension = FileListCompiler.CleanExtension(Path.GetExtension(strFileName));
+
 			// assign root
 			if (setRoot != null)
 			{
 				// keep a refrence
 				_setTokenRoot = setRoot;
-
-				// get the extension core
-				_strExtension = FileListCompiler.CleanExtension(Path.GetExtension(strFileName));
 
 				// get extension setting
 				_setExt = _setTokenRoot.GotoPath(_strExtension);

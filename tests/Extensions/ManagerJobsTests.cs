@@ -251,6 +251,8 @@ namespace Tests.Extensions
             Assert.Equal("\r\n", csvRead.Tokens[TokenArray.TokenID.RecordClose]);
             Assert.False(csvRead.HasHeader);
             Assert.Equal("|", CSVTokens.GetTokensFromFileName(new SettingStore(_strSettings).AddPath("Associations"), "x.PSV")[TokenArray.TokenID.FieldSeparator]);
+            // Without settings, the extension still picks its own default tokens.
+            Assert.Equal("|", CSVTokens.GetTokensFromFileName(null, "x.PSV")[TokenArray.TokenID.FieldSeparator]);
         }
     }
 }
