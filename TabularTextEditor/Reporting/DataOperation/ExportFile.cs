@@ -70,9 +70,10 @@ namespace GalroRo.Products.TabularTextEditor.Reporting.DataOperation
 
         public override void CellError(int intRow, int intColumn, Col colSource, Exception expError)
         {
+            if (intColumn > 0) { _twOut.Write(_taSeperators[TokenArray.TokenID.FieldSeparator]); }
             _twOut.Write(_taSeperators[TokenArray.TokenID.FieldOpen]);
             // Error cells are always quoted, whatever their content, and carry the exception
-            // message.
+            // message. As in CellOutput, a separator comes first for any column but the first.
             _twOut.Write(Output_Escape("#Error: [" + expError.Message + "]#"));
             _twOut.Write(_taSeperators[TokenArray.TokenID.FieldClose]);
         }
