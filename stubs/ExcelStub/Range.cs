@@ -182,6 +182,8 @@ namespace ExcelStub
         public object ShrinkToFit { get { return GetFormat(); } set { SetFormat(value); } }
         public object MergeCells { get { return GetFormat(); } set { SetFormat(value); } }
         public object NumberFormat { get { return GetFormat(); } set { SetFormat(value); } }
+        // International gives the English codes here, so the local format is the same format.
+        public object NumberFormatLocal { get { return GetFormat("NumberFormat"); } set { SetFormat(value, "NumberFormat"); } }
         public object ColumnWidth { get { return GetFormat(); } set { SetFormat(value); } }
         public object RowHeight { get { return GetFormat(); } set { SetFormat(value); } }
 

@@ -533,8 +533,8 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
                 try
                 {
                     // The .NET pattern is rewritten into the format letters used by this Excel's
-                    // locale before it is applied.
-                    rngColumn.NumberFormat = DateTime_TranslateFormatChars(
+                    // locale, which the local number format takes.
+                    rngColumn.NumberFormatLocal = DateTime_TranslateFormatChars(
 											wsTargetSheet.Application,
 											Date_CheckFormatString(rcDetails));
                 }
@@ -563,7 +563,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
 
                 try
                 {
-                    rngColumn.NumberFormat = DateTime_TranslateFormatChars(
+                    rngColumn.NumberFormatLocal = DateTime_TranslateFormatChars(
 											wsTargetSheet.Application,
 											Time_CheckFormatString(rcDetails));
                 }
@@ -592,7 +592,7 @@ namespace GalroRo.Products.TabularTextEditor.GUI.ReportOutput
 
                 try
                 {
-                    rngColumn.NumberFormat = DateTime_TranslateFormatChars(
+                    rngColumn.NumberFormatLocal = DateTime_TranslateFormatChars(
 											wsTargetSheet.Application,
 											DateTime_CheckFormatString(rcDetails));
                 }

@@ -27,6 +27,10 @@ namespace GalroRo.Windows.COMWrapper.Excel
         bool ShrinkToFit { get; set; }
         bool MergeCells { get; set; }
         string NumberFormat { get; set; }
+        /// <summary>
+        /// The number format in the codes of Excel's own language, as International gives them.
+        /// </summary>
+        string NumberFormatLocal { get; set; }
         object ColumnWidth { get; set; }
         object RowHeight { get; set; }
 
