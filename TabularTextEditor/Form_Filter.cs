@@ -470,6 +470,11 @@ namespace GalroRo.Products.TabularTextEditor
                 {
                     // Set the comparison type
                     cbComparison.SelectedValue = filtNew.Type;
+                    // A comparison that the field's type does not offer leaves the first one chosen.
+                    if (cbComparison.SelectedIndex == -1 && cbComparison.Items.Count > 0)
+                    {
+                        cbComparison.SelectedIndex = 0;
+                    }
                 }
 
                 // Creat the controls for the given filter type

@@ -147,6 +147,21 @@ namespace Tests.FilterJobs
             });
             _frmMain.CommandBroker.Execute(typeof(CmdFilterAdd), string.Empty, -1);
             Assert.Equal("Alice", Names(FilterView));
+
+            // A number field picked from the open list after a text comparison that it lacks.
+            DialogAnswer daAge = DialogAnswer.For<Form_Filter>(f =>
+            {
+                ComboBox cbField = Ui.Find<ComboBox>(f, "cbField");
+                cbField.SelectedValue = Col(FilterView, "City");
+                Ui.Find<ComboBox>(f, "cbComparison").SelectedValue = Filter.Comparison.Contain;
+                cbField.DroppedDown = true;
+                cbField.SelectedValue = Col(FilterView, "Age");
+                cbField.DroppedDown = false;
+                Fill(f, null, null, null, "btnUpdate", "33");
+            });
+            _frmMain.CommandBroker.Execute(typeof(CmdFilterAdd), string.Empty, -1);
+            daAge.Done();
+            Assert.Equal(string.Empty, Names(FilterView));
         }
 
         [Fact]
